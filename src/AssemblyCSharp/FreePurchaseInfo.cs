@@ -1,0 +1,38 @@
+using UnityEngine;
+using System;
+
+namespace AssemblyCSharp
+{
+    public class FreePurchaseInfo
+    {
+        public FreePurchaseInfo(FreeButtonType buttonType, string description, Sprite buttonIco, Action onClick, bool canGet = true)
+        {
+            ButtonType = buttonType;
+            // The enum value is assigned and then replaced, so every free reward ends up 20
+            // whatever the button type.
+            CapsReward = (int) buttonType;
+            CapsReward = 20;
+            Description = description;
+            ButtonIco = buttonIco;
+            OnClick = onClick;
+            CanGet = canGet;
+        }
+
+        public FreeButtonType ButtonType { get; set; }
+        public int CapsReward { get; set; }
+        public string Description { get; set; }
+        public Sprite ButtonIco { get; set; }
+        public Action OnClick { get; set; }
+        public bool CanGet { get; set; }
+
+        /// <summary>
+        /// Values are set explicitly because they are cast to int in the constructor.
+        /// </summary>
+        public enum FreeButtonType
+        {
+            Invite = 10,
+            Tutorial = 20,
+            Like = 50
+        }
+    }
+}

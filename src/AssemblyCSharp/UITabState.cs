@@ -1,0 +1,9 @@
+using UnityEngine;
+using mulova.nimbusui;
+
+namespace AssemblyCSharp {
+	/// <summary>
+	/// A tab has only two states here, enabled or disabled.
+	/// </summary>
+	public enum UITabState{Enabled, Disabled};
+}

@@ -1,0 +1,7 @@
+using ChartboostSDK;
+
+public partial class ChartBoostAndroid : IChartBoostBinder
+{
+  public ChartBoostAndroid()
+  {}
+}

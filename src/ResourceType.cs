@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The two categories of resources this enum separates.
+/// </summary>
+public enum ResourceType
+{
+	Mobs,
+	Backgrounds
+}

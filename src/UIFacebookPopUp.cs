@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIFacebookPopUp : MonoBehaviour
+{
+    public void OnLoginButtonClicked()
+    {
+        Debug.Log("OnFacebookLoginButtonClicked()");
+    }
+}
