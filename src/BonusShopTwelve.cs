@@ -2,10 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using Attributes;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.UI.FriendsBonus;
-using Assets.Scripts.MyUiEvents;
 using AssemblyCSharp;
 
 /// <summary>

@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using AssemblyCSharp;
 using Assets.Scripts.GameLogic.Utils;
-using I2.Loc;
-using MiniJSON;
-using P31;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 using BonusType = Assets.Scripts.GameLogic.Utils.BonusType;
 /// <summary>
 /// Collects gameplay, shop and purchase events, attaches shared context such as days since first

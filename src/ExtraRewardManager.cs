@@ -4,11 +4,6 @@ using LitJson;
 using System.IO;
 using System;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.UI.Screens.Map;
-using Assets.Scripts.Helpers;
-using Assets.Scripts.UI.Screens.LevelWinScreen;
-using Assets.Scripts.UI.PopUps;
-using Assets.Scripts.Utils;
 
 /// <summary>
 /// Grants level-clear and chapter rewards from JSON tables and shows their pop-ups. InitReward and
@@ -165,7 +160,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
                         dataContainer.BonusesList[BonusType.BallGun] += item.RewardNum;
                         break;
                     case REWARD_TYPE_ERASER:
-                        dataContainer.BonusesList[BonusType.Eraser] += item.RewardNum;
+                        dataContainer.BonusesList[BonusType.MagicEraser] += item.RewardNum;
                         break;
                     case REWARD_TYPE_GOLD:
                         dataContainer.Gold += item.RewardNum;
@@ -174,7 +169,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
                         dataContainer.CurrentLifesCountDataContainer.CurrentLifesCount += item.RewardNum;
                         break;
                     case REWARD_TYPE_MINE:
-                        dataContainer.BonusesList[BonusType.Mine] += item.RewardNum;
+                        dataContainer.BonusesList[BonusType.Minefield] += item.RewardNum;
                         break;
                     // Unknown ids grant nothing, but the label lookup below still indexes
                     // TYPE_NAME with them.
@@ -337,7 +332,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
                 break;
 
             case REWARD_TYPE_ERASER:
-                dataContainer.BonusesList[BonusType.Eraser] += item.RewardNum;
+                dataContainer.BonusesList[BonusType.MagicEraser] += item.RewardNum;
                 break;
 
             case REWARD_TYPE_GOLD:
@@ -349,7 +344,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
                 break;
 
             case REWARD_TYPE_MINE:
-                dataContainer.BonusesList[BonusType.Mine] += item.RewardNum;
+                dataContainer.BonusesList[BonusType.Minefield] += item.RewardNum;
                 break;
 
             default:

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using cn.sharesdk.unity3d;
 
 /// <summary>
 /// Groups friends by their last passed level for map avatars and polls every

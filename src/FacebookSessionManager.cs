@@ -1,5 +1,3 @@
-using Assets.Scripts.UI.PopUps;
-using Assets.Scripts.Utils;
 using System.Diagnostics;
 using System;
 

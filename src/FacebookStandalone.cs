@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Desktop binder: login opens the browser, and the token is then checked on a repeating timer.

@@ -1,9 +1,7 @@
 using System.Diagnostics;
-using Assets.Scripts.ComicReward;
 using Assets.Scripts.GameLogic.Utils;
 using AssemblyCSharp;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;
 
 [System.Serializable]

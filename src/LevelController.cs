@@ -1,14 +1,10 @@
 using Assets.Scripts.GameLogic;
-using Assets.Scripts.GameLogic.MobFactory;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.Models;
-using MobsInfo;
+using static MobsInfo;
 using UnityEngine;
 using System.Collections.Generic;
 using LevelInfo;
 using System;
-using ILib.Utils;
-using P31RestKit;
 
 public class LevelController : IResetable, ITickable
 {
@@ -513,7 +509,7 @@ public class LevelController : IResetable, ITickable
     {
         if (_sam)
             return;
-        if ((type == BonusType.Eraser && _paths[0].State == PathController.PathStates.Tutorial) || (_paths[1].State == PathController.PathStates.Tutorial) || (_paths[2].State == PathController.PathStates.Tutorial))
+        if ((type == BonusType.MagicEraser && _paths[0].State == PathController.PathStates.Tutorial) || (_paths[1].State == PathController.PathStates.Tutorial) || (_paths[2].State == PathController.PathStates.Tutorial))
         {
           
                 _tutorial.PauseEraserEvent += PauseEraser;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.Serialization;
 using UnityEngine;
 using System.Xml.Serialization;
 

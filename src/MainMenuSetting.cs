@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Com.Game.Data;
 using UnityEngine.UI;
 
 public class MainMenuSetting : MonoBehaviour

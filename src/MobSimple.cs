@@ -120,7 +120,7 @@ public class MobSimple : IPoolable
 
 	public void SetSortingOrder(Line.LayerType LayerType)
 	{
-		if (LayerType == Line.LayerType.Main)
+		if (LayerType == Line.LayerType.Top)
 		{
 			// Body and face take two sorting slots per layer id so the face always draws just
 			// above its own body; the other layer type mirrors this into negative orders.

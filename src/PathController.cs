@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.GameLogic;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.POPUP.popup;
-using Assets.Scripts.Sound;
-using MobsInfo;
+using static MobsInfo;
 using UnityEngine;
 using Random = UnityEngine.Random;
 public class PathController : IResetable, ITickable
@@ -676,7 +674,7 @@ public class PathController : IResetable, ITickable
             }
         }
     }
-    public void ShowStepsAnim(float startPoint)
+    public void ShowStepsAnim(float startPoint = 0)
     {
         _footstepsController.ShowBlinkPathFrom(startPoint);
     }

@@ -1,4 +1,3 @@
-using Assets.Scripts.GameLogic.Puzzle.Core;
 using Assets.Scripts.GameLogic.Utils;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 
 using Umeng;
-using p31;
 
 public static class SKGamehelp {
 	//奖励代币相关 human wolf ball

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// MonoBehaviour для стрелочек часов на сэме

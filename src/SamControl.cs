@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.GameLogic.Utils;
 using UnityEngine;
-using UI;
 
 public class SamControl : MonoBehaviour 
 {

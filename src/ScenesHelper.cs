@@ -1,5 +1,3 @@
-using Assets.Scripts.Scripts.Utils;
-
 using System;
 using UnityEngine;
 

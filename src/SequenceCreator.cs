@@ -42,7 +42,7 @@ public static class SequenceCreator
         return sequence;
     }
 
-    public static IEnumerable<MobsInfo.BonusMobType> GetBonusSequence(MobsInfo mobsInfo)
+    public static List<MobsInfo.BonusMobType> GetBonusSequence(MobsInfo mobsInfo)
     {
         List<int> seqList = new List<int>();
 

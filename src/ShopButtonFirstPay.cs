@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Attributes;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.UI.FriendsBonus;
-using Assets.Scripts.MyUiEvents;
 
 /// <summary>
 /// Shows the first-pay badge while SKGamehelp.firstPay is true.

@@ -56,7 +56,7 @@ internal class TutorialBonusMobs : PathStateTutorial
     public override void EndTutorial()
     {
         base.EndTutorial();
-        BonusesComponent.SetActive();
+        BonusesComponent.SetActive(true);
         SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive();
         // Moves the mob back to the Mobs layer after the base re-enables the mobs.
         _bonusMob.ChangeLayer("Mobs", 1);

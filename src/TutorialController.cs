@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.EditorGame.src.TestLevel;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.UI.Common.PopUp;
 
 /// <summary>
 /// Picks the tutorial for the current level, switches the paths into tutorial state and restores

@@ -1,10 +1,5 @@
 using System;
 using UnityEngine;
-using Assets.Scripts.Common;
-using Assets.Scripts.Managers.ResourcesManager;
-using Assets.Scripts.Managers;
-using Assets.Scripts.GameLogic.Entities.MobsManager;
-using Assets.Scripts.GameLogic.Entities.BallsManager;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using Assets.Scripts.GameLogic.Utils;

@@ -5,12 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using Assets.Common.Entities;
-using Assets.DebugUtils;
-using Assets.Scripts.Common;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.LocationLogic;
-using Assets.Scripts.UI.Common;
-using Assets.Scripts.UI.FrontendLogic;
 using UnityEngine;
 using UnityEngine.UI;
 

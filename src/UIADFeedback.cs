@@ -43,7 +43,7 @@ public class UIADFeedback : MonoBehaviour
             return;
         }
 
-        if (SKGamehelp.m_adType == UnityAdsType.Lives)
+        if (SKGamehelp.m_adType == SKGamehelp.ADType.ADLives)
         {
             m_icon.sprite = spLives;
             m_title.text = "SKAdGetLives".Translate();

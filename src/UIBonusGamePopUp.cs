@@ -2,7 +2,6 @@ using System.Linq;
 using System;
 using Assets.Scripts.GameLogic;
 using Assets.Scripts.GameLogic.Utils;
-using Assets.Scripts.ServerResponse.Responses;
 using UnityEngine;
 using UnityEngine.UI;
 

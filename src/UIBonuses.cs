@@ -186,7 +186,7 @@ public class UIBonuses : MonoBehaviour
 
             objMines.GetComponent<BonuseButtonAni>().StartTriggerAni();
         }
-        else if(type == Assets.Scripts.GameLogic.Utils.BonusType.Eraser)
+        else if(type == Assets.Scripts.GameLogic.Utils.BonusType.MagicEraser)
         {
             if(objEraser == null)
             {
@@ -228,7 +228,7 @@ public class UIBonuses : MonoBehaviour
             if(objMines)
                 objMines.GetComponent<BonuseButtonAni>().StopTriggerAni();
         }
-        else if(type == Assets.Scripts.GameLogic.Utils.BonusType.Eraser)
+        else if(type == Assets.Scripts.GameLogic.Utils.BonusType.MagicEraser)
         {
             if(objEraser)
                 objEraser.GetComponent<BonuseButtonAni>().StopTriggerAni();
@@ -250,7 +250,7 @@ public class UIBonuses : MonoBehaviour
             if(objMines)
                 return objMines.GetComponent<BonuseButtonAni>();
         }
-        else if(type == Assets.Scripts.GameLogic.Utils.BonusType.Eraser)
+        else if(type == Assets.Scripts.GameLogic.Utils.BonusType.MagicEraser)
         {
             if(objEraser)
                 return objEraser.GetComponent<BonuseButtonAni>();

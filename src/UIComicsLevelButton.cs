@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UI.Loading.Scripts.Ioc;
-using UI.Loading.Scripts.Game;
 
 public class UIComicsLevelButton : UIMapLevelButton, IDragHandler {
 
@@ -24,7 +22,7 @@ public class UIComicsLevelButton : UIMapLevelButton, IDragHandler {
                 // The panel is kept and only the map frontend is hidden, so the comics scene shows
                 // over the loaded map.
                 SingletonGameObject<UIFrontendManager>.Instance.gameObject.SetActive(false);
-            }, ForegroundBackgroundLoader.DestroyPanelType.KeepPanel);
+            }, 2);
         } else if (ComicsID == SingletonGameObject<LocationsController>.Instance.GetLastOpenedLocationID()) {
 			// A locked comics offers to unlock the location after it, but only when it belongs to
 			// the last opened location.

@@ -1,8 +1,4 @@
-using Assets.Scripts.UI.Tools;
-using Facebook.Social.Sample;
 using UnityEngine;
-using Zenject;
-using ConnectionStatus = Assets.Scripts.GameServer.Connection.Status;
 
 /// <summary>
 /// Level-map screen panel. Shows bonus counts, the star counter, and the reward, gift and shop

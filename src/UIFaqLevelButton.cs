@@ -7,7 +7,7 @@ public class UIFaqLevelButton : UIComicsLevelButton {
         if (IsOpen) {
             SingletonGameObject<WaitingScreenController>.Instance.Activate(() => {
 				ScenesHelper.LoadSceneAsync("Credits");
-            }, ForegroundBackgroundLoader.DestroyPanelType.DestroyPanel);
+            }, 1);
         }
 	}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using P31RestKit;
 using UnityEngine.UI;
 using System;
 

@@ -41,7 +41,7 @@ public class UILeaderboardButton : MonoBehaviour
     /// A reward ready opens GetBonus, otherwise the leaderboard.
     /// </summary>
     public void OnClicked() {
-        SingletonGameObject<PopUpManager>.Instance.SetActiveByType(_isCanGet ? PopUpManager.PopUpType.GetBonus : PopUpManager.PopUpType.Leaderboard, true);
+        SingletonGameObject<PopUpManager>.Instance.SetActiveByType(_isCanGet ? PopUpManager.PopUpType.GetReward : PopUpManager.PopUpType.BonusStar, true);
         Debug.Log("Curent Starts2" + _isCanGet);
     }
 }

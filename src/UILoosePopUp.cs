@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.GameLogic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 [Serializable]
 public class UILoosePopUp : MonoBehaviour

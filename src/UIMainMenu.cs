@@ -1,17 +1,9 @@
-using Assets.Scripts.GameServer.Connection;
-using Facebook.Social.Sample;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.GameServer.Social;
-using Assets.Scripts.Social;
-using Assets.Scripts.UI.Rating;
 using UnityEngine;
 using UnityEngine.UI;
-using Status = Assets.Scripts.GameServer.Connection.Status;
-using Utils = Assets.Scripts.GameLogic.Utils.Utils;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
-using Zenject;
 
 /// <summary>
 /// Главное меню

@@ -154,7 +154,7 @@ public class UIMapLocations : MonoBehaviour
 				{
 					// Для перехода на панели \размещённые поверх этой уже имеющейся \ без выгрузки самой сцены
 					SingletonGameObject<UIFrontendManager>.Instance.gameObject.SetActive(false);
-				}, ForegroundBackgroundLoader.DestroyPanelType.KeepPanel
+				}, 2
 				);
 		}
 	}

@@ -1,9 +1,7 @@
 	using System;
 	using UnityEngine;
 	using UnityEngine.UI;
-	using JetBrains.Annotations;
 
-	using Assets.Scripts.Visual.GameLogic.Organisms;
 
 
 	[Serializable]

@@ -1,5 +1,4 @@
 using Assets.Scripts.GameLogic;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@
 	using UnityEngine;
 	using UnityEngine.UI;
 	using System.Collections.Generic;
-	using Assets.Scripts.GameLogic.Glands;
 	using Assets.Scripts.GameLogic;
 
 	[Serializable]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.GameLogic.UserInterface;
 using Assets.Scripts.GameLogic;
 
 

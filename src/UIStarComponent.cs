@@ -35,15 +35,15 @@ public class UIStarComponent : MonoBehaviour
     public void PlaySound1 ()
     {
         // surviveLoading keeps the star sound playing across a scene load.
-        Singleton <AudioControllerDalrivio>.Instance.PlaySfx(AudioControllerDalrivio.star1, surviveLoading : true);
+        Singleton <AudioControllerDalrivio>.Instance.PlaySfx(AudioControllerDalrivio.star1);
     }
     public void PlaySound2 ()
     {
-        Singleton <AudioControllerDalrivio>.Instance.PlaySfx(AudioControllerDalrivio.star2, surviveLoading : true);
+        Singleton <AudioControllerDalrivio>.Instance.PlaySfx(AudioControllerDalrivio.star2);
     }
 
     public void PlaySound3 ()
     {
-        Singleton <AudioControllerDalrivio>.Instance.PlaySfx(AudioControllerDalrivio.star3, surviveLoading : true);
+        Singleton <AudioControllerDalrivio>.Instance.PlaySfx(AudioControllerDalrivio.star3);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UI;
 
 //для анимации "Слезы счастья"
 public class ViewBigDalrivioCry : MonoBehaviour 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using LitJson;
 using UnityEngine.UI;
-using Assets.Scripts.ComicReward;
 using AssemblyCSharp;
 
 public class ZumaLoadManager : MonoBehaviour

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-using p31;
-using Assets.Scripts.GameLogic.Controllers;
-using Assets.Scripts.GameLogic.Constructions;
 using Assets.Scripts.GameLogic.Utils;
 
 using Assets.Scripts.GameLogic;

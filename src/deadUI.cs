@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.GameLogic.TilesStaff;
 using Assets.Scripts.GameLogic;
 using Assets.Scripts.GameLogic.Utils;
 

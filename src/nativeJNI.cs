@@ -1,9 +1,4 @@
 using System;
-using Assets.Scripts.GameLogic.Components;
-using Assets.Scripts.GameLogic.Core;
-using Assets.Scripts.GameLogic.Core.GameBoard;
-using Assets.Scripts.GameLogic.Core.GameCore;
-using Assets.Scripts.GameLogic.Core.GameCore.Components;
 using Assets.Scripts.GameLogic.Utils;
 
 using UnityEngine;
@@ -155,7 +150,7 @@ public class nativeJNI : MonoBehaviour
 				break;
 			case GIFT_TYPE_ERASER:
 			case "e":
-				SingletonGameObject<Profile>.Instance.GameSessionContainer.BonusesList[BonusType.Eraser] += int.Parse(cnt);					
+				SingletonGameObject<Profile>.Instance.GameSessionContainer.BonusesList[BonusType.MagicEraser] += int.Parse(cnt);					
 				break;
 			case GIFT_TYPE_MINE:
 			case "m":
@@ -163,7 +158,7 @@ public class nativeJNI : MonoBehaviour
 				break;
 			case GIFT_TYPE_GUN:
 			case "g":
-				SingletonGameObject<Profile>.Instance.GameSessionContainer.BonusesList[BonusType.Gun]+= int.Parse(cnt);
+				SingletonGameObject<Profile>.Instance.GameSessionContainer.BonusesList[BonusType.BallGun]+= int.Parse(cnt);
 				break;
 		}
 		

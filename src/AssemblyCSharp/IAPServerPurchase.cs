@@ -1,5 +1,3 @@
-using Assets.Scripts.ConfigScripts;
-
 namespace AssemblyCSharp
 {
 	/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using mulova.nimbusui;
 
 namespace AssemblyCSharp {
 	/// <summary>

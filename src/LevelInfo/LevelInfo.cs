@@ -299,6 +299,7 @@ public class MobsInfo
     [Flags]
     public enum MobColor
     {
+        None = 0,
         Red = 0x1,
         Orange = 0x2,
         Green = 0x4,

@@ -1,20 +1,11 @@
 using UnityEngine;
-using com.shephertz.app42.paas.sdk.csharp.game;
-using Assets.Scripts.Common.PersistClasses;
-using Assets.Scripts.GameLogic.Utils.Localization;
 using Assets.Scripts;
-using Assets.Scripts.Editors;
-using Assets.Scripts.Common;
-using Assets.Scripts.Managers.GroozeBotManager;
-using Assets.Scripts.GameLogic.Entities.BallsManager;
-using Assets.Scripts.Managers;
-using Assets.Scripts.Utils;
 
 namespace Assets.Scripts.GameLogic.Utils {
 	/// <summary>
 	/// Life sits alongside the gameplay bonuses in the same enum.
 	/// </summary>
-	public enum BonusType{MagicEraser,BallGun,Minefield,Life}
+	public enum BonusType{MagicEraser,BallGun,Minefield,Life,Bomb,Coins,Squash,LuckyTicket,Hammer,Explosion,Rockets,Multiball,Lightning,ScoreBonus,SkeletonPowerup,MinefieldForGoldBuyng}
 }
 
 /// <summary>

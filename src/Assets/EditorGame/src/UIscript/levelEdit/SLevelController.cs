@@ -2,7 +2,6 @@
 
 using Assets.EditorGame.src.UIscript.levelEdit.Backgrounds;
 using Assets.EditorGame.src.UIscript.levelEdit.Paths.PathData;
-using Assets.Src.UIscript;
 using UnityEngine;
 using UnityEngine.UI;
 #endregion

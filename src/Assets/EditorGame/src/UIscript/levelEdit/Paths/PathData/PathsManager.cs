@@ -1,7 +1,6 @@
 #region
 
 using System.Collections.Generic;
-using Assets.src.UIscript.levelEdit.Paths;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

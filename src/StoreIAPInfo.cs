@@ -1,0 +1,6 @@
+/// <summary>
+/// A purchase as the connected app store lists it.
+/// </summary>
+public class StoreIAPInfo : IAPInfo
+{
+}

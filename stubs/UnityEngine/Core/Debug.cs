@@ -1,0 +1,16 @@
+// Stand-in for Unity's UnityEngine.Debug (the engine is not on this machine): one line each on
+// standard output.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) { Console.WriteLine(Text(message)); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
+        public static void LogError(object message) { Console.WriteLine("Error: " + Text(message)); }
+        public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+
+        private static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+    }
+}
