@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -12,8 +14,58 @@ public static class Prefabs
 {
     static readonly Regex ButtonHandler = new Regex("(Click|Clicked|Cliked|Pressed|Handler)$|^BtClick|^btn.*Click$");
 
+    /// <summary>The component of each popup, by PopUpManager.PopUpType; a popup not named has none.</summary>
+    static readonly Dictionary<PopUpManager.PopUpType, Type> PopUps = new Dictionary<PopUpManager.PopUpType, Type>
+    {
+        { PopUpManager.PopUpType.OneButton, typeof(UIOneButtonPopUp) },
+        { PopUpManager.PopUpType.TwoButtons, typeof(UITwoButtonsPopUp) },
+        { PopUpManager.PopUpType.Settings, typeof(UISettingsPopUp) },
+        { PopUpManager.PopUpType.About, typeof(AboutPopup) },
+        { PopUpManager.PopUpType.BonusGame, typeof(UIBonusGamePopUp) },
+        { PopUpManager.PopUpType.Loose, typeof(UILoosePopUp) },
+        { PopUpManager.PopUpType.Win, typeof(UIWinPopUp) },
+        { PopUpManager.PopUpType.BonusStar, typeof(UIStarsBonusPanel) },
+        { PopUpManager.PopUpType.PrePlay, typeof(UIPrePlay) },
+        { PopUpManager.PopUpType.RefreshLifes, typeof(UIRefreshLifesPopUp) },
+        { PopUpManager.PopUpType.Pause, typeof(UIPausePopUp) },
+        { PopUpManager.PopUpType.SettingsMap, typeof(UISettingsPopUp) },
+        { PopUpManager.PopUpType.GetReward, typeof(UIGetRewardPopUp) },
+        { PopUpManager.PopUpType.OpenLocation, typeof(UIOpenLocation) },
+        { PopUpManager.PopUpType.Faq, typeof(DragFaq) },
+        { PopUpManager.PopUpType.CreditsCube, typeof(UICubeSet) },
+        { PopUpManager.PopUpType.FacebookLoginSuggest, typeof(UIFacebookLoginSuggestPopUp) },
+        { PopUpManager.PopUpType.Shop, typeof(UIShopPopup) },
+        { PopUpManager.PopUpType.AdGiftTips, typeof(UIADFeedback) },
+        { PopUpManager.PopUpType.RatePanel, typeof(UIRatePopUp) },
+        { PopUpManager.PopUpType.RewardPanel, typeof(UIRewardPanel) },
+        { PopUpManager.PopUpType.UIMelretraLogo, typeof(UIMelretraLogo) },
+        { PopUpManager.PopUpType.NewPresent, typeof(UINewPresent) },
+        { PopUpManager.PopUpType.NoResponseTxt, typeof(UINoResponse) },
+        { PopUpManager.PopUpType.Deadui, typeof(deadUI) },
+        { PopUpManager.PopUpType.LooseShopPanel, typeof(UILooseShopPanel) },
+        { PopUpManager.PopUpType.LooseShopPanelIOS, typeof(UILooseShopPanelIOS) },
+    };
+
     public static void Register()
     {
+        EngineLoop.RegisterPrefab("PopUpManager", () => Manager<PopUpManager>(
+            Enum.GetValues(typeof(PopUpManager.PopUpType)).Cast<PopUpManager.PopUpType>()
+                .Select(type => Panel(type.ToString(), PopUps.ContainsKey(type) ? PopUps[type] : null)).ToArray()));
+        EngineLoop.RegisterPrefab("UIFrontendManager", () => Manager<UIFrontendManager>(
+            Panel(UIFrontendManager.FrontendPanelType.MainMenu.ToString(), typeof(UIMainMenu), "moreGame", "NoRespons"),
+            Panel(UIFrontendManager.FrontendPanelType.Company.ToString(), typeof(UICompany))));
+        EngineLoop.RegisterPrefab("UIHUDManager", () => Manager<UIHUDManager>(
+            Panel(UIHUDManager.HUDPanelType.Game.ToString(), typeof(UIHUD))));
+    }
+
+    /// <summary>A UIPanel manager whose inspector list holds the given panel prefabs.</summary>
+    static GameObject Manager<T>(params GameObject[] panels) where T : UIPanel<T>, new()
+    {
+        var manager = new GameObject(typeof(T).Name);
+        T component = manager.AddComponent<T>();
+        var list = (List<Canvas>)typeof(UIPanel<T>).GetField("_panelsRenderersPrefabsList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(component);
+        list.AddRange(panels.Select(panel => panel.GetComponent<Canvas>()));
+        return manager;
     }
 
     /// <summary>
@@ -29,6 +81,10 @@ public static class Prefabs
         foreach (string child in children)
         {
             Child(panel, child);
+        }
+        if (component == null)
+        {
+            return panel;
         }
         var behaviour = (MonoBehaviour)panel.AddComponent(component);
         foreach (MethodInfo method in component.GetMethods(BindingFlags.Public | BindingFlags.Instance))

@@ -38,7 +38,7 @@ public class UILeaderboardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// A reward ready opens GetBonus, otherwise the leaderboard.
+    /// A reward ready opens GetReward, otherwise BonusStar.
     /// </summary>
     public void OnClicked() {
         SingletonGameObject<PopUpManager>.Instance.SetActiveByType(_isCanGet ? PopUpManager.PopUpType.GetReward : PopUpManager.PopUpType.BonusStar, true);

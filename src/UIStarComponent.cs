@@ -34,7 +34,6 @@ public class UIStarComponent : MonoBehaviour
 
     public void PlaySound1 ()
     {
-        // surviveLoading keeps the star sound playing across a scene load.
         Singleton <AudioControllerDalrivio>.Instance.PlaySfx(AudioControllerDalrivio.star1);
     }
     public void PlaySound2 ()

@@ -8,7 +8,7 @@ using AssemblyCSharp;
 
 public class ZumaLoadManager : MonoBehaviour
 {
-	public static string SERVER_URL = "http://172.19.6.79/";
+	public static string SERVER_URL { get { return System.Environment.GetEnvironmentVariable("GAME_UPDATE_SERVER_URL") ?? string.Empty; } } // ends with "/"
 	private static string _versionFileName = "version.txt"; 
 	private static GameObject _instance = null;
 

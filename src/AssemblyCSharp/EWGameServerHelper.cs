@@ -11,7 +11,7 @@ namespace AssemblyCSharp
     /// </summary>
     public class EWGameServerHelper : IGameServerHelper
     {
-        private const string ServerUrl = "http://api.shop.example:4821/";
+        private static string ServerUrl { get { return Environment.GetEnvironmentVariable("GAME_SHOP_SERVER_URL") ?? string.Empty; } } // ends with "/"
         private static readonly string BonusQueryPath;
         private static readonly string IapQueryPath;
 

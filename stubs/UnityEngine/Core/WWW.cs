@@ -1,6 +1,7 @@
-// Stand-in for Unity's UnityEngine.WWW (the engine is not on this machine): a real HTTP GET with
-// System.Net.Http, or the file of a file:// URL.
+// Stand-in for Unity's UnityEngine.WWW (the engine is not on this machine): a real HTTP GET (or a
+// POST with a body and headers) with System.Net.Http, or the file of a file:// URL.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -26,14 +27,30 @@ namespace UnityEngine
                 catch (Exception e) { m_Error = e.Message; }
                 return;
             }
-            m_Task = Task.Run(() => Fetch(url));
+            m_Task = Task.Run(() => Fetch(url, null, null));
         }
 
-        private async Task Fetch(string url)
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            m_Task = Task.Run(() => Fetch(url, postData, headers));
+        }
+
+        private async Task Fetch(string url, byte[] postData, Dictionary<string, string> headers)
         {
             try
             {
-                using (HttpResponseMessage response = await s_Client.GetAsync(url, m_Cancel.Token))
+                var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                if (postData != null) request.Content = new ByteArrayContent(postData);
+                if (headers != null)
+                {
+                    foreach (KeyValuePair<string, string> header in headers)
+                    {
+                        if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
+                            request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                    }
+                }
+                using (request)
+                using (HttpResponseMessage response = await s_Client.SendAsync(request, m_Cancel.Token))
                 {
                     m_Bytes = await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The update download (ZumaLoadManager) and the cloud binder, against servers the tests run on
+/// loopback.
+/// </summary>
+public class ServerTests : IDisposable
+{
+    readonly List<string> _folders = new List<string>();
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER_URL", null);
+        Environment.SetEnvironmentVariable("GAME_CLOUD_SERVER_URL", null);
+        _folders.ForEach(folder => Directory.Delete(folder, true));
+    }
+
+    [Fact]
+    public void DownloadWritesTheListedFilesThenFetchesOnlyChangedOnes()
+    {
+        string dataPath = StartEngine();
+        string served = NewFolder();
+        File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"a.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
+        File.WriteAllText(Path.Combine(served, "a.txt"), "a1");
+        File.WriteAllText(Path.Combine(served, "b.txt"), "b1");
+        using (var server = new LoopbackServer((path, body) => ServeFile(served, path)))
+        {
+            Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER_URL", server.Url);
+            LaunchedLoader().DownLoadData();
+            RunFramesUntil(() => ReadLocal(dataPath, "a.txt") == "a1" && ReadLocal(dataPath, "b.txt") == "b1");
+            Xunit.Assert.Equal(new[] { "/version.txt", "/a.txt", "/b.txt" }, server.Paths());
+
+            // The next launch: only the entry whose version changed is fetched again.
+            File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"a.txt\",\"Version\":2},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
+            File.WriteAllText(Path.Combine(served, "a.txt"), "a2");
+            File.WriteAllText(Path.Combine(served, "b.txt"), "b2");
+            server.Clear();
+            EngineLoop.Reset();
+            LaunchedLoader().DownLoadData();
+            RunFramesUntil(() => ReadLocal(dataPath, "a.txt") == "a2");
+            RunFrames(30);
+            Xunit.Assert.Equal(new[] { "/version.txt", "/a.txt" }, server.Paths());
+            Xunit.Assert.Equal("b1", ReadLocal(dataPath, "b.txt"));
+        }
+    }
+
+    [Fact]
+    public void FailedDownloadStopsTheQueueAndGoesOnWithoutIt()
+    {
+        string dataPath = StartEngine();
+        string served = NewFolder();
+        File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"missing.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
+        File.WriteAllText(Path.Combine(served, "b.txt"), "b1");
+        using (var server = new LoopbackServer((path, body) => ServeFile(served, path)))
+        {
+            Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER_URL", server.Url);
+            ZumaLoadManager loader = LaunchedLoader();
+            loader.DownLoadData();
+            RunFramesUntil(() => loader.currentLoadFileNum == 1);
+            RunFrames(30);
+
+            // processData(true): the failed file counts as handled and nothing after it is fetched.
+            Xunit.Assert.Equal(new[] { "/version.txt", "/missing.txt" }, server.Paths());
+            Xunit.Assert.False(File.Exists(Path.Combine(dataPath, "missing.txt")));
+            Xunit.Assert.False(File.Exists(Path.Combine(dataPath, "b.txt")));
+            Xunit.Assert.True(File.Exists(Path.Combine(dataPath, "version.txt")));
+        }
+    }
+
+    [Fact]
+    public void BinderHandsTheRowsOfATableToTheCallback()
+    {
+        StartEngine();
+        string requestBody = null;
+        using (var server = new LoopbackServer((path, body) =>
+        {
+            requestBody = body;
+            return (200, "{\"rows\":[{\"playerId\":\"p1\",\"playerSaveData\":\"[1,2,3]\"},{\"playerId\":\"p2\",\"playerSaveData\":\"[250]\"}]}");
+        }))
+        {
+            var owner = new GameObject("owner").AddComponent<CoroutineOwner>();
+            Dictionary<string, byte[]> profiles = null;
+            bool? success = null;
+            // No server set: the request fails without being sent.
+            new ParseCloudGameServerHelper(owner).GetUsersProfilesBytes(new List<string> { "p1" }, (isSuccess, result) => success = isSuccess);
+            RunFramesUntil(() => success.HasValue);
+            Xunit.Assert.False(success);
+            Xunit.Assert.Empty(server.Paths());
+
+            success = null;
+            Environment.SetEnvironmentVariable("GAME_CLOUD_SERVER_URL", server.Url);
+            new ParseCloudGameServerHelper(owner).GetUsersProfilesBytes(new List<string> { "p1", "p2" }, (isSuccess, result) =>
+            {
+                success = isSuccess;
+                profiles = result;
+            });
+            RunFramesUntil(() => success.HasValue);
+
+            Xunit.Assert.True(success);
+            Xunit.Assert.Equal(new byte[] { 1, 2, 3 }, profiles["p1"]);
+            Xunit.Assert.Equal(new byte[] { 250 }, profiles["p2"]);
+            Xunit.Assert.Equal(new[] { "/get" }, server.Paths());
+            JsonElement request = JsonDocument.Parse(requestBody).RootElement;
+            Xunit.Assert.Equal("Profile", request.GetProperty("tableName").GetString());
+            Xunit.Assert.Equal("playerId", request.GetProperty("keyColumnName").GetString());
+            Xunit.Assert.Equal("playerSaveData", request.GetProperty("dataColumnName").GetString());
+            Xunit.Assert.Equal(new[] { "p1", "p2" }, request.GetProperty("keyValue").EnumerateArray().Select(key => key.GetString()));
+        }
+    }
+
+    public class CoroutineOwner : MonoBehaviour
+    {
+    }
+
+    string StartEngine()
+    {
+        EngineLoop.Reset();
+        string dataPath = NewFolder();
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        return dataPath;
+    }
+
+    /// <summary>
+    /// The loader once the game has launched, as GameLauncher.Start has it: processData(true), then
+    /// its Update runs the launch (whatever the launch still lacks here only logs), which is done
+    /// once, so the downloads run on their own.
+    /// </summary>
+    static ZumaLoadManager LaunchedLoader()
+    {
+        ZumaLoadManager loader = ZumaLoadManager.Instance();
+        loader.processData(true);
+        RunFrames(12);
+        return loader;
+    }
+
+    string NewFolder()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(path);
+        _folders.Add(path);
+        return path;
+    }
+
+    static string ReadLocal(string dataPath, string name)
+    {
+        string path = Path.Combine(dataPath, name);
+        return File.Exists(path) ? File.ReadAllText(path) : null;
+    }
+
+    static (int, string) ServeFile(string folder, string path)
+    {
+        string file = Path.Combine(folder, path.TrimStart('/'));
+        return File.Exists(file) ? (200, File.ReadAllText(file)) : (404, "");
+    }
+
+    static void RunFramesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++)
+        {
+            EngineLoop.RunFrame();
+            Thread.Sleep(1);
+        }
+        Xunit.Assert.True(done());
+    }
+
+    static void RunFrames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineLoop.RunFrame();
+            Thread.Sleep(1);
+        }
+    }
+
+    /// <summary>An HTTP server on 127.0.0.1 and a free port; it records the paths asked.</summary>
+    sealed class LoopbackServer : IDisposable
+    {
+        readonly HttpListener _listener = new HttpListener();
+        readonly ConcurrentQueue<string> _paths = new ConcurrentQueue<string>();
+
+        public LoopbackServer(Func<string, string, (int, string)> answer)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = "http://127.0.0.1:" + port + "/";
+            _listener.Prefixes.Add(Url);
+            _listener.Start();
+            Task.Run(async () =>
+            {
+                while (true)
+                {
+                    HttpListenerContext context;
+                    try { context = await _listener.GetContextAsync(); }
+                    catch (Exception) { return; }
+                    string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    _paths.Enqueue(context.Request.Url.AbsolutePath);
+                    (int status, string text) = answer(context.Request.Url.AbsolutePath, body);
+                    byte[] bytes = Encoding.UTF8.GetBytes(text);
+                    context.Response.StatusCode = status;
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            });
+        }
+
+        public string Url { get; }
+
+        public string[] Paths() { return _paths.ToArray(); }
+
+        public void Clear() { _paths.Clear(); }
+
+        public void Dispose() { _listener.Close(); }
+    }
+}
