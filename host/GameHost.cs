@@ -17,6 +17,8 @@ public static class GameHost
 
     public static void Start(bool editor)
     {
+        // The game's own Console input is empty, as in Unity.
+        Console.SetIn(TextReader.Null);
         Scenes.Register();
         Prefabs.Register();
         Scenes.InstallDeviceFiles();

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// The prefab table: each prefab the code loads, as a GameObject carrying the project component it
 /// needs.
 /// </summary>
-public static class Prefabs
+public static partial class Prefabs
 {
     static readonly Regex ButtonHandler = new Regex("(Click|Clicked|Cliked|Pressed|Handler)$|^BtClick|^btn.*Click$");
 
@@ -46,8 +46,29 @@ public static class Prefabs
         { PopUpManager.PopUpType.LooseShopPanelIOS, typeof(UILooseShopPanelIOS) },
     };
 
+    /// <summary>Children a panel's code finds by name, by panel name (filled by the areas' Register parts).</summary>
+    static readonly Dictionary<string, string[]> PanelChildren = new Dictionary<string, string[]>();
+
+    /// <summary>What else a panel prefab holds, by panel name (filled by the areas' Register parts).</summary>
+    static readonly Dictionary<string, Action<GameObject>> PanelSetup = new Dictionary<string, Action<GameObject>>();
+
+    static partial void RegisterMenu();
+    static partial void RegisterGame();
+    static partial void RegisterShop();
+    static partial void RegisterInfo();
+    static partial void RegisterRewards();
+    static partial void RegisterSocial();
+    static partial void RegisterEditor();
+
     public static void Register()
     {
+        RegisterMenu();
+        RegisterGame();
+        RegisterShop();
+        RegisterInfo();
+        RegisterRewards();
+        RegisterSocial();
+        RegisterEditor();
         EngineLoop.RegisterPrefab("PopUpManager", () => Manager<PopUpManager>(
             Enum.GetValues(typeof(PopUpManager.PopUpType)).Cast<PopUpManager.PopUpType>()
                 .Select(type => Panel(type.ToString(), PopUps.ContainsKey(type) ? PopUps[type] : null)).ToArray()));
@@ -76,9 +97,11 @@ public static class Prefabs
     public static GameObject Panel(string name, Type component, params string[] children)
     {
         var panel = new GameObject(name);
+        // Saved hidden, as the managers show one panel at a time.
+        panel.SetActive(false);
         panel.AddComponent<Canvas>();
         panel.AddComponent<GraphicRaycaster>();
-        foreach (string child in children)
+        foreach (string child in children.Concat(PanelChildren.ContainsKey(name) ? PanelChildren[name] : new string[0]))
         {
             Child(panel, child);
         }
@@ -87,6 +110,10 @@ public static class Prefabs
             return panel;
         }
         var behaviour = (MonoBehaviour)panel.AddComponent(component);
+        if (PanelSetup.ContainsKey(name))
+        {
+            PanelSetup[name](panel);
+        }
         foreach (MethodInfo method in component.GetMethods(BindingFlags.Public | BindingFlags.Instance))
         {
             if (method.ReturnType == typeof(void) && method.GetParameters().Length == 0 && ButtonHandler.IsMatch(method.Name)
@@ -99,7 +126,7 @@ public static class Prefabs
         return panel;
     }
 
-    static GameObject Child(GameObject parent, string path)
+    public static GameObject Child(GameObject parent, string path)
     {
         Transform at = parent.transform;
         foreach (string name in path.Split('/'))

@@ -9,10 +9,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        // The host reads the player's commands; the game's own Console input is empty, as in Unity.
+        // The host reads the player's commands; GameHost.Start empties the game's own Console input.
         TextReader commands = Console.In;
-        Console.SetIn(TextReader.Null);
-
         GameHost.Start(Array.IndexOf(args, "--editor") >= 0);
         string line;
         while (!UnityEngine.EngineLoop.QuitRequested && (line = commands.ReadLine()) != null)

@@ -242,6 +242,15 @@ namespace UnityEngine
                             GameObject child = NewChild(component, field.Name);
                             field.SetValue(component, typeof(Transform).IsAssignableFrom(fieldType) ? child.transform : child.AddComponent(fieldType));
                         }
+                        else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
+                        {
+                            // Serialized arrays and lists are empty, never null.
+                            field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                        }
+                        else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                        {
+                            field.SetValue(component, Activator.CreateInstance(fieldType));
+                        }
                         else if (IsSerializableClass(fieldType))
                         {
                             // Unity never leaves a serialized [Serializable] class (an event, say) null.

@@ -1,0 +1,39 @@
+namespace Game.Tests
+{
+    using System.IO;
+    using System.Linq;
+    using UnityEngine;
+    using Xunit;
+
+    public class StartTests
+    {
+        static string Screen()
+        {
+            var output = new StringWriter();
+            GameHost.PrintScreen(output);
+            return output.ToString();
+        }
+
+        [Fact]
+        public void StartReachesTheMainMenuAndASecondStartLoadsTheSavedProfile()
+        {
+            string folder = TestGame.Fresh();
+            GameHost.Start(false);
+
+            Assert.Contains("panel MainMenu", Screen());
+            Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
+            Assert.True(ZumaLoadManager.showIntro);
+            Assert.True(File.Exists(Path.Combine(folder, "Global.json")));
+            SingletonGameObject<Profile>.Instance.GameSessionContainer.Gold = 77;
+            SingletonGameObject<Profile>.Instance.Save();
+
+            TestGame.Restart(folder);
+            GameHost.Start(false);
+
+            Assert.Contains("panel MainMenu", Screen());
+            Assert.False(ZumaLoadManager.showIntro);
+            Assert.False(SingletonGameObject<Profile>.Instance.GameDataContainer.IsFirstGameLaunch);
+            Assert.Equal(77, SingletonGameObject<Profile>.Instance.GameSessionContainer.Gold);
+        }
+    }
+}

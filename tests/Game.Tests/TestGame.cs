@@ -1,0 +1,46 @@
+namespace Game.Tests
+{
+    using System;
+    using System.IO;
+    using System.Reflection;
+    using UnityEngine;
+
+    /// <summary>
+    /// The engine's state is global: each test starts from a fresh engine, a fresh data folder and
+    /// no plain singletons.
+    /// </summary>
+    public static class TestGame
+    {
+        /// <summary>A new empty device; returns its persistent data folder.</summary>
+        public static string Fresh()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Restart(folder);
+            return folder;
+        }
+
+        /// <summary>The game ends and starts again on the same data folder.</summary>
+        public static void Restart(string folder)
+        {
+            EngineLoop.Reset();
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
+            foreach (Type type in typeof(Profile).Assembly.GetTypes())
+            {
+                Type baseType = type.BaseType;
+                if (baseType != null && baseType.IsGenericType && baseType.GetGenericTypeDefinition() == typeof(Singleton<>))
+                {
+                    baseType.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+            }
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.RunFrame();
+            }
+        }
+    }
+}
