@@ -123,6 +123,15 @@ public static partial class Prefabs
                 UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), behaviour, method));
             }
         }
+        // The game's buttons carry a UIButton (SetClickAction) and a label child named "Text" (SetText).
+        foreach (Button button in panel.GetComponentsInChildren<Button>(true))
+        {
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, button.gameObject.AddComponent<UIButton>().OnClick);
+            if (button.transform.Find(UnityUIExtensions.textObjectName) == null)
+            {
+                Child(button.gameObject, UnityUIExtensions.textObjectName).AddComponent<Text>();
+            }
+        }
         return panel;
     }
 

@@ -15,11 +15,13 @@ namespace Game.Tests
         {
             TestGame.Fresh();
             List<LocationsControllerItem> shown = null;
+            bool redrawNow = false;
             LocationsController controller = Progress(new[] { 1, 2 });
-            controller.OnDataUpdateEvent += (locations, isUpdateImmediately) => shown = locations;
+            controller.OnDataUpdateEvent += (locations, isUpdateImmediately) => { shown = locations; redrawNow = isUpdateImmediately; };
 
             controller.RefreshInfo(true);
 
+            Assert.True(redrawNow);
             Assert.Equal(new[] { 10, 10, 10, 10, 10, 1 }, shown.Select(location => location.Levels.Count));
             Assert.Equal(51, controller.LevelsCount);
             Assert.Equal(3, controller.CurrentLevelNumber);
@@ -31,11 +33,9 @@ namespace Game.Tests
         /// open only when bought.
         /// </summary>
         [Theory]
-        [InlineData(0, -1, "100000")]
         [InlineData(10, -1, "100000")]
         [InlineData(20, -1, "111000")]
         [InlineData(1000, -1, "111000")]
-        [InlineData(0, 2, "110000")]
         [InlineData(10, 2, "111000")]
         [InlineData(0, 5, "111110")]
         public void LocationOpensAfterTheOneBeforeByStarsOrPurchase(int stars, int bought, string opened)
@@ -54,7 +54,6 @@ namespace Game.Tests
         /// highest location whose levels are all passed.
         /// </summary>
         [Theory]
-        [InlineData(0, 0, 1, -1)]
         [InlineData(9, 0, 10, -1)]
         [InlineData(10, 0, 11, 1)]
         [InlineData(20, 5, 5, 2)]

@@ -17,12 +17,15 @@ namespace Game.Tests
             Assert.Equal(text, key.Translate());
         }
 
+        /// <summary>
+        /// On the main menu of a started game; the device is offline, so the store is not asked and
+        /// the player is told so.
+        /// </summary>
         [Fact]
         public void PurchaseEndsUnpaidAndGrantsNothing()
         {
             TestGame.Fresh();
-            Prefabs.Register();
-            Profile.Instance.Load();
+            GameHost.Start(false);
             Profile.Instance.GameSessionContainer.Gold = 40;
             var credited = new List<IAPInfo>();
             var results = new List<IAPStoreBase.PurchaseResultType>();
