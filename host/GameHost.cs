@@ -61,6 +61,9 @@ public static class GameHost
             case "drag":
                 Drag(words.Length > 1 ? words[1] : string.Empty, Number(words, 2), Number(words, 3), output);
                 break;
+            case "input":
+                TypeIn(words.Length > 1 ? words[1] : string.Empty, string.Join(" ", words.Skip(2)), output);
+                break;
             case "key":
                 KeyCode key;
                 if (words.Length > 1 && Enum.TryParse(words[1], true, out key))
@@ -73,7 +76,7 @@ public static class GameHost
                 }
                 break;
             default:
-                output.WriteLine("commands: tap NAME, touch X Y, drag NAME DX DY, key NAME, frames N, screen, quit");
+                output.WriteLine("commands: tap NAME, touch X Y, drag NAME DX DY, input NAME TEXT, key NAME, frames N, screen, quit");
                 return true;
         }
         RunFrames(FramesPerCommand);
@@ -110,7 +113,36 @@ public static class GameHost
         }
         foreach (IPointerClickHandler handler in handlers)
         {
-            handler.OnPointerClick(new PointerEventData(null) { position = target.transform.position });
+            try
+            {
+                handler.OnPointerClick(new PointerEventData(null) { position = target.transform.position });
+            }
+            catch (Exception e)
+            {
+                // Logged, and the game goes on, as with Unity's event system.
+                Debug.LogException(e);
+            }
+        }
+    }
+
+    /// <summary>Types the text into the input field so named and ends the edit, or sets the slider so named.</summary>
+    static void TypeIn(string name, string text, TextWriter output)
+    {
+        GameObject target = FindActive(name);
+        InputField field = target == null ? null : target.GetComponent<InputField>();
+        Slider slider = target == null ? null : target.GetComponent<Slider>();
+        if (field != null)
+        {
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+        }
+        else if (slider != null)
+        {
+            slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+        }
+        else
+        {
+            output.WriteLine("nothing to type in: " + name);
         }
     }
 

@@ -150,7 +150,7 @@ public class UIMapLevelButton : MonoBehaviour {
     public void OnLevelButtonPressed() {
 		// UmengLock must parse as an integer or this throws; levels past it only show the unlock
 		// popup.
-		if (_levelNumber > int.Parse(SKGamehelp.UmengLock))
+		if (LevelNumber > int.Parse(SKGamehelp.UmengLock))
         {
             SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.OpenLocation, true);
             return;

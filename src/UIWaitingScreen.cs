@@ -59,10 +59,11 @@ public class UIWaitingScreen : MonoBehaviour
         BackgroundImageComponent.enabled = true;
         _spinner.SetActive(true);
 
-        // The callback runs after background and spinner are visible, then is cleared so it fires
-        // only once.
-        _onScreenshotSetedCallback.SafeInvoke();
+        // The callback runs after background and spinner are visible. It is cleared first so it
+        // fires only once, and a callback it sets itself (a nested Activate) is kept.
+        Action callback = _onScreenshotSetedCallback;
         _onScreenshotSetedCallback = null;
+        callback.SafeInvoke();
     }
 
     #endregion

@@ -63,7 +63,7 @@ namespace Game.Tests
             Assert.Equal(50, prices.Prices[BonusType.Minefield]);
             Assert.Equal(50, prices.LocationPrice);
             Assert.Equal(new[] { 10, 25, 45, 70, 100, 130 }, prices.StarBonusPricesList);
-            Assert.Equal(new[] { 0 }, Balance.Instance.GetContainer<LocationsDataContainer>().UnlockLocationsStarsSettingsList);
+            Assert.Equal(new[] { 0, 20, 45, 70, 95, 120 }, Balance.Instance.GetContainer<LocationsDataContainer>().UnlockLocationsStarsSettingsList);
         }
 
         /// <summary>

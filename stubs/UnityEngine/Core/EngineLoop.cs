@@ -72,6 +72,27 @@ namespace UnityEngine
             }
         }
 
+        // Nothing is drawn, but a camera's image effects get their OnRenderImage, as each frame in Unity.
+        private static void Render()
+        {
+            foreach (MonoBehaviour script in s_Scripts.ToArray())
+            {
+                if (!IsLive(script) || !script.m_Started || !script.enabled) continue;
+                Camera camera = script.GetComponent<Camera>();
+                if (camera == null || !camera.enabled) continue;
+                MethodInfo method = script.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+                if (method == null) continue;
+                try
+                {
+                    method.Invoke(script, BindingFlags.DoNotWrapExceptions, null, new object[] { new RenderTexture(Screen.width, Screen.height, 24, RenderTextureFormat.ARGB32), null }, null);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
         public static void RunFrame()
         {
             foreach (AsyncOperation op in s_NextFrame) op.isDone = true;
@@ -103,6 +124,7 @@ namespace UnityEngine
             {
                 if (IsLive(script) && script.m_Started) Call(script, "LateUpdate", null);
             }
+            Render();
             RunCoroutines(true);
 
             DestroyMarked();
