@@ -89,6 +89,8 @@ public static class GameHost
         {
             Application.Quit();
         }
+        // As the player closes, every object is destroyed (OnDisable, OnDestroy).
+        EngineLoop.Reset();
     }
 
     static float Number(string[] words, int index)

@@ -59,6 +59,7 @@ public static partial class Prefabs
     static partial void RegisterRewards();
     static partial void RegisterSocial();
     static partial void RegisterEditor();
+    static partial void RegisterPlay();
 
     public static void Register()
     {
@@ -69,6 +70,7 @@ public static partial class Prefabs
         RegisterRewards();
         RegisterSocial();
         RegisterEditor();
+        RegisterPlay();
         EngineLoop.RegisterPrefab("PopUpManager", () => Manager<PopUpManager>(
             Enum.GetValues(typeof(PopUpManager.PopUpType)).Cast<PopUpManager.PopUpType>()
                 .Select(type => Panel(type.ToString(), PopUps.ContainsKey(type) ? PopUps[type] : null)).ToArray()));

@@ -17,6 +17,7 @@ public static class Scenes
             MainCamera();
             new GameObject("GameLauncher").AddComponent<GameLauncher>();
             new GameObject("nativeJNI").AddComponent<nativeJNI>();
+            new GameObject("UmengManager").AddComponent<UmengManager>();
         });
         EngineLoop.RegisterScene(ScenesHelper.MainMenuSceneName, () =>
         {
@@ -26,32 +27,38 @@ public static class Scenes
         });
         EngineLoop.RegisterScene(ScenesHelper.GameSceneName, () =>
         {
-            MainCamera();
+            Camera camera = MainCamera().GetComponent<Camera>();
+            // The level's world is in pixels, 1024 x 768 around the centre: its whole width is in view.
+            camera.orthographicSize = 512f / camera.aspect;
+            camera.gameObject.AddComponent<RadialBlurEffect>().PixelOrNothingMaterial = new Material();
             new GameObject("GameSceneLauncher").AddComponent<GameSceneLauncher>();
             new GameObject("backKeyCode").AddComponent<backKeyCode>();
         });
         EngineLoop.RegisterScene(ScenesHelper.ComicsSceneName, () =>
         {
             MainCamera();
-            new GameObject("Comics").AddComponent<DragComics>();
+            Prefabs.Comics();
         });
         EngineLoop.RegisterScene(ScenesHelper.IntroSceneName, () =>
         {
             MainCamera();
-            new GameObject("Intro").AddComponent<StartVideoIntro>();
+            var intro = new GameObject("Intro").AddComponent<StartVideoIntro>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(intro.BtnSkip.AddComponent<UnityEngine.UI.Button>().onClick, intro.OnSkipVideoButtonCliked);
         });
         EngineLoop.RegisterScene(ScenesHelper.CreditsSceneName, () =>
         {
-            MainCamera();
-            new GameObject("Credits").AddComponent<CreditsLauncher>();
+            Prefabs.Credits(MainCamera().GetComponent<Camera>());
         });
         EngineLoop.RegisterScene(EditorSceneName, () =>
         {
-            new GameObject("Editor").AddComponent<SRootMainGameEditor>();
+            Prefabs.EditorRoot(MainCamera().GetComponent<Camera>());
         });
         EngineLoop.RegisterScene("GameTest", () =>
         {
-            MainCamera();
+            // The Game scene's camera, with SGameTest in place of its launcher.
+            Camera camera = MainCamera().GetComponent<Camera>();
+            camera.orthographicSize = 512f / camera.aspect;
+            camera.gameObject.AddComponent<RadialBlurEffect>().PixelOrNothingMaterial = new Material();
             new GameObject("GameTest").AddComponent<SGameTest>();
         });
         EngineLoop.RegisterScene("ClearScene", () => { });

@@ -316,7 +316,7 @@ public class AudioControllerDalrivio : Singleton<AudioControllerDalrivio> {
 	/// Menu music starts for the main menu and the company panel; other panels keep whatever is
 	/// playing.
 	/// </summary>
-	void OnFrontendOpened(UIFrontendManager.FrontendPanelType? Type) {
+	public void OnFrontendOpened(UIFrontendManager.FrontendPanelType? Type) {
         if (Type.HasValue)
         {
 			switch (Type.Value) {

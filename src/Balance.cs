@@ -86,6 +86,7 @@ public class Balance : StorageHandler<Balance>
         AddDataContainer(new IAPDataBalanceContainer());
         AddDataContainer(new BonusGameDataBalanceContainer());
         AddDataContainer(new BonusPriceDataBalanceContainer());	
+        AddDataContainer(new FacebookDataBalanceContainer());
 		AddDataContainer(new ScoreBalanceSettingsEditorDataContainer());
 		AddDataContainer(new LifeSettingsEditorDataContainer());
 

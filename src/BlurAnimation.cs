@@ -14,7 +14,7 @@ public class BlurAnimation : MonoBehaviour
 
     BlurCamera _blurEffect;
 
-    DateTime _lastTickTime;
+    float _lastTickTime;
 
     public Action<BlurAnimation> EventAnimationStarted;
     public Action<BlurAnimation> EventAnimationFinished;
@@ -63,7 +63,7 @@ public class BlurAnimation : MonoBehaviour
         _blurEffect.IsDisableBlur = false;
         _blurEffect.enabled = true;
 
-        _lastTickTime = DateTime.Now;
+        _lastTickTime = Time.realtimeSinceStartup;
 
         EventAnimationStarted.SafeInvoke(this);
     }
@@ -72,10 +72,10 @@ public class BlurAnimation : MonoBehaviour
     {
         if(_notAnimate) return;
 
-        // Uses wall-clock time rather than Time.deltaTime, so the animation still runs when
+        // Uses real time rather than Time.deltaTime, so the animation still runs when
         // timeScale is 0.
-        _time += (float)(DateTime.Now - _lastTickTime).TotalSeconds;
-        _lastTickTime = DateTime.Now;
+        _time += Time.realtimeSinceStartup - _lastTickTime;
+        _lastTickTime = Time.realtimeSinceStartup;
 
         // Clamped so the last frame applies exactly full or zero blur. When the fade-out ends,
         // BlurCamera turns itself off after its next render.

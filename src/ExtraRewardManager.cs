@@ -204,9 +204,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
 
             comicRewardID = item.RewardId;
 
-            // AddReward looks up the reward by LastOpenedComics()*10 rather than lvl, and takes
-            // its count from that entry while taking the type from comicRewardID set just above.
-            AddReward();
+            AddReward(lvl);
             ComicRewartStr = TYPE_NAME[comicRewardID] + item.RewardNum;
             isShowComicReward = true;
         }
@@ -309,21 +307,14 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
     }
 
     /// <summary>
-    /// Key is the chapter index times ten. For example, chapter 3 uses entry 30, and a negative
-    /// index is treated as chapter 1, which gives entry 10. The indexer throws KeyNotFoundException
-    /// if the table lacks that key.
+    /// Key is the chapter's last level, the chapter index times ten: chapter 3 uses entry 30. The
+    /// indexer throws KeyNotFoundException if the table lacks that key.
     /// </summary>
-    public void AddReward()
+    public void AddReward(int lvl)
     {
         RewardItem item;
         var profile = SingletonGameObject<Profile>.Instance;
         var dataContainer = profile.GameSessionContainer;
-        int lvl = SingletonGameObject<LocationsController>.Instance.LastOpenedComics();
-        if (lvl < 0)
-        {
-            lvl = 1;
-        }
-        lvl = lvl * 10;
         item = _comicRewardDic[lvl];
         switch (comicRewardID)
         {
@@ -362,7 +353,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
         {
             PlayerPrefs.SetInt("RewardVideo", 0);
             int lvl =  SingletonGameObject<LocationsController>.Instance.LastOpenedComics() * 10;
-            AddReward();
+            AddReward(lvl);
             isFinishVideo = false;
             SingletonGameObject<PopUpManager>.Instance.SetActiveOneButtonPopUp("恭喜您获得章节解锁奖励:\n" + ComicRewartStr, () =>
             {

@@ -624,7 +624,11 @@ public static class FacebookSessionHelper
 
     private static IFacebookBinder CreateCurrentFacebookBinder()
     {
+#if UNITY_ANDROID && !UNITY_EDITOR
 		return new FacebookAndroid();
+#else
+		return FacebookStandalone.Instance;
+#endif
     }
 
 	private enum IconType

@@ -4,7 +4,7 @@ public class MainMenuSceneLauncher : MonoBehaviour
 {
     private void Start()
     {
-        if (SingletonGameObject<UIFrontendManager>.IsInitialized)
+        if (SingletonGameObject<UIHUDManager>.IsInitialized)
         {
             SingletonGameObject<UIHUDManager>.Instance.Deactivate();
         }

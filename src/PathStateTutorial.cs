@@ -230,7 +230,7 @@ public abstract class PathStateTutorial : PathState
         }
 
         PotentialGroup potGroup= new PotentialGroup();
-        for (int i = 0; i < group.Count; i++)
+        for (int i = 0; i < group.Count - 1; i++)
         {
             potGroup.FirstElement = i;
             if (group[i].Color == groupType)

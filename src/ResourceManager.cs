@@ -147,7 +147,7 @@ public static class ResourceManager {
 		if (Resources.Contains(key)) {
             Debug.Log("key = " + key);
             Debug.Log("Resources[key] = " + Resources[key]);
-            callback.SafeInvoke((Texture2D)Resources[key]);
+            callback.SafeInvoke(Resources[key] as Texture2D ?? ((Sprite)Resources[key]).texture);
 			yield break;
 		}
 		// Same flow as the sprite version, but it caches the Texture2D itself.

@@ -15,6 +15,7 @@ public class SGameTest : MonoBehaviour {
         if(TestLevelInfo.LevelInfo != null)
         {
             _gameLogicManager = Singleton<GameLogicManager>.Instance;
+            SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel = TestLevelInfo.LevelInfo;
             _gameLogicManager.Init(TestLevelInfo.LevelInfo);
             // Clearing the event first drops earlier handlers, so the test only pauses on game end
             // and does not run the normal end flow.

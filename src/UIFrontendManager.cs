@@ -21,6 +21,7 @@ public class UIFrontendManager : UIPanel<UIFrontendManager>
         Canvas panelRenderer = GetPanelByType(type);
         SetActivePanel(panelRenderer);
         SingletonGameObject<PopUpManager>.Instance.LastActiveUIPannelRenderer = panelRenderer;
+        AudioControllerDalrivio.Instance.OnFrontendOpened(type);
     }
 
     /// <summary>

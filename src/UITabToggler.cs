@@ -75,7 +75,7 @@ public class UITabToggler : MonoBehaviour
             return;
         }
 
-        if (senderToggle.AssociatedTab.CurrentTabState == UITabState.Disabled)
+        if (senderToggle.AssociatedTab.CurrentTabState == UITabState.Enabled)
         {
             return;
         }

@@ -229,8 +229,10 @@ public class deadUI : MonoBehaviour,ITickable
             buyCallBack(1);
             return;
         }
-        // Too little gold opens the shop and fails the level at once.
+        // Too little gold opens the shop and fails the level at once; as when the countdown runs
+        // out, the game resumes so the level's end plays out.
         SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.Shop, true);
+        Singleton<PauseManager>.Instance.UnPauseGame();
         gM.LevelController.levelWinOrFail(false);
     }
 

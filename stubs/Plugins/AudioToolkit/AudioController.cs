@@ -1,4 +1,4 @@
-// Stand-in for the ClockStone Audio Toolkit (not on this machine): plays nothing; keeps what would be playing (until stopped) and the current music, and logs what would play.
+// Stand-in for the ClockStone Audio Toolkit (not on this machine): plays nothing; keeps what would be playing (until stopped), the current music and the category volumes, and logs what would play.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +10,7 @@ public static class AudioController
 {
     static readonly Dictionary<string, AudioItem> _items = new Dictionary<string, AudioItem>();
     static readonly List<AudioObject> _playing = new List<AudioObject>();
+    static readonly Dictionary<string, float> _categoryVolumes = new Dictionary<string, float>();
     static AudioObject _currentMusic;
 
     public static AudioItem GetAudioItem(string audioID)
@@ -71,6 +72,7 @@ public static class AudioController
 
     public static void SetCategoryVolume(string category, float volume)
     {
+        _categoryVolumes[category] = volume;
         Debug.Log("AudioController: category " + category + " volume " + volume);
     }
 
@@ -78,7 +80,8 @@ public static class AudioController
     {
         AudioObject audio = new AudioObject(audioID, category, GetAudioItem(audioID));
         _playing.Add(audio);
-        Debug.Log("AudioController: play " + audioID);
+        float volume;
+        Debug.Log("AudioController: play " + audioID + (_categoryVolumes.TryGetValue(category, out volume) && volume == 0 ? " (muted)" : string.Empty));
         return audio;
     }
 

@@ -129,7 +129,9 @@ namespace Assets.Scripts.GameLogic.Utils
 
         public float GetCurrentProgress()
         {
-            int stars = GetCurrentStarsCount();
+            // The band is read from the score itself, so a jump over several thresholds (the
+            // path bonus at the end) lands in the right band.
+            int stars = _stars.Skip(1).Count(star => Score >= star);
 
             // With three stars there is no next band to index, so progress is capped at 1.
             if (stars > 2)

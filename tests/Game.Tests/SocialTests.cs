@@ -1,0 +1,120 @@
+namespace Game.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using Xunit;
+
+    /// <summary>
+    /// Issue 21: Facebook is not reached, so every flow ends where the code sends a signed-out
+    /// player.
+    /// </summary>
+    public class SocialTests
+    {
+        static string Screen()
+        {
+            var output = new StringWriter();
+            GameHost.PrintScreen(output);
+            return output.ToString();
+        }
+
+        /// <summary>Taps the button; returns what the game logged meanwhile.</summary>
+        static string Tap(string name)
+        {
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                GameHost.Execute("tap " + name, log);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return log.ToString();
+        }
+
+        [Fact]
+        public void TheLoginSuggestPopupsLoginLeavesThePlayerSignedOutWithoutAThrow()
+        {
+            TestGame.Fresh();
+            GameHost.Start(false);
+            Localytics.Events.Clear();
+            PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.FacebookLoginSuggest);
+            TestGame.Frames(30);
+            Assert.Contains("panel FacebookLoginSuggest", Screen());
+
+            string log = Tap("OnConfirmButtonHandler");
+
+            Assert.DoesNotContain("Exception", log);
+            Assert.DoesNotContain("panel FacebookLoginSuggest", Screen());
+            Assert.Contains("tagScreen LoginFacebook", Localytics.Events);
+            Assert.False(Profile.Instance.GameDataContainer.IsFacebookSessionWasActivated);
+        }
+
+        /// <summary>
+        /// A player the caller takes as signed in, with a friend on the map at level 2, confirms the
+        /// logout: the map's friends are gone, the gold stays and the callback is told signed out.
+        /// </summary>
+        [Fact]
+        public void LogoutClearsTheMapsFriendsAndKeepsTheGold()
+        {
+            TestGame.Fresh();
+            GameHost.Start(false);
+            Tap("OnGameButtonClicked");
+            Profile.Instance.GameSessionContainer.Gold = 70;
+            FacebookMapController map = Singleton<FacebookMapController>.Instance;
+            // The session's login event: the map asks the friends cache, which the server answers.
+            map.OnFacebookLogined(true);
+            var friend = new FriendProfile(Profile.Instance, new FacebookUserInfo("Ann", "7", "https://example.invalid/ann.png")) { ID = "7" };
+            friend.GetContainer<GameSessionDataContainer>().AddScoreInfoData(new ScoreInfoDataContainer { Number = 1, Score = 100, Stars = 1 });
+            friend.GetContainer<GameSessionDataContainer>().AddScoreInfoData(new ScoreInfoDataContainer { Number = 2, Score = 100, Stars = 1 });
+            SingletonGameObject<FriendsCacheManager>.Instance.EventFriendsProfilesGeted(new List<FriendProfile> { friend });
+            Assert.Equal("https://example.invalid/ann.png", map.GetInfoForLevel(2).AvatarUri);
+            var answers = new List<bool>();
+
+            Singleton<FacebookSessionManager>.Instance.ChangeUserLoginState(answers.Add, false, true);
+            TestGame.Frames(30);
+            Assert.Contains("text _label: " + "doYouWantLogoutFromFacebook".Translate(), Screen());
+            string log = Tap("_secondButton");
+
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal(new[] { false }, answers);
+            Assert.Empty(map.Data);
+            Assert.Equal(70, Profile.Instance.GameSessionContainer.Gold);
+            Assert.False(Profile.Instance.GameDataContainer.IsFacebookSessionWasActivated);
+            Assert.Contains("panel Company", Screen());
+        }
+
+        /// <summary>
+        /// The session is never valid, so both checks ask the player to log in; declining answers
+        /// the caller "not valid".
+        /// </summary>
+        [Theory]
+        [InlineData(false, "FacebookSessionExpired")]
+        [InlineData(true, "doYouWantLoginInFacebook")]
+        public void ASessionCheckDeclinedAnswersNotValid(bool withLogin, string question)
+        {
+            TestGame.Fresh();
+            GameHost.Start(false);
+            var answers = new List<bool>();
+
+            if (withLogin)
+            {
+                Singleton<FacebookSessionManager>.Instance.CheckFacebookSessionWithAbilityLogin(answers.Add);
+            }
+            else
+            {
+                Singleton<FacebookSessionManager>.Instance.CheckFacebookSessionWithAbilityReducing(answers.Add);
+            }
+            TestGame.Frames(30);
+            Assert.Contains("text _label: " + question.Translate(), Screen());
+            Assert.Empty(answers);
+            Tap("_firstButton");
+
+            Assert.Equal(new[] { false }, answers);
+            Assert.DoesNotContain("panel TwoButtons", Screen());
+        }
+    }
+}
