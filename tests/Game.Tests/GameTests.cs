@@ -40,18 +40,6 @@ namespace Game.Tests
             get { return Singleton<LifeController>.Instance.Count; }
         }
 
-        static string Screen()
-        {
-            var output = new StringWriter();
-            GameHost.PrintScreen(output);
-            return output.ToString();
-        }
-
-        static void Do(string command)
-        {
-            GameHost.Execute(command, TextWriter.Null);
-        }
-
         static bool Shown(PopUpManager.PopUpType popUp)
         {
             return PopUps.GetPopUpRendererByType(popUp).gameObject.activeInHierarchy;
@@ -87,7 +75,7 @@ namespace Game.Tests
         /// <summary>Play, until the first wave has rolled in.</summary>
         static void Play()
         {
-            Do("tap PlayButtonClicked");
+            TestGame.Do("tap PlayButtonClicked");
             Assert.True(RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName
                 && Level.pathController != null && Path.State == PathController.PathStates.MoveForward, 1200));
         }
@@ -113,7 +101,7 @@ namespace Game.Tests
         static void Touch(MobSimple mob)
         {
             Vector3 point = Camera.main.WorldToScreenPoint(mob.CoorScreen);
-            Do("touch " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y));
+            TestGame.Do("touch " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y));
         }
 
         /// <summary>Shoots the mob, then lets the hit, the colour change and any collapse play out.</summary>
@@ -163,15 +151,15 @@ namespace Game.Tests
         public void PrePlayShowsTheGoalAndPlayStartsTheLevelThatLeftAloneIsLostForALife()
         {
             OpenLevel(level => level.Paths[0].WaveRules[0].Speed = 300);
-            string prePlay = Screen();
+            string prePlay = TestGame.Screen();
             Assert.Contains("text _levelNumText: 3", prePlay);
             Assert.Contains("text _levelGoalText: " + "general_none".Translate(), prePlay);
             Assert.Equal(5, Lives);
 
             Play();
 
-            Assert.Contains("panel Game", Screen());
-            Assert.Contains("text field: mobs ", Screen());
+            Assert.Contains("panel Game", TestGame.Screen());
+            Assert.Contains("text field: mobs ", TestGame.Screen());
             Assert.Equal(4, Lives);
             Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.LooseShopPanel), 3000));
             Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 600));
@@ -189,10 +177,10 @@ namespace Game.Tests
                 Singleton<LifeController>.Instance.SpendLife();
             }
 
-            Do("tap PlayButtonClicked");
+            TestGame.Do("tap PlayButtonClicked");
             TestGame.Frames(30);
 
-            Assert.Contains("panel RefreshLifes", Screen());
+            Assert.Contains("panel RefreshLifes", TestGame.Screen());
             Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
         }
 
@@ -216,8 +204,8 @@ namespace Game.Tests
             int score = (int)Level.ScoreController.Score;
             int best = Math.Max(score, storedScore);
             int stars = best == score ? 3 : storedStars;
-            Assert.Contains("text _scoreLabel: " + score, Screen());
-            Assert.Contains("text _bestLabel: " + best, Screen());
+            Assert.Contains("text _scoreLabel: " + score, TestGame.Screen());
+            Assert.Contains("text _bestLabel: " + best, TestGame.Screen());
             Assert.Equal(4, Lives);
             TestGame.Restart(folder);
             GameHost.Start(false);
@@ -259,26 +247,26 @@ namespace Game.Tests
             Play();
             float front = Path.Groups.Main[0].PositonInPath;
 
-            Do("tap Pause");
-            Assert.Contains("panel Pause", Screen());
+            TestGame.Do("tap Pause");
+            Assert.Contains("panel Pause", TestGame.Screen());
             Assert.Equal(front, Path.Groups.Main[0].PositonInPath);
-            Do("tap OnTogglePauseClicked");
-            Assert.DoesNotContain("panel Pause", Screen());
+            TestGame.Do("tap OnTogglePauseClicked");
+            Assert.DoesNotContain("panel Pause", TestGame.Screen());
             Assert.True(Path.Groups.Main[0].PositonInPath > front);
-            Do("tap Pause");
-            Assert.Contains("panel Pause", Screen());
-            Do("tap OnReplayClicked");
+            TestGame.Do("tap Pause");
+            Assert.Contains("panel Pause", TestGame.Screen());
+            TestGame.Do("tap OnReplayClicked");
 
-            Assert.DoesNotContain("panel Pause", Screen());
+            Assert.DoesNotContain("panel Pause", TestGame.Screen());
             Assert.Equal(3, Lives);
             Assert.Equal(0, Path.Groups.CountInWave());
             Assert.True(RunUntil(() => Path.State == PathController.PathStates.MoveForward, 1200));
 
-            Do("tap Pause");
-            Do("tap OnBackToMapClicked");
+            TestGame.Do("tap Pause");
+            TestGame.Do("tap OnBackToMapClicked");
             TestGame.Frames(60);
 
-            string map = Screen();
+            string map = TestGame.Screen();
             Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
             Assert.Contains("panel Company", map);
             Assert.DoesNotContain("panel Game", map);
@@ -301,7 +289,7 @@ namespace Game.Tests
                 level.LevelSettings.GeneralSchemaValue = 60;
             });
 
-            Assert.Contains("text _levelGoalText: " + first.Translate() + second.Translate() + "\n", Screen());
+            Assert.Contains("text _levelGoalText: " + first.Translate() + second.Translate() + "\n", TestGame.Screen());
         }
 
         /// <summary>When the time runs out, 10 caps buy 10 more seconds; with fewer the level is lost.</summary>
@@ -316,20 +304,20 @@ namespace Game.Tests
                 level.LevelSettings.GeneralSchemaValue = 2;
             });
             Session.Gold = caps;
-            Do("tap PlayButtonClicked");
+            TestGame.Do("tap PlayButtonClicked");
             Assert.True(RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Shown(PopUpManager.PopUpType.Deadui), 600));
             Assert.True(Singleton<PauseManager>.Instance.IsPausing);
 
-            Do("tap btnIapTime");
+            TestGame.Do("tap btnIapTime");
             TestGame.Frames(60);
 
             Assert.Equal(continued ? 0 : caps, Session.Gold);
             if (continued)
             {
                 Assert.True(Shown(PopUpManager.PopUpType.Pause));
-                Do("tap OnTogglePauseClicked");
+                TestGame.Do("tap OnTogglePauseClicked");
                 Assert.False(Singleton<PauseManager>.Instance.IsPausing);
-                Assert.Matches("text TextTime: 00:(10|09)", Screen());
+                Assert.Matches("text TextTime: 00:(10|09)", TestGame.Screen());
                 Assert.True(RunUntil(() => Path.State == PathController.PathStates.MoveForward, 600));
             }
             else

@@ -12,13 +12,6 @@ namespace Game.Tests
     /// </summary>
     public class InfoTests
     {
-        static string Screen()
-        {
-            var output = new StringWriter();
-            GameHost.PrintScreen(output);
-            return output.ToString();
-        }
-
         static bool Run(string command)
         {
             var output = new StringWriter();
@@ -93,7 +86,7 @@ namespace Game.Tests
             Run("tap FinishBtn");
 
             Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
-            Assert.Contains("panel Company", Screen());
+            Assert.Contains("panel Company", TestGame.Screen());
         }
 
         /// <summary>
@@ -131,7 +124,7 @@ namespace Game.Tests
             Assert.Equal(ScenesHelper.CreditsSceneName, ScenesHelper.CurrentSceneName);
 
             int touches = 0;
-            for (int i = 0; i < 40 && !Screen().Contains("panel CreditsCube"); i++)
+            for (int i = 0; i < 40 && !TestGame.Screen().Contains("panel CreditsCube"); i++)
             {
                 GameObject author = EngineLoop.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.GetComponent<BoxCollider2D>() != null);
                 if (author == null)
@@ -143,13 +136,13 @@ namespace Game.Tests
                 Run(FormattableString.Invariant($"touch {point.x} {point.y}"));
                 touches++;
             }
-            Assert.Contains("panel CreditsCube", Screen());
+            Assert.Contains("panel CreditsCube", TestGame.Screen());
             Assert.Equal(4, touches);
 
             Run("tap BackToMainMenu");
 
             Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
-            Assert.Contains("panel Company", Screen());
+            Assert.Contains("panel Company", TestGame.Screen());
         }
 
         /// <summary>
@@ -169,13 +162,13 @@ namespace Game.Tests
                 TestGame.Frames(60);
             }
             Run("tap OnSettingsButtonClicked");
-            Assert.Contains("panel " + popup, Screen());
+            Assert.Contains("panel " + popup, TestGame.Screen());
 
             Assert.True(Run("key Escape"));
             TestGame.Frames(30);
 
-            Assert.DoesNotContain("panel " + popup, Screen());
-            Assert.Contains("panel " + panel, Screen());
+            Assert.DoesNotContain("panel " + popup, TestGame.Screen());
+            Assert.Contains("panel " + panel, TestGame.Screen());
             Assert.False(EngineLoop.QuitRequested);
         }
 

@@ -15,20 +15,6 @@ namespace Game.Tests
     /// </summary>
     public class MenuTests
     {
-        static string Screen()
-        {
-            var output = new StringWriter();
-            GameHost.PrintScreen(output);
-            return output.ToString();
-        }
-
-        static void Tap(string name)
-        {
-            var output = new StringWriter();
-            GameHost.Execute("tap " + name, output);
-            Assert.Equal(string.Empty, output.ToString());
-        }
-
         /// <summary>Taps the button and returns the scenes loaded during the tap's frames.</summary>
         static List<string> TapWatchingScenes(string name)
         {
@@ -67,7 +53,7 @@ namespace Game.Tests
 
             TestGame.Restart(folder);
             GameHost.Start(false);
-            Tap("OnGameButtonClicked");
+            TestGame.Tap("OnGameButtonClicked");
         }
 
         /// <summary>
@@ -91,22 +77,22 @@ namespace Game.Tests
             GameHost.Start(false);
 
             Assert.Equal(new[] { ScenesHelper.IntroSceneName, ScenesHelper.MainMenuSceneName }, TapWatchingScenes("OnGameButtonClicked"));
-            Assert.Contains("panel Company", Screen());
+            Assert.Contains("panel Company", TestGame.Screen());
 
             TestGame.Restart(folder);
             GameHost.Start(false);
 
             Assert.Empty(TapWatchingScenes("OnGameButtonClicked"));
-            Assert.Contains("panel Company", Screen());
-            Assert.DoesNotContain("panel BonusGame", Screen());
+            Assert.Contains("panel Company", TestGame.Screen());
+            Assert.DoesNotContain("panel BonusGame", TestGame.Screen());
 
             PlayerPrefs.SetInt("EveryDay", int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd")));
             TestGame.Restart(folder);
             GameHost.Start(false);
-            Tap("OnGameButtonClicked");
+            TestGame.Tap("OnGameButtonClicked");
 
-            Assert.Contains("panel BonusGame", Screen());
-            Assert.DoesNotContain("panel Company", Screen());
+            Assert.Contains("panel BonusGame", TestGame.Screen());
+            Assert.DoesNotContain("panel Company", TestGame.Screen());
         }
 
         /// <summary>
@@ -123,7 +109,7 @@ namespace Game.Tests
             StartOnMap(passed, starsEach, boughtLocation, viewedComics: passed / 10);
 
             Assert.Equal(levels, MapLevels(2));
-            Assert.Contains("text _currentStarsCounter: " + passed * starsEach, Screen());
+            Assert.Contains("text _currentStarsCounter: " + passed * starsEach, TestGame.Screen());
         }
 
         /// <summary>
@@ -146,9 +132,9 @@ namespace Game.Tests
                 GameHost.Execute("drag MapScroll " + pan + " 0", TextWriter.Null);
             }
 
-            Tap(button);
+            TestGame.Tap(button);
 
-            string screen = Screen();
+            string screen = TestGame.Screen();
             Assert.Equal(popup == null ? 1 : 2, screen.Split('\n').Count(line => line.StartsWith("panel ")));
             if (popup != null)
             {
@@ -164,17 +150,17 @@ namespace Game.Tests
         {
             int price = Balance.Instance.GetContainer<BonusPriceDataBalanceContainer>().LocationPrice;
             StartOnMap(10, 1, gold: price + goldOverPrice, viewedComics: 1);
-            Tap("Level11");
-            Assert.Contains("panel OpenLocation", Screen());
+            TestGame.Tap("Level11");
+            Assert.Contains("panel OpenLocation", TestGame.Screen());
 
-            Tap("OnBuyButtonPressed");
+            TestGame.Tap("OnBuyButtonPressed");
 
             GameSessionDataContainer session = Profile.Instance.GameSessionContainer;
             Assert.Equal(bought ? goldOverPrice : price + goldOverPrice, session.Gold);
             Assert.Equal(bought ? 2 : -1, session.LastOpenedLocation);
             Assert.Equal(levels, MapLevels(2));
-            Assert.Contains("panel " + panel, Screen());
-            Assert.DoesNotContain("panel OpenLocation", Screen());
+            Assert.Contains("panel " + panel, TestGame.Screen());
+            Assert.DoesNotContain("panel OpenLocation", TestGame.Screen());
         }
 
         /// <summary>
@@ -191,7 +177,7 @@ namespace Game.Tests
             if (button != null)
             {
                 Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
-                Tap(button);
+                TestGame.Tap(button);
             }
 
             Assert.Equal(ScenesHelper.ComicsSceneName, ScenesHelper.CurrentSceneName);

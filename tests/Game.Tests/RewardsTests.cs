@@ -9,20 +9,6 @@ namespace Game.Tests
     /// <summary>Issue 19: the daily bonus game, the star bonus and the level rewards.</summary>
     public class RewardsTests
     {
-        static string Screen()
-        {
-            var output = new StringWriter();
-            GameHost.PrintScreen(output);
-            return output.ToString();
-        }
-
-        static void Tap(string name)
-        {
-            var output = new StringWriter();
-            GameHost.Execute("tap " + name, output);
-            Assert.Equal(string.Empty, output.ToString());
-        }
-
         /// <summary>Seeds the engine's random numbers so that the next Random.Range(0, 100f) falls in [low, high).</summary>
         static void NextRollBetween(float low, float high)
         {
@@ -59,23 +45,23 @@ namespace Game.Tests
             PlayerPrefs.SetInt("EveryDay", Yesterday());
             int gold = Profile.Instance.GameSessionContainer.Gold, lives = Singleton<LifeController>.Instance.Count;
 
-            Tap("OnGameButtonClicked");
-            Assert.Contains("panel BonusGame", Screen());
+            TestGame.Tap("OnGameButtonClicked");
+            Assert.Contains("panel BonusGame", TestGame.Screen());
             NextRollBetween(55f, 65f);
-            Tap("Box2");
+            TestGame.Tap("Box2");
             GameHost.RunFrames(120);
-            Tap("OnGameButtonClicked");
+            TestGame.Tap("OnGameButtonClicked");
 
-            Assert.Contains("panel Company", Screen());
-            Assert.DoesNotContain("panel BonusGame", Screen());
+            Assert.Contains("panel Company", TestGame.Screen());
+            Assert.DoesNotContain("panel BonusGame", TestGame.Screen());
             Assert.Contains(Localytics.Events, e => e.StartsWith("tagEventWithAttributes daily_bonus_aquired {days_from_first_launch=0,"));
             TestGame.Restart(folder);
             GameHost.Start(false);
             Assert.Equal(gold + 30, Profile.Instance.GameSessionContainer.Gold);
             Assert.Equal(lives, Singleton<LifeController>.Instance.Count);
-            Tap("OnGameButtonClicked");
-            Assert.DoesNotContain("panel BonusGame", Screen());
-            Assert.Contains("panel Company", Screen());
+            TestGame.Tap("OnGameButtonClicked");
+            Assert.DoesNotContain("panel BonusGame", TestGame.Screen());
+            Assert.Contains("panel Company", TestGame.Screen());
         }
 
         /// <summary>
@@ -95,14 +81,14 @@ namespace Game.Tests
             TestGame.Frames(30);
 
             NextRollBetween(low, high);
-            Tap("Box1");
+            TestGame.Tap("Box1");
             Assert.Equal(shown, GameHost.FindActive("Box1").transform.Find("_placeForPrize").GetChild(0).Find("Count").GetComponent<UnityEngine.UI.Text>().text);
-            Tap("Box3");
+            TestGame.Tap("Box3");
 
             Assert.Equal(goldBefore + gold, Profile.Instance.GameSessionContainer.Gold);
             Assert.Equal(livesBefore + lives, Singleton<LifeController>.Instance.Count);
             GameHost.RunFrames(120);
-            Assert.Equal(3, Screen().Split('\n').Count(line => line.StartsWith("text Count: +")));
+            Assert.Equal(3, TestGame.Screen().Split('\n').Count(line => line.StartsWith("text Count: +")));
         }
 
         /// <summary>
@@ -115,20 +101,20 @@ namespace Game.Tests
             TestGame.Fresh();
             GameHost.Start(false);
             Profile.Instance.GameSessionContainer.Stars = 10;
-            Tap("OnGameButtonClicked");
+            TestGame.Tap("OnGameButtonClicked");
             int bonuses = Profile.Instance.GameSessionContainer.BonusesList.Values.Sum();
 
-            Tap("LeaderboardsButton");
-            Assert.Contains("panel GetReward", Screen());
-            Tap("OnCloseButtonClicked");
+            TestGame.Tap("LeaderboardsButton");
+            Assert.Contains("panel GetReward", TestGame.Screen());
+            TestGame.Tap("OnCloseButtonClicked");
 
             Assert.Equal(1, Profile.Instance.GameSessionContainer.LastUsedStarBonus);
             Assert.Equal(bonuses + 1, Profile.Instance.GameSessionContainer.BonusesList.Values.Sum());
             Assert.Contains(Localytics.Events, e => e.StartsWith("tagEventWithAttributes stars_bonus_aquired ") && e.EndsWith("max_level=1,star_needed=10}"));
             GameHost.RunFrames(60);
-            Tap("LeaderboardsButton");
-            Assert.Contains("panel BonusStar", Screen());
-            Assert.Contains("text _targetStarsCounter: 25", Screen());
+            TestGame.Tap("LeaderboardsButton");
+            Assert.Contains("panel BonusStar", TestGame.Screen());
+            Assert.Contains("text _targetStarsCounter: 25", TestGame.Screen());
         }
 
         /// <summary>
@@ -166,7 +152,7 @@ namespace Game.Tests
             TestGame.Frames(30);
 
             Assert.Equal(goldBefore + gold, session.Gold);
-            Assert.Equal(gold > 0, Screen().Contains("获得奖励  瓶盖 X10"));
+            Assert.Equal(gold > 0, TestGame.Screen().Contains("获得奖励  瓶盖 X10"));
         }
 
         /// <summary>
@@ -196,7 +182,7 @@ namespace Game.Tests
             PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.Win);
             TestGame.Frames(30);
 
-            Assert.Contains("获得奖励  生命 X2", Screen());
+            Assert.Contains("获得奖励  生命 X2", TestGame.Screen());
             Assert.Equal(lives + 2, session.CurrentLifesCountDataContainer.CurrentLifesCount);
             Assert.Equal(gold, session.Gold);
         }

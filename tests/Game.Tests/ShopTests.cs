@@ -38,20 +38,8 @@ namespace Game.Tests
         {
             string folder = Fresh();
             GameHost.Start(false);
-            Do("tap OnGameButtonClicked");
+            TestGame.Do("tap OnGameButtonClicked");
             return folder;
-        }
-
-        static void Do(string command)
-        {
-            GameHost.Execute(command, TextWriter.Null);
-        }
-
-        static string Screen()
-        {
-            var output = new StringWriter();
-            GameHost.PrintScreen(output);
-            return output.ToString();
         }
 
         static GameSessionDataContainer Session
@@ -71,29 +59,29 @@ namespace Game.Tests
         {
             TestGame.Restart(folder);
             GameHost.Start(false);
-            Do("tap OnGameButtonClicked");
+            TestGame.Do("tap OnGameButtonClicked");
         }
 
         [Fact]
         public void ALevelStartSpendsALifeThatTheTimerBringsBackAfterARestart()
         {
             string folder = OnTheMap();
-            Do("tap Level1");
-            Do("tap PlayButtonClicked");
+            TestGame.Do("tap Level1");
+            TestGame.Do("tap PlayButtonClicked");
             TestGame.Frames(60);
-            Do("tap Pause");
-            Do("tap OnBackToMapClicked");
+            TestGame.Do("tap Pause");
+            TestGame.Do("tap OnBackToMapClicked");
             TestGame.Frames(60);
 
-            Assert.Contains("text _lifes: 4", Screen());
-            Assert.Contains("text _timer: 07:5", Screen());
+            Assert.Contains("text _lifes: 4", TestGame.Screen());
+            Assert.Contains("text _timer: 07:5", TestGame.Screen());
             // The back key on the map saves the profile and quits.
-            Do("key Escape");
+            TestGame.Do("key Escape");
             Assert.True(EngineLoop.QuitRequested);
             PassSeconds(481);
             Restart(folder);
 
-            Assert.Contains("text _lifes: 5", Screen());
+            Assert.Contains("text _lifes: 5", TestGame.Screen());
             Assert.Equal("-1", PlayerPrefs.GetString("lifestartpoint"));
         }
 
@@ -156,32 +144,32 @@ namespace Game.Tests
                 LifeController.Instance.SpendLife();
             }
             Session.Gold = gold;
-            Do("tap Level1");
-            Do("tap PlayButtonClicked");
-            Assert.Contains("panel RefreshLifes", Screen());
+            TestGame.Do("tap Level1");
+            TestGame.Do("tap PlayButtonClicked");
+            Assert.Contains("panel RefreshLifes", TestGame.Screen());
 
-            Do("tap OnRefreshButtonHandler");
+            TestGame.Do("tap OnRefreshButtonHandler");
 
             Assert.Equal(goldAfter, Session.Gold);
             Assert.Equal(lives, LifeController.Instance.Count);
-            Assert.DoesNotContain("panel RefreshLifes", Screen());
-            Assert.Equal(lives == 0, Screen().Contains("panel Shop"));
+            Assert.DoesNotContain("panel RefreshLifes", TestGame.Screen());
+            Assert.Equal(lives == 0, TestGame.Screen().Contains("panel Shop"));
         }
 
         [Fact]
         public void TheShopOpensFromTheMapWithThePacksOfTheShopCache()
         {
             OnTheMap();
-            Do("tap OnStoreButtonClicked");
+            TestGame.Do("tap OnStoreButtonClicked");
 
-            Assert.Contains("panel Shop", Screen());
+            Assert.Contains("panel Shop", TestGame.Screen());
             foreach (int pack in new[] { 1, 2, 3, 7, 8, 12 })
             {
                 Assert.NotNull(GameHost.FindActive("Pack" + pack));
             }
-            Do("tap TabCoins");
+            TestGame.Do("tap TabCoins");
             Assert.Null(GameHost.FindActive("Pack1"));
-            string screen = Screen();
+            string screen = TestGame.Screen();
             foreach (string price in new[] { "2 元购买", "4 元购买", "8 元购买", "12 元购买" })
             {
                 Assert.Contains("text _priceTitle: " + price, screen);
@@ -204,19 +192,19 @@ namespace Game.Tests
             }
             SingletonGameObject<LocationsController>.Instance.RefreshInfo(true);
             Session.Gold = gold;
-            Do("tap OnStoreButtonClicked");
+            TestGame.Do("tap OnStoreButtonClicked");
 
-            Do("tap Pack3");
+            TestGame.Do("tap Pack3");
 
             Assert.Equal(gold, Session.Gold);
-            Assert.Equal(enough, Screen().Contains("panel TwoButtons"));
+            Assert.Equal(enough, TestGame.Screen().Contains("panel TwoButtons"));
             Assert.Equal(!enough, GameHost.FindActive("Coins1") != null);
             if (enough)
             {
-                Assert.Contains("Minefield : 1", Screen());
-                Do("tap _secondButton");
+                Assert.Contains("Minefield : 1", TestGame.Screen());
+                TestGame.Do("tap _secondButton");
                 Assert.Equal(gold - 3, Session.Gold);
-                Assert.Contains("bonusPurchaseSuccess".Translate(), Screen());
+                Assert.Contains("bonusPurchaseSuccess".Translate(), TestGame.Screen());
             }
             Assert.Equal(enough ? 1 : 0, Session.BonusesList[BonusType.Minefield]);
         }
@@ -228,10 +216,10 @@ namespace Game.Tests
         public void APaidPackStaysUnpaid(string tab, string pack)
         {
             OnTheMap();
-            Do("tap OnStoreButtonClicked");
-            Do("tap " + tab);
+            TestGame.Do("tap OnStoreButtonClicked");
+            TestGame.Do("tap " + tab);
 
-            Do("tap " + pack);
+            TestGame.Do("tap " + pack);
             TestGame.Frames(120);
 
             Assert.Equal(0, Session.Gold);
@@ -243,13 +231,13 @@ namespace Game.Tests
         public void AConfirmedPaymentCreditsCapsDoubledOnlyOnTheFirstPurchase()
         {
             OnTheMap();
-            Do("tap OnStoreButtonClicked");
-            Do("tap TabCoins");
+            TestGame.Do("tap OnStoreButtonClicked");
+            TestGame.Do("tap TabCoins");
 
-            Do("tap Coins1");
+            TestGame.Do("tap Coins1");
             nativeJNI.GetInstance().payCallback("1:2");
             Assert.Equal(40, Session.Gold);
-            Do("tap Coins1");
+            TestGame.Do("tap Coins1");
             nativeJNI.GetInstance().payCallback("1:2");
 
             Assert.Equal(60, Session.Gold);
@@ -267,7 +255,7 @@ namespace Game.Tests
 
             Assert.Equal(4, LifeController.Instance.Count);
             Assert.Equal(3, PlayerPrefs.GetInt(SKGamehelp.KEY_LIVES_TIMES));
-            Assert.DoesNotContain("panel AdGiftTips", Screen());
+            Assert.DoesNotContain("panel AdGiftTips", TestGame.Screen());
         }
 
         /// <summary>An ended ad gives a life or 10 caps three times a day; a new day gives three more.</summary>
@@ -298,15 +286,15 @@ namespace Game.Tests
                 TestGame.Frames(30);
                 if (i == 2)
                 {
-                    tips = Screen();
+                    tips = TestGame.Screen();
                 }
                 // The player closes the reward notice before the next video.
-                Do("tap closeView");
+                TestGame.Do("tap closeView");
             }
 
             Assert.Equal(rewarded, reward());
             Assert.Contains("text m_desc: " + string.Format("SKRemainTimes".Translate(), 0), tips);
-            Assert.DoesNotContain("panel AdGiftTips", Screen());
+            Assert.DoesNotContain("panel AdGiftTips", TestGame.Screen());
             PlayerPrefs.SetString(SKGamehelp.KEY_TIME, "2000101");
             Vungle.EndAdForTest();
             Assert.Equal(rewarded + (lives ? 1 : 10), reward());

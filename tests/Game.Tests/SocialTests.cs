@@ -11,13 +11,6 @@ namespace Game.Tests
     /// </summary>
     public class SocialTests
     {
-        static string Screen()
-        {
-            var output = new StringWriter();
-            GameHost.PrintScreen(output);
-            return output.ToString();
-        }
-
         /// <summary>Taps the button; returns what the game logged meanwhile.</summary>
         static string Tap(string name)
         {
@@ -43,12 +36,12 @@ namespace Game.Tests
             Localytics.Events.Clear();
             PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.FacebookLoginSuggest);
             TestGame.Frames(30);
-            Assert.Contains("panel FacebookLoginSuggest", Screen());
+            Assert.Contains("panel FacebookLoginSuggest", TestGame.Screen());
 
             string log = Tap("OnConfirmButtonHandler");
 
             Assert.DoesNotContain("Exception", log);
-            Assert.DoesNotContain("panel FacebookLoginSuggest", Screen());
+            Assert.DoesNotContain("panel FacebookLoginSuggest", TestGame.Screen());
             Assert.Contains("tagScreen LoginFacebook", Localytics.Events);
             Assert.False(Profile.Instance.GameDataContainer.IsFacebookSessionWasActivated);
         }
@@ -76,7 +69,7 @@ namespace Game.Tests
 
             Singleton<FacebookSessionManager>.Instance.ChangeUserLoginState(answers.Add, false, true);
             TestGame.Frames(30);
-            Assert.Contains("text _label: " + "doYouWantLogoutFromFacebook".Translate(), Screen());
+            Assert.Contains("text _label: " + "doYouWantLogoutFromFacebook".Translate(), TestGame.Screen());
             string log = Tap("_secondButton");
 
             Assert.DoesNotContain("Exception", log);
@@ -84,7 +77,7 @@ namespace Game.Tests
             Assert.Empty(map.Data);
             Assert.Equal(70, Profile.Instance.GameSessionContainer.Gold);
             Assert.False(Profile.Instance.GameDataContainer.IsFacebookSessionWasActivated);
-            Assert.Contains("panel Company", Screen());
+            Assert.Contains("panel Company", TestGame.Screen());
         }
 
         /// <summary>
@@ -109,12 +102,12 @@ namespace Game.Tests
                 Singleton<FacebookSessionManager>.Instance.CheckFacebookSessionWithAbilityReducing(answers.Add);
             }
             TestGame.Frames(30);
-            Assert.Contains("text _label: " + question.Translate(), Screen());
+            Assert.Contains("text _label: " + question.Translate(), TestGame.Screen());
             Assert.Empty(answers);
             Tap("_firstButton");
 
             Assert.Equal(new[] { false }, answers);
-            Assert.DoesNotContain("panel TwoButtons", Screen());
+            Assert.DoesNotContain("panel TwoButtons", TestGame.Screen());
         }
     }
 }

@@ -7,20 +7,13 @@ namespace Game.Tests
 
     public class StartTests
     {
-        static string Screen()
-        {
-            var output = new StringWriter();
-            GameHost.PrintScreen(output);
-            return output.ToString();
-        }
-
         [Fact]
         public void StartReachesTheMainMenuAndASecondStartLoadsTheSavedProfile()
         {
             string folder = TestGame.Fresh();
             GameHost.Start(false);
 
-            Assert.Contains("panel MainMenu", Screen());
+            Assert.Contains("panel MainMenu", TestGame.Screen());
             Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
             Assert.True(ZumaLoadManager.showIntro);
             Assert.True(File.Exists(Path.Combine(folder, "Global.json")));
@@ -30,7 +23,7 @@ namespace Game.Tests
             TestGame.Restart(folder);
             GameHost.Start(false);
 
-            Assert.Contains("panel MainMenu", Screen());
+            Assert.Contains("panel MainMenu", TestGame.Screen());
             Assert.False(ZumaLoadManager.showIntro);
             Assert.False(SingletonGameObject<Profile>.Instance.GameDataContainer.IsFirstGameLaunch);
             Assert.Equal(77, SingletonGameObject<Profile>.Instance.GameSessionContainer.Gold);

@@ -35,6 +35,28 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>What the host's `screen` prints.</summary>
+        public static string Screen()
+        {
+            var output = new StringWriter();
+            GameHost.PrintScreen(output);
+            return output.ToString();
+        }
+
+        /// <summary>A player's command, whatever the host answers.</summary>
+        public static void Do(string command)
+        {
+            GameHost.Execute(command, TextWriter.Null);
+        }
+
+        /// <summary>Taps the object so named, which must be there to tap.</summary>
+        public static void Tap(string name)
+        {
+            var output = new StringWriter();
+            GameHost.Execute("tap " + name, output);
+            Xunit.Assert.Equal(string.Empty, output.ToString());
+        }
+
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
