@@ -58,6 +58,9 @@ public static class GameHost
             case "touch":
                 EngineLoop.Touch(Number(words, 1), Number(words, 2));
                 break;
+            case "swipe":
+                EngineLoop.Swipe(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+                break;
             case "drag":
                 Drag(words.Length > 1 ? words[1] : string.Empty, Number(words, 2), Number(words, 3), output);
                 break;
@@ -76,7 +79,7 @@ public static class GameHost
                 }
                 break;
             default:
-                output.WriteLine("commands: tap NAME, touch X Y, drag NAME DX DY, input NAME TEXT, key NAME, frames N, screen, quit");
+                output.WriteLine("commands: tap NAME, touch X Y, swipe X Y DX DY, drag NAME DX DY, input NAME TEXT, key NAME, frames N, screen, quit");
                 return true;
         }
         RunFrames(FramesPerCommand);
@@ -104,9 +107,16 @@ public static class GameHost
         return EngineLoop.SceneObjects.LastOrDefault(o => o && o.activeInHierarchy && o.name == name);
     }
 
+    /// <summary>The active object so named that takes a click, else any so named.</summary>
+    static GameObject FindClickable(string name)
+    {
+        return EngineLoop.SceneObjects.LastOrDefault(o => o && o.activeInHierarchy && o.name == name && o.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().Any())
+            ?? FindActive(name);
+    }
+
     static void Tap(string name, TextWriter output)
     {
-        GameObject target = FindActive(name);
+        GameObject target = FindClickable(name);
         var handlers = target == null ? new IPointerClickHandler[0] : target.GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>().ToArray();
         if (handlers.Length == 0)
         {

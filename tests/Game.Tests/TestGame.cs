@@ -25,6 +25,8 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
+            // The editor's test-run flag lasts the process.
+            Assets.EditorGame.src.TestLevel.TestLevelInfo.IsEditorGame = false;
             foreach (Type type in typeof(Profile).Assembly.GetTypes())
             {
                 Type baseType = type.BaseType;

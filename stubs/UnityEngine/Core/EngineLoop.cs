@@ -26,7 +26,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, GameObject> s_PrefabAssets = new Dictionary<string, GameObject>();
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         private static readonly HashSet<Type> s_Filling = new HashSet<Type>();
-        private static readonly Queue<Vector2> s_Touches = new Queue<Vector2>();
+        private static readonly Queue<Vector2[]> s_Touches = new Queue<Vector2[]>();
+        // The held finger's next points.
+        private static readonly Queue<Vector2> s_Path = new Queue<Vector2>();
         private static readonly Queue<KeyCode> s_Keys = new Queue<KeyCode>();
         private static bool s_MouseHeld;
         private static KeyCode? s_KeyHeld;
@@ -58,7 +60,16 @@ namespace UnityEngine
         public static void RegisterPrefab(string path, Func<GameObject> build) { s_Prefabs[path] = build; }
 
         // The mouse (and the finger) goes down at that screen point on the next frame, up on the one after.
-        public static void Touch(float x, float y) { s_Touches.Enqueue(new Vector2(x, y)); }
+        public static void Touch(float x, float y) { s_Touches.Enqueue(new[] { new Vector2(x, y) }); }
+
+        // The finger goes down at (x, y), moves by (dx, dy) over the next frames, then lifts.
+        public static void Swipe(float x, float y, float dx, float dy)
+        {
+            const int steps = 5;
+            var path = new Vector2[steps + 1];
+            for (int i = 0; i <= steps; i++) path[i] = new Vector2(x + dx * i / steps, y + dy * i / steps);
+            s_Touches.Enqueue(path);
+        }
 
         // The key goes down on the next frame and up on the one after.
         public static void PressKey(KeyCode key) { s_Keys.Enqueue(key); }
@@ -168,6 +179,7 @@ namespace UnityEngine
             s_PrefabAssets.Clear();
             s_Filling.Clear();
             s_Touches.Clear();
+            s_Path.Clear();
             s_Keys.Clear();
             s_MouseHeld = false;
             s_KeyHeld = null;
@@ -186,17 +198,23 @@ namespace UnityEngine
         private static void StepInput()
         {
             Input.s_MouseDown = Input.s_MouseUp = false;
-            if (s_MouseHeld)
+            if (s_MouseHeld && s_Path.Count > 0)
+            {
+                Vector2 point = s_Path.Dequeue();
+                Input.s_MousePosition = new Vector3(point.x, point.y, 0f);
+            }
+            else if (s_MouseHeld)
             {
                 Input.s_MouseUp = true;
                 s_MouseHeld = false;
             }
             else if (s_Touches.Count > 0)
             {
-                Vector2 point = s_Touches.Dequeue();
-                Input.s_MousePosition = new Vector3(point.x, point.y, 0f);
+                Vector2[] path = s_Touches.Dequeue();
+                Input.s_MousePosition = new Vector3(path[0].x, path[0].y, 0f);
                 Input.s_MouseDown = true;
                 s_MouseHeld = true;
+                for (int i = 1; i < path.Length; i++) s_Path.Enqueue(path[i]);
             }
             Input.s_KeyUp = s_KeyHeld;
             s_KeyHeld = Input.s_KeyUp == null && s_Keys.Count > 0 ? s_Keys.Dequeue() : (KeyCode?)null;
