@@ -103,8 +103,8 @@ public static partial class Prefabs
     /// </summary>
     public static void Credits(Camera camera)
     {
-        // The level's world, as in the Game scene: 1024 pixels wide.
-        camera.orthographicSize = 512f / camera.aspect;
+        // The level's world, as in the Game scene: 1024 x 768 pixels in view.
+        camera.orthographicSize = Mathf.Max(384f, 512f / camera.aspect);
         var credits = new GameObject("Credits");
         // Filled before its Awake, as the scene holds it.
         credits.SetActive(false);

@@ -28,8 +28,8 @@ public static class Scenes
         EngineLoop.RegisterScene(ScenesHelper.GameSceneName, () =>
         {
             Camera camera = MainCamera().GetComponent<Camera>();
-            // The level's world is in pixels, 1024 x 768 around the centre: its whole width is in view.
-            camera.orthographicSize = 512f / camera.aspect;
+            // The level's world is in pixels, 1024 x 768 around the centre: all of it is in view.
+            camera.orthographicSize = Mathf.Max(384f, 512f / camera.aspect);
             camera.gameObject.AddComponent<RadialBlurEffect>().PixelOrNothingMaterial = new Material();
             new GameObject("GameSceneLauncher").AddComponent<GameSceneLauncher>();
             new GameObject("backKeyCode").AddComponent<backKeyCode>();
@@ -57,7 +57,7 @@ public static class Scenes
         {
             // The Game scene's camera, with SGameTest in place of its launcher.
             Camera camera = MainCamera().GetComponent<Camera>();
-            camera.orthographicSize = 512f / camera.aspect;
+            camera.orthographicSize = Mathf.Max(384f, 512f / camera.aspect);
             camera.gameObject.AddComponent<RadialBlurEffect>().PixelOrNothingMaterial = new Material();
             new GameObject("GameTest").AddComponent<SGameTest>();
         });

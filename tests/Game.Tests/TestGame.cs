@@ -25,6 +25,8 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
+            // The same draws every run, so a test does not pass or fail by chance.
+            UnityEngine.Random.InitState(1);
             // The editor's test-run flag lasts the process.
             Assets.EditorGame.src.TestLevel.TestLevelInfo.IsEditorGame = false;
             foreach (Type type in typeof(Profile).Assembly.GetTypes())

@@ -41,7 +41,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        internal const int DefaultWidth = 720, DefaultHeight = 1280;
+        internal const int DefaultWidth = 1280, DefaultHeight = 720;
 
         public static int width { get; private set; } = DefaultWidth;
         public static int height { get; private set; } = DefaultHeight;
