@@ -20,15 +20,6 @@ namespace Game.Tests
             return PopUpManager.Instance.GetPopUpRendererByType(popUp).gameObject.activeInHierarchy;
         }
 
-        static bool RunUntil(Func<bool> condition, int frames)
-        {
-            for (int i = 0; i < frames && !condition(); i++)
-            {
-                TestGame.Frames(1);
-            }
-            return condition();
-        }
-
         /// <summary>Level 3's pre-play popup, opened as the map's level button opens it, then Play until the wave rolls in.</summary>
         static void Play()
         {
@@ -36,7 +27,7 @@ namespace Game.Tests
             PopUpManager.Instance.GetComponentByPopUpType<UIPrePlay>(PopUpManager.PopUpType.PrePlay).Init(1, 3);
             TestGame.Frames(30);
             GameHost.Execute("tap PlayButtonClicked", TextWriter.Null);
-            Assert.True(RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Level.pathController != null
+            Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Level.pathController != null
                 && Level.pathController[0].State == PathController.PathStates.MoveForward, 1200));
         }
 
@@ -70,13 +61,13 @@ namespace Game.Tests
             }
             Vector3 point = Camera.main.WorldToScreenPoint(path.Groups.Main[1].CoorScreen);
             GameHost.Execute("touch " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y), TextWriter.Null);
-            Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.Win), 1200));
+            Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Win), 1200));
             int score = (int)Level.ScoreController.Score;
             int stars = Level.ScoreController.GetCurrentStarsCount();
             GameHost.Execute("tap BackToMapButtonHandler", TextWriter.Null);
-            Assert.True(RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.MainMenuSceneName, 600));
+            Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.MainMenuSceneName, 600));
             Play();
-            Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 4000));
+            Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 4000));
 
             Assert.StartsWith("tagEventWithAttributes game_launched {date=", Localytics.Events.First(e => e.StartsWith("tagEvent")));
             Assert.EndsWith(",launched_time=1}", Tagged("game_launched"));

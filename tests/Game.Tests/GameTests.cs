@@ -45,15 +45,6 @@ namespace Game.Tests
             return PopUps.GetPopUpRendererByType(popUp).gameObject.activeInHierarchy;
         }
 
-        static bool RunUntil(Func<bool> condition, int frames)
-        {
-            for (int i = 0; i < frames && !condition(); i++)
-            {
-                TestGame.Frames(1);
-            }
-            return condition();
-        }
-
         /// <summary>
         /// The game started; `change` edits the level's data; then the level's PrePlay popup, opened
         /// as the map's level button opens it. Level 3 has level 1's path and no tutorial.
@@ -76,7 +67,7 @@ namespace Game.Tests
         static void Play()
         {
             TestGame.Do("tap PlayButtonClicked");
-            Assert.True(RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName
+            Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName
                 && Level.pathController != null && Path.State == PathController.PathStates.MoveForward, 1200));
         }
 
@@ -161,8 +152,8 @@ namespace Game.Tests
             Assert.Contains("panel Game", TestGame.Screen());
             Assert.Contains("text field: mobs ", TestGame.Screen());
             Assert.Equal(4, Lives);
-            Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.LooseShopPanel), 3000));
-            Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 600));
+            Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.LooseShopPanel), 3000));
+            Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 600));
             Assert.Equal(4, Lives);
             Assert.Null(Session.GetScoreInfoData(3));
             Assert.Equal(0, Session.Stars);
@@ -199,7 +190,7 @@ namespace Game.Tests
             Play();
 
             ClearTheWave();
-            Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.Win), 1200));
+            Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Win), 1200));
 
             int score = (int)Level.ScoreController.Score;
             int best = Math.Max(score, storedScore);
@@ -235,7 +226,7 @@ namespace Game.Tests
 
             ClearTheWave();
 
-            Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.Win) || Shown(PopUpManager.PopUpType.Loose), 1800));
+            Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Win) || Shown(PopUpManager.PopUpType.Loose), 1800));
             Assert.Equal(won, Shown(PopUpManager.PopUpType.Win));
             Assert.Equal(won, Session.GetScoreInfoData(3) != null);
         }
@@ -260,7 +251,7 @@ namespace Game.Tests
             Assert.DoesNotContain("panel Pause", TestGame.Screen());
             Assert.Equal(3, Lives);
             Assert.Equal(0, Path.Groups.CountInWave());
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.MoveForward, 1200));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.MoveForward, 1200));
 
             TestGame.Do("tap Pause");
             TestGame.Do("tap OnBackToMapClicked");
@@ -305,7 +296,7 @@ namespace Game.Tests
             });
             Session.Gold = caps;
             TestGame.Do("tap PlayButtonClicked");
-            Assert.True(RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Shown(PopUpManager.PopUpType.Deadui), 600));
+            Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Shown(PopUpManager.PopUpType.Deadui), 600));
             Assert.True(Singleton<PauseManager>.Instance.IsPausing);
 
             TestGame.Do("tap btnIapTime");
@@ -318,12 +309,12 @@ namespace Game.Tests
                 TestGame.Do("tap OnTogglePauseClicked");
                 Assert.False(Singleton<PauseManager>.Instance.IsPausing);
                 Assert.Matches("text TextTime: 00:(10|09)", TestGame.Screen());
-                Assert.True(RunUntil(() => Path.State == PathController.PathStates.MoveForward, 600));
+                Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.MoveForward, 600));
             }
             else
             {
                 Assert.True(Shown(PopUpManager.PopUpType.Shop));
-                Assert.True(RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 400));
+                Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 400));
                 Assert.Null(Session.GetScoreInfoData(3));
             }
         }
@@ -378,7 +369,7 @@ namespace Game.Tests
             List<MobSimple> chain = Chain(1, meet, ball, null, ball, meet, meet);
 
             Shoot(chain[3]);
-            Assert.True(RunUntil(() => !chain[1].CanBeKilled, 120));
+            Assert.True(TestGame.RunUntil(() => !chain[1].CanBeKilled, 120));
 
             Assert.False(chain[5].CanBeKilled);
             Assert.False(chain[6].CanBeKilled);
@@ -400,10 +391,10 @@ namespace Game.Tests
             MobsInfo.MobColor ball = Path.Hero.CurrentColor;
             List<MobSimple> chain = Chain(9, ball, null, ball);
             Path.BonusMobsController.ConvertToBonusMob(chain[11], bonus);
-            Assert.True(RunUntil(() => chain[11].BonusType == bonus, 60));
+            Assert.True(TestGame.RunUntil(() => chain[11].BonusType == bonus, 60));
 
             Touch(chain[10]);
-            Assert.True(RunUntil(() => !chain[11].CanBeKilled, 60));
+            Assert.True(TestGame.RunUntil(() => !chain[11].CanBeKilled, 60));
             return chain;
         }
 
@@ -428,7 +419,7 @@ namespace Game.Tests
             Assert.Equal(PathController.PathStates.BonusStopper, Path.State);
             TestGame.Frames(100);
             Assert.Equal(rear, chain[12].PositonInPath);
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.MoveForward, 60));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.MoveForward, 60));
             TestGame.Frames(30);
             Assert.True(chain[12].PositonInPath > rear);
         }
@@ -442,7 +433,7 @@ namespace Game.Tests
             Assert.Equal(PathController.PathStates.BonusReverse, Path.State);
             TestGame.Frames(60);
             Assert.True(chain[12].PositonInPath < rear);
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.MoveForward, 600));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.MoveForward, 600));
         }
 
         [Fact]

@@ -32,15 +32,6 @@ namespace Game.Tests
             get { return Level.pathController[0]; }
         }
 
-        static bool RunUntil(Func<bool> condition, int frames)
-        {
-            for (int i = 0; i < frames && !condition(); i++)
-            {
-                TestGame.Frames(1);
-            }
-            return condition();
-        }
-
         /// <summary>
         /// A player who has won every level before `number` with `caps` caps, `ballGuns` ball guns in
         /// the stash and the tutorial progress given; the level is played from its PrePlay popup
@@ -57,7 +48,7 @@ namespace Game.Tests
             popUps.GetComponentByPopUpType<UIPrePlay>(PopUpManager.PopUpType.PrePlay).Init(1, number);
             TestGame.Frames(30);
             TestGame.Tap("PlayButtonClicked");
-            Assert.True(RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Level.pathController != null
+            Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Level.pathController != null
                 && (Path.State == PathController.PathStates.MoveForward || Path.State == PathController.PathStates.Tutorial), 1500));
             return folder;
         }
@@ -158,7 +149,7 @@ namespace Game.Tests
                 .OrderBy(group => group.Count()).ThenBy(group => group.Key).Last().Key;
 
             TestGame.Tap("BallGun");
-            Assert.True(RunUntil(() => !SamShown, 600));
+            Assert.True(TestGame.RunUntil(() => !SamShown, 600));
             TestGame.Frames(60);
 
             Dictionary<MobsInfo.MobColor, int> after = Colours();
@@ -186,7 +177,7 @@ namespace Game.Tests
             Assert.Equal(before - 1, Path.Groups.CountInWave());
             Assert.DoesNotContain(mob, Path.Groups.AllMobs());
             Assert.True(Score > 0);
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.MoveForward && !SamShown, 600));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.MoveForward && !SamShown, 600));
         }
 
         /// <summary>The finger goes down on the mob and moves by `by` before it lifts.</summary>
@@ -232,7 +223,7 @@ namespace Game.Tests
         public void LevelOnesTutorialAsksForTheTouchItPointsAtAndThenLetsThePlayerGo()
         {
             PlayLevel(1);
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.Tutorial, 600));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.Tutorial, 600));
             Assert.Contains("text SamText: Tap the monster the hand points at", TestGame.Screen());
             Dictionary<MobsInfo.MobColor, int> colours = Colours();
             MobsInfo.MobColor ball = Path.Hero.CurrentColor;
@@ -267,7 +258,7 @@ namespace Game.Tests
             Path.Groups.Main.Last().Color = ball;
 
             // The next mob out of the portal gives the last one a neighbour to point at.
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.Tutorial, 300));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.Tutorial, 300));
             Assert.Contains("hand on Mob", TestGame.Screen());
         }
 
@@ -275,7 +266,7 @@ namespace Game.Tests
         public void TheMinesTutorialGoesThroughTheShopToAMineThatBlowsUpTheChainsHead()
         {
             PlayLevel(5, 0);
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.Tutorial, 600));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.Tutorial, 600));
             Assert.Contains("text SamText: Tap the shop button to get some mines.", TestGame.Screen());
 
             TestGame.Tap("OnHLShopButtonCliked");
@@ -285,7 +276,7 @@ namespace Game.Tests
             int before = Path.Groups.CountInWave();
             TestGame.Tap("Minefield");
 
-            Assert.True(RunUntil(() => Score > 0, 900));
+            Assert.True(TestGame.RunUntil(() => Score > 0, 900));
             Assert.True(Path.Groups.CountInWave() < before);
             Assert.Equal(1, Session.BonusesList[BonusType.Minefield]);
         }
@@ -294,12 +285,12 @@ namespace Game.Tests
         public void ABonusTutorialIsRecordedWhenDoneAndNotShownOnTheReplay()
         {
             PlayLevel(15, 0, 0, 9);
-            Assert.True(RunUntil(() => Path.State == PathController.PathStates.Tutorial, 600));
+            Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.Tutorial, 600));
             Assert.Contains("text SamText: Tap the ball gun", TestGame.Screen());
 
             TestGame.Tap("BallGun");
             Assert.Equal(14, Session.LastCompletedTutoroal);
-            Assert.True(RunUntil(() => !SamShown, 600));
+            Assert.True(TestGame.RunUntil(() => !SamShown, 600));
             TestGame.Tap("Pause");
             TestGame.Tap("OnReplayClicked");
             TestGame.Do("frames 600");

@@ -61,6 +61,16 @@ namespace Game.Tests
             Xunit.Assert.Equal(string.Empty, output.ToString());
         }
 
+        /// <summary>Runs frames until the condition holds, at most `frames`; whether it holds.</summary>
+        public static bool RunUntil(Func<bool> condition, int frames)
+        {
+            for (int i = 0; i < frames && !condition(); i++)
+            {
+                EngineLoop.RunFrame();
+            }
+            return condition();
+        }
+
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
