@@ -137,10 +137,16 @@ public static partial class Prefabs
             panel.transform.Find("_DeadTime").gameObject.AddComponent<Text>();
             foreach (string offer in new[] { "btnIapTime", "btnIapBall" }) Wire(Child(panel, offer), dead, offer);
         };
+        // The pre-play popup closes from its cross's left, the pause popup resumes from its centre.
+        PanelSetup[PopUpManager.PopUpType.Pause.ToString()] = panel => CubeSet(panel.GetComponent<UIPausePopUp>(), null, "OnTogglePauseClicked", null);
         foreach (PopUpManager.PopUpType type in new[] { PopUpManager.PopUpType.PrePlay, PopUpManager.PopUpType.Win })
         {
             PanelSetup[type.ToString()] = panel =>
             {
+                if (panel.GetComponent<UIPrePlay>() != null)
+                {
+                    CubeSet(panel.GetComponent<UIPrePlay>(), "CloseButtonClicked", null, null);
+                }
                 foreach (UIStarComponent stars in panel.GetComponentsInChildren<UIStarComponent>(true))
                 {
                     Stars(stars);

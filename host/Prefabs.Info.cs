@@ -19,9 +19,10 @@ public static partial class Prefabs
 
     static partial void RegisterInfo()
     {
+        // The help's scrolling content, found by name by the back key.
         PanelSetup[PopUpManager.PopUpType.Faq.ToString()] = panel =>
         {
-            var faq = panel.GetComponent<DragFaq>();
+            var faq = Child(panel, "FAQ").AddComponent<DragFaq>();
             for (int i = 1; i <= FaqEntries; i++)
             {
                 Child(faq.ImagesTrans.gameObject, "Entry" + i).AddComponent<Text>();
@@ -39,6 +40,12 @@ public static partial class Prefabs
             list._closeButton = Child(panel, "BtClickCenter");
             UnityEditor.Events.UnityEventTools.AddPersistentListener(cube._eventCenter, list.OnBackToMain);
         };
+
+        // About (left) and the help (right) open from the settings' cross.
+        foreach (PopUpManager.PopUpType type in new[] { PopUpManager.PopUpType.Settings, PopUpManager.PopUpType.SettingsMap })
+        {
+            PanelSetup[type.ToString()] = panel => CubeSet(panel.GetComponent<UISettingsPopUp>(), "OnInformationButtonClicked", null, "OnAboutButtonClicked");
+        }
 
         // The message popups' buttons: the action set from the code goes to the button's UIButton.
         PanelSetup[PopUpManager.PopUpType.OneButton.ToString()] = panel => InfoUIButtons(panel, "_button");

@@ -31,7 +31,6 @@ public static partial class Prefabs
         { PopUpManager.PopUpType.SettingsMap, typeof(UISettingsPopUp) },
         { PopUpManager.PopUpType.GetReward, typeof(UIGetRewardPopUp) },
         { PopUpManager.PopUpType.OpenLocation, typeof(UIOpenLocation) },
-        { PopUpManager.PopUpType.Faq, typeof(DragFaq) },
         { PopUpManager.PopUpType.CreditsCube, typeof(UICubeSet) },
         { PopUpManager.PopUpType.FacebookLoginSuggest, typeof(UIFacebookLoginSuggestPopUp) },
         { PopUpManager.PopUpType.Shop, typeof(UIShopPopup) },
@@ -107,19 +106,17 @@ public static partial class Prefabs
         {
             Child(panel, child);
         }
-        if (component == null)
-        {
-            return panel;
-        }
-        var behaviour = (MonoBehaviour)panel.AddComponent(component);
+        var behaviour = component == null ? null : (MonoBehaviour)panel.AddComponent(component);
         if (PanelSetup.ContainsKey(name))
         {
             PanelSetup[name](panel);
         }
-        foreach (MethodInfo method in component.GetMethods(BindingFlags.Public | BindingFlags.Instance))
+        // A handler whose button the setup placed (in the popup's cross, say) keeps that button.
+        foreach (MethodInfo method in component == null ? new MethodInfo[0] : component.GetMethods(BindingFlags.Public | BindingFlags.Instance))
         {
             if (method.ReturnType == typeof(void) && method.GetParameters().Length == 0 && ButtonHandler.IsMatch(method.Name)
-                && typeof(MonoBehaviour).IsAssignableFrom(method.DeclaringType) && method.DeclaringType != typeof(MonoBehaviour))
+                && typeof(MonoBehaviour).IsAssignableFrom(method.DeclaringType) && method.DeclaringType != typeof(MonoBehaviour)
+                && !panel.GetComponentsInChildren<Button>(true).Any(placed => placed.name == method.Name))
             {
                 Button button = Child(panel, method.Name).AddComponent<Button>();
                 UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), behaviour, method));
@@ -135,6 +132,28 @@ public static partial class Prefabs
             }
         }
         return panel;
+    }
+
+    /// <summary>
+    /// The popup's cross of buttons "CubeSet": the inspector sets its left, centre and right events
+    /// to the popup's handlers so named (null: none), and each of these buttons, named after its
+    /// handler, is the cross's button, so a tap goes through the cross.
+    /// </summary>
+    static void CubeSet(MonoBehaviour popup, string left, string centre, string right)
+    {
+        var cube = Child(popup.gameObject, "CubeSet").AddComponent<UICubeSet>();
+        var events = new[] { cube._eventLeft, cube._eventCenter, cube._eventRight };
+        var clicks = new UnityEngine.Events.UnityAction[] { cube.BtClickLeft, cube.BtClickCenter, cube.BtClickRight };
+        string[] handlers = { left, centre, right };
+        for (int i = 0; i < handlers.Length; i++)
+        {
+            if (handlers[i] != null)
+            {
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(events[i],
+                    (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), popup, handlers[i]));
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(Child(cube.gameObject, handlers[i]).AddComponent<Button>().onClick, clicks[i]);
+            }
+        }
     }
 
     public static GameObject Child(GameObject parent, string path)

@@ -30,10 +30,9 @@ public class UICubeSet : MonoBehaviour
 
     public void BtClickLeft()
     {
-        // The value set here is overwritten on the next line, so only none remains when the left
-        // event fires.
+        // Sets the back type before the event fires, so the event's listeners already see
+        // CreatePer.
         SKGamehelp.backUITpye = SKGamehelp.BackType.CreatePer;
-        SKGamehelp.backUITpye = SKGamehelp.BackType.none;
         _eventLeft.Invoke();
     }
 

@@ -146,13 +146,18 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The back key closes the settings opened from the menu or from the map, and goes back to
-        /// where they were opened.
+        /// The back key closes what is open and goes back to where it was opened: the settings from
+        /// the menu or the map, About and the help opened from their cross, the pre-play popup on
+        /// the map, and the pause popup in a level, which then goes on.
         /// </summary>
         [Theory]
-        [InlineData(false, "Settings", "MainMenu")]
-        [InlineData(true, "SettingsMap", "Company")]
-        public void BackKeyClosesTheSettings(bool onMap, string popup, string panel)
+        [InlineData(false, "tap OnSettingsButtonClicked", "Settings", "MainMenu")]
+        [InlineData(true, "tap OnSettingsButtonClicked", "SettingsMap", "Company")]
+        [InlineData(false, "tap OnSettingsButtonClicked;tap OnInformationButtonClicked", "About", "MainMenu")]
+        [InlineData(true, "tap OnSettingsButtonClicked;tap OnAboutButtonClicked", "Faq", "Company")]
+        [InlineData(true, "tap Level1", "PrePlay", "Company")]
+        [InlineData(true, "tap Level1;tap PlayButtonClicked;frames 200;key Escape;frames 60", "Pause", "Game")]
+        public void BackKeyClosesWhatIsOpen(bool onMap, string commands, string popup, string panel)
         {
             TestGame.Fresh();
             GameHost.Start(false);
@@ -161,7 +166,11 @@ namespace Game.Tests
                 Run("tap OnGameButtonClicked");
                 TestGame.Frames(60);
             }
-            Run("tap OnSettingsButtonClicked");
+            foreach (string command in commands.Split(';'))
+            {
+                Run(command);
+            }
+            TestGame.Frames(60);
             Assert.Contains("panel " + popup, TestGame.Screen());
 
             Assert.True(Run("key Escape"));
@@ -170,6 +179,7 @@ namespace Game.Tests
             Assert.DoesNotContain("panel " + popup, TestGame.Screen());
             Assert.Contains("panel " + panel, TestGame.Screen());
             Assert.False(EngineLoop.QuitRequested);
+            Assert.False(Singleton<PauseManager>.Instance.IsPausing);
         }
 
         /// <summary>
