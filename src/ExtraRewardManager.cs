@@ -190,7 +190,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
     }
 
     /// <summary>
-    /// Unlike the level reward, this does not check that the played level is the current map level.
+    /// As the level reward, grants only when the played level is the current map level.
     /// </summary>
     public void ProcessComicReward()
     {
@@ -198,7 +198,7 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
         var dataContainer = profile.GameSessionContainer;
         int lvl = dataContainer.CurrentLevel.LevelSettings.Number;
 
-        if (_comicRewardDic.ContainsKey(lvl))
+        if (lvl == SingletonGameObject<LocationsController>.Instance.CurrentLevelNumber && _comicRewardDic.ContainsKey(lvl))
         {
             RewardItem item = _comicRewardDic[lvl];
 

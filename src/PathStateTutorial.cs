@@ -248,6 +248,11 @@ public abstract class PathStateTutorial : PathState
                     // the run starts at 0. Callers must clamp it.
                     potGroup.FirstElement -= 1;
                     potGroup.AnotherElement = potGroup.FirstElement;
+                    // The last mob counts only when it is of the colour.
+                    if (group[potGroup.LastElement].Color != groupType)
+                    {
+                        potGroup.LastElement--;
+                    }
                 }
                 
                 while (group.Count > potGroup.LastElement + 1 && group[potGroup.LastElement + 1].Color == groupType)

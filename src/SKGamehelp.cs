@@ -99,7 +99,7 @@ public static class SKGamehelp {
 		
 		DateTime now=DateTime.Now;
 		
-		string nowString=Convert.ToString(now.Year)+Convert.ToString(now.Month)+Convert.ToString(now.Day);
+		string nowString=Convert.ToString(now.Year)+now.Month.ToString("00")+now.Day.ToString("00");
 		
 		if(nowString.Equals(_time))
 		{
@@ -281,8 +281,7 @@ public static class SKGamehelp {
 	}
 
 	/// <summary>
-	/// All three milestones share GiftMineTag, so only the first of levels 10, 15 or 20 reached
-	/// gives its gift; the later ones are skipped.
+	/// Each of levels 10, 15 and 20 gives its gift once, marked by its own tag.
 	/// </summary>
 	public static void gift2user (int level)
 	{
@@ -301,10 +300,10 @@ public static class SKGamehelp {
 			
 		case 15:
 			
-			if (PlayerPrefs.GetInt (SKGamehelp.GiftMineTag)!=1) 
+			if (PlayerPrefs.GetInt (SKGamehelp.GiftFingerTyag)!=1) 
 			{
 				
-				PlayerPrefs.SetInt (SKGamehelp.GiftMineTag,1);
+				PlayerPrefs.SetInt (SKGamehelp.GiftFingerTyag,1);
 				
 				SingletonGameObject <Profile>.Instance.GameSessionContainer.BonusesList [Assets.Scripts.GameLogic.Utils.BonusType.MagicEraser] += 3;
 			}
@@ -313,10 +312,10 @@ public static class SKGamehelp {
 			
 		case 20:
 			
-			if (PlayerPrefs.GetInt (SKGamehelp.GiftMineTag)!=1) 
+			if (PlayerPrefs.GetInt (SKGamehelp.GiftItemOther)!=1) 
 			{
 				
-				PlayerPrefs.SetInt (SKGamehelp.GiftMineTag,1);
+				PlayerPrefs.SetInt (SKGamehelp.GiftItemOther,1);
 				
 				SingletonGameObject <Profile>.Instance.GameSessionContainer.BonusesList [Assets.Scripts.GameLogic.Utils.BonusType.BallGun] += 3;
 			}

@@ -16,8 +16,7 @@ public class UILeaderboardButton : MonoBehaviour
     private bool _isCanGet = false;
 
     /// <summary>
-    /// Only indices below Count - 1 are checked, so the last star price never sets _isCanGet;
-    /// beyond that the reward shows as unavailable.
+    /// Past the last star price the reward shows as unavailable.
     /// </summary>
     public void UpdateView(int bonusStarsPriceNumber)
     {
@@ -25,7 +24,7 @@ public class UILeaderboardButton : MonoBehaviour
 
         _currentStarsCount = SingletonGameObject<Profile>.Instance.GameSessionContainer.Stars;
         _isCanGet = false;
-        if(balanceContainer.StarBonusPricesList.Count - 1 > bonusStarsPriceNumber)
+        if(balanceContainer.StarBonusPricesList.Count > bonusStarsPriceNumber)
         {
             _targetStarsCount = balanceContainer.StarBonusPricesList[bonusStarsPriceNumber];
             _isCanGet = _currentStarsCount >= _targetStarsCount;

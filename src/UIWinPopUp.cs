@@ -177,16 +177,15 @@ public class UIWinPopUp : MonoBehaviour
     }
 
     /// <summary>
-    /// The level is restarted before the end event is sent, so the level number and star count come
-    /// from the controller after Restart.
+    /// The end event is sent before the restart, so it carries the stars of the level just won.
     /// </summary>
     public void RestartButtonHandler()
     {
         ExtraRewardManager.canShowLevelReward = true;
         ExtraRewardManager.CanShowComicReward = true;
         SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
-        Singleton<GameLogicManager>.Instance.Restart();
         Singleton<EventsTrackersManager>.Instance.CallLevelEndedEvent(Singleton<GameLogicManager>.Instance.LevelController.LevelNumber, "win", "restarted", Singleton<GameLogicManager>.Instance.LevelController.ScoreController.GetCurrentStarsCount());
+        Singleton<GameLogicManager>.Instance.Restart();
     }
 
     public void OnFacebookButtonClicked()

@@ -127,8 +127,7 @@ public class LevelSettings
     }
 
     /// <summary>
-    /// The cloned DalrivioPosition always has a ScaleMob of 1. SemPosition is not copied, so it keeps
-    /// the new Node from the default constructor.
+    /// The cloned DalrivioPosition always has a ScaleMob of 1.
     /// </summary>
     public LevelSettings Clone()
     {
@@ -140,6 +139,7 @@ public class LevelSettings
             GeneralSchemaValue = GeneralSchemaValue,
             BackgroundName = BackgroundName, 
             DalrivioPosition = new Node(DalrivioPosition.X, DalrivioPosition.Y, 1f),  
+            SemPosition = SemPosition.Clone(),
             Star1 = Star1, 
             Star2 = Star2, 
             Star3 = Star3,

@@ -38,7 +38,7 @@ namespace Game.Tests
 
         /// <summary>
         /// A start, then level 3 played from its pre-play popup: won by clearing its wave, then
-        /// played again from the map and lost by leaving it alone. Each event carries the shared
+        /// restarted from the win popup and lost by leaving it alone. Each event carries the shared
         /// context and the run's score with the stored best.
         /// </summary>
         [Fact]
@@ -64,24 +64,18 @@ namespace Game.Tests
             Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Win), 1200));
             int score = (int)Level.ScoreController.Score;
             int stars = Level.ScoreController.GetCurrentStarsCount();
-            GameHost.Execute("tap BackToMapButtonHandler", TextWriter.Null);
-            Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.MainMenuSceneName, 600));
-            Play();
+            GameHost.Execute("tap RestartButtonHandler", TextWriter.Null);
             Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 4000));
 
             Assert.StartsWith("tagEventWithAttributes game_launched {date=", Localytics.Events.First(e => e.StartsWith("tagEvent")));
             Assert.EndsWith(",launched_time=1}", Tagged("game_launched"));
             string context = "days_from_first_launch=0,stars_quantity=";
-            Assert.Equal(new[]
-                {
-                    "tagEventWithAttributes level3_started {" + context + "0,iaps_quantity=0,game_score=0,best_score=0}",
-                    "tagEventWithAttributes level3_started {" + context + stars + ",iaps_quantity=0,game_score=0,best_score=" + score + "}",
-                },
-                Localytics.Events.Where(e => e.StartsWith("tagEventWithAttributes level3_started ")).ToArray());
+            Assert.Equal("tagEventWithAttributes level3_started {" + context + "0,iaps_quantity=0,game_score=0,best_score=0}", Tagged("level3_started"));
             Assert.Equal("tagEventWithAttributes level3_finished {" + context + stars + ",iaps_quantity=0,game_score=" + score + ",best_score=" + score + "}", Tagged("level3_finished"));
-            Assert.Equal("tagEventWithAttributes level_ended {" + context + stars + ",iaps_quantity=0,level_number=3,window=win,user_action=quit,stars_guined=" + stars + "}", Tagged("level_ended"));
+            Assert.Equal("tagEventWithAttributes level_ended {" + context + stars + ",iaps_quantity=0,level_number=3,window=win,user_action=restarted,stars_guined=" + stars + "}", Tagged("level_ended"));
+            Assert.Equal("tagEventWithAttributes level3_restarted {" + context + stars + ",iaps_quantity=0,game_score=" + score + ",best_score=" + score + "}", Tagged("level3_restarted"));
             Assert.Equal("tagEventWithAttributes level3_failed {" + context + stars + ",iaps_quantity=0,game_score=0,best_score=" + score + "}", Tagged("level3_failed"));
-            Assert.Equal(new[] { "StartLevel che-3", "EventBegin che-3", "FinishLevel che-3", "EventEnd che-3", "StartLevel che-3", "EventBegin che-3", "FailLevel che-3", "EventEnd che-3" },
+            Assert.Equal(new[] { "StartLevel che-3", "EventBegin che-3", "FinishLevel che-3", "EventEnd che-3", "FailLevel che-3", "EventEnd che-3" },
                 Umeng.Analytics.Events.Where(e => e.EndsWith(" che-3")).ToArray());
         }
     }

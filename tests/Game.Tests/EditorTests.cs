@@ -136,13 +136,15 @@ namespace Game.Tests
         public void CommitWritesEveryFilesSavedLevelRenumbered()
         {
             string folder = Folder("a1", "b1");
-            Run("tap b1.xml", "tap b1.xml", "tap OnClickSettingsBtn", "tap OnClickStarSetting", "input Star1 7", "tap OnBackBtn",
+            Run("tap b1.xml", "tap b1.xml", "drag DalrivioPrefab(Clone) 50 40", "tap OnClickSettingsBtn", "tap OnClickStarSetting", "input Star1 7", "tap OnBackBtn",
                 "tap OnClickFileBtn", "tap OnClickLocationManager", "tap OnCommit");
 
             var balance = MainSerializator.Deserialize<LocationsDataContainer>(File.ReadAllText(Path.Combine(folder, "LocationsBalance.xml")));
             Location location = Assert.Single(balance.Locations);
             Assert.Equal(new[] { 1, 2 }, location.Levels.Select(level => level.LevelSettings.Number));
             Assert.Equal(new[] { 0, 7 }, location.Levels.Select(level => level.LevelSettings.Star1));
+            // Sam stays where he was dragged.
+            Assert.NotEqual(0f, location.Levels[1].LevelSettings.SemPosition.X);
             Assert.Equal(1, MainSerializator.Deserialize<Level>(File.ReadAllText(Path.Combine(folder, "Levels", "b1.xml"))).LevelSettings.Number);
         }
     }

@@ -244,22 +244,30 @@ namespace Game.Tests
             Assert.Equal(PathController.PathStates.MoveForward, Path.State);
         }
 
+        /// <summary>
+        /// The hand points only at a shot that makes three of the ball's colour: with that colour
+        /// only at the back of the chain it waits until another mob of it comes out one place
+        /// behind, and the shot between the two clears the three.
+        /// </summary>
         [Fact]
-        public void LevelOnesTutorialWaitsForAMobBesideTheBallsColourWhenThatColourIsOnlyAtTheBack()
+        public void LevelOnesTutorialPointsOnlyAtAShotThatMakesThreeOfTheBallsColour()
         {
             PlayLevel(1);
             MobsInfo.MobColor ball = Path.Hero.CurrentColor;
             MobsInfo.MobColor[] others = new[] { MobsInfo.MobColor.Red, MobsInfo.MobColor.Orange, MobsInfo.MobColor.Green }.Where(c => c != ball).ToArray();
+            // The chain as it comes out: the mobs out of the portal, then the waiting ones, last first.
+            List<MobSimple> chain = Path.Groups.Main.Concat(Path.Groups.AllMobs().Except(Path.Groups.Main).Reverse()).ToList();
             int i = 0;
-            foreach (MobSimple mob in Path.Groups.AllMobs())
+            foreach (MobSimple mob in chain)
             {
                 mob.Color = others[i++ % 2];
             }
-            Path.Groups.Main.Last().Color = ball;
+            int back = Path.Groups.Main.Count - 1;
+            chain[back].Color = chain[back + 2].Color = ball;
 
-            // The next mob out of the portal gives the last one a neighbour to point at.
             Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.Tutorial, 300));
-            Assert.Contains("hand on Mob", TestGame.Screen());
+            TouchTheHand();
+            Assert.True(TestGame.RunUntil(() => Score > 0, 300));
         }
 
         [Fact]

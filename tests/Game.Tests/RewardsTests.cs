@@ -92,15 +92,19 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// With the first price's 10 stars the map's star button offers the reward; closing it grants
-        /// one bonus and the button then shows the next price, 25, as not reached.
+        /// With a price's stars (the first's 10, the last's 130) the map's star button offers the
+        /// reward; closing it grants one bonus and the button then shows the next price, 25, as not
+        /// reached, or after the last that all are taken.
         /// </summary>
-        [Fact]
-        public void EnoughStarsLetTheStarButtonGrantOneBonusAndMoveToTheNextPrice()
+        [Theory]
+        [InlineData(0, 10, "text _targetStarsCounter: 25")]
+        [InlineData(5, 130, "text _title: All star bonuses collected!")]
+        public void EnoughStarsLetTheStarButtonGrantOneBonusAndMoveToTheNextPrice(int taken, int stars, string next)
         {
             TestGame.Fresh();
             GameHost.Start(false);
-            Profile.Instance.GameSessionContainer.Stars = 10;
+            Profile.Instance.GameSessionContainer.Stars = stars;
+            Profile.Instance.GameSessionContainer.LastUsedStarBonus = taken;
             TestGame.Tap("OnGameButtonClicked");
             int bonuses = Profile.Instance.GameSessionContainer.BonusesList.Values.Sum();
 
@@ -108,13 +112,13 @@ namespace Game.Tests
             Assert.Contains("panel GetReward", TestGame.Screen());
             TestGame.Tap("OnCloseButtonClicked");
 
-            Assert.Equal(1, Profile.Instance.GameSessionContainer.LastUsedStarBonus);
+            Assert.Equal(taken + 1, Profile.Instance.GameSessionContainer.LastUsedStarBonus);
             Assert.Equal(bonuses + 1, Profile.Instance.GameSessionContainer.BonusesList.Values.Sum());
-            Assert.Contains(Localytics.Events, e => e.StartsWith("tagEventWithAttributes stars_bonus_aquired ") && e.EndsWith("max_level=1,star_needed=10}"));
+            Assert.Contains(Localytics.Events, e => e.StartsWith("tagEventWithAttributes stars_bonus_aquired ") && e.EndsWith("max_level=1,star_needed=" + stars + "}"));
             GameHost.RunFrames(60);
             TestGame.Tap("LeaderboardsButton");
             Assert.Contains("panel BonusStar", TestGame.Screen());
-            Assert.Contains("text _targetStarsCounter: 25", TestGame.Screen());
+            Assert.Contains(next, TestGame.Screen());
         }
 
         /// <summary>
@@ -157,15 +161,17 @@ namespace Game.Tests
 
         /// <summary>
         /// comicReward gives 2 lives for level 20, which ends the second chapter: the win shows and
-        /// grants that reward, not the first chapter's 30.
+        /// grants that reward, not the first chapter's 30; a replay of it, once passed, gets nothing.
         /// </summary>
-        [Fact]
-        public void AChapterWinGrantsTheChapterRewardItShows()
+        [Theory]
+        [InlineData(19, "x2", 2)]
+        [InlineData(20, null, 0)]
+        public void AChapterWinGrantsTheChapterRewardItShowsOnlyOnce(int passed, string hint, int lives)
         {
             TestGame.Fresh();
             GameHost.Start(false);
             GameSessionDataContainer session = Profile.Instance.GameSessionContainer;
-            for (int number = 1; number <= 19; number++)
+            for (int number = 1; number <= passed; number++)
             {
                 session.AddScoreInfoData(new ScoreInfoDataContainer { Number = number, Score = 500, Stars = 1 });
             }
@@ -175,16 +181,35 @@ namespace Game.Tests
             PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.PrePlay);
             PopUpManager.Instance.GetComponentByPopUpType<UIPrePlay>(PopUpManager.PopUpType.PrePlay).Init(1, 20);
             TestGame.Frames(30);
-            Assert.Equal("x2", GameHost.FindActive("ExtraLevelReward(Clone)").GetComponentsInChildren<UnityEngine.UI.Text>().Single().text);
+            GameObject shownHint = GameHost.FindActive("ExtraLevelReward(Clone)");
+            Assert.Equal(hint, shownHint == null ? null : shownHint.GetComponentsInChildren<UnityEngine.UI.Text>().Single().text);
             PopUpManager.Instance.HideCurrentIfActive(false);
             TestGame.Frames(30);
-            int lives = session.CurrentLifesCountDataContainer.CurrentLifesCount, gold = session.Gold;
+            int livesBefore = session.CurrentLifesCountDataContainer.CurrentLifesCount, gold = session.Gold;
             PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.Win);
             TestGame.Frames(30);
 
-            Assert.Contains("获得奖励  生命 X2", TestGame.Screen());
-            Assert.Equal(lives + 2, session.CurrentLifesCountDataContainer.CurrentLifesCount);
+            Assert.Equal(lives > 0, TestGame.Screen().Contains("获得奖励  生命 X2"));
+            Assert.Equal(livesBefore + lives, session.CurrentLifesCountDataContainer.CurrentLifesCount);
             Assert.Equal(gold, session.Gold);
+        }
+
+        /// <summary>Levels 10, 15 and 20 each give their three bonuses once (SKGamehelp.gift2user, as their Play runs it).</summary>
+        [Fact]
+        public void Levels10And15And20EachGiveTheirThreeBonusesOnce()
+        {
+            TestGame.Fresh();
+            GameHost.Start(false);
+            var bonuses = Profile.Instance.GameSessionContainer.BonusesList;
+            var types = new[] { Assets.Scripts.GameLogic.Utils.BonusType.Minefield, Assets.Scripts.GameLogic.Utils.BonusType.MagicEraser, Assets.Scripts.GameLogic.Utils.BonusType.BallGun };
+            int[] before = types.Select(type => bonuses[type]).ToArray();
+
+            foreach (int level in new[] { 10, 15, 20, 10, 15, 20 })
+            {
+                SKGamehelp.gift2user(level);
+            }
+
+            Assert.Equal(before.Select(count => count + 3), types.Select(type => bonuses[type]));
         }
     }
 }
