@@ -126,8 +126,16 @@ public class LifeController : Singleton<LifeController>
         }
 		
 	}
+	/// <summary>
+	/// At the limit the refill stops, so a life spent later starts a new timer from that moment.
+	/// </summary>
 	private void SetTimer()
 	{
+		if (RespawnTime == -1)
+		{
+			PlayerPrefs.SetString("lifestartpoint", "-1");
+			isStartLifeTick = false;
+		}
 	}
 
 	public int Count

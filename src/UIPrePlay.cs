@@ -132,10 +132,11 @@ public class UIPrePlay : MonoBehaviour
     private void SetupPlayerScoreInfo()
     {
         int levelNumber = this._level;
-        // A stored score of zero or less shows as empty text.
-        if (PlayerPrefs.GetInt("LevelScore" + levelNumber) > 0)
+        ScoreInfoDataContainer scoreInfo = SingletonGameObject<Profile>.Instance.GameSessionContainer.GetScoreInfoData(levelNumber);
+        // A level with no score in the profile, or a score of zero or less, shows empty text.
+        if (scoreInfo != null && scoreInfo.Score > 0)
         {
-            this._playerScoreText.text = PlayerPrefs.GetInt("LevelScore" + levelNumber).ToString();
+            this._playerScoreText.text = scoreInfo.Score.ToString();
         }
         else
         {

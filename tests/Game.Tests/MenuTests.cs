@@ -113,12 +113,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// After levels 1 and 2: a passed or the current level opens PrePlay, a level not reached
-        /// nothing; a level of the next location offers it, one past SKGamehelp.UmengLock (50),
-        /// reached by panning the map, is coming soon.
+        /// After levels 1 and 2 (500 points each): a passed level opens PrePlay with its best score,
+        /// the current level with none, a level not reached nothing; a level of the next location
+        /// offers it, one past SKGamehelp.UmengLock (50), reached by panning the map, is coming soon.
         /// </summary>
         [Theory]
-        [InlineData("Level1", 0, "PrePlay", "text _levelNumText: 1")]
+        [InlineData("Level1", 0, "PrePlay", "text _playerScoreText: 500")]
         [InlineData("Level3", 0, "PrePlay", "text _levelNumText: 3")]
         [InlineData("Level4", 0, null, null)]
         [InlineData("Level11", 0, "OpenLocation", "text _title: Open The Forest")]
@@ -136,6 +136,7 @@ namespace Game.Tests
 
             string screen = TestGame.Screen();
             Assert.Equal(popup == null ? 1 : 2, screen.Split('\n').Count(line => line.StartsWith("panel ")));
+            Assert.Equal(button == "Level1", screen.Contains("text _playerScoreText: "));
             if (popup != null)
             {
                 Assert.Contains("panel " + popup, screen);

@@ -132,17 +132,25 @@ namespace Game.Tests
             Assert.Equal(timerRuns, LifeController.Instance.SecondsToNextLife > 470);
         }
 
-        /// <summary>At 0 lives Play opens the refill: 20 caps buy five lives; with fewer the coin packs open.</summary>
+        /// <summary>
+        /// At 0 lives, the timer started 300 s before, Play opens the refill: 20 caps buy five lives,
+        /// and the next level start spends one and starts a fresh timer; with fewer caps the coin
+        /// packs open.
+        /// </summary>
         [Theory]
         [InlineData(25, 5, 5)]
         [InlineData(19, 19, 0)]
         public void RefillingLivesAtZero(int gold, int goldAfter, int lives)
         {
-            OnTheMap();
+            string folder = OnTheMap();
             for (int i = 0; i < 5; i++)
             {
                 LifeController.Instance.SpendLife();
             }
+            TestGame.Frames(1);
+            Profile.Instance.Save();
+            PassSeconds(300);
+            Restart(folder);
             Session.Gold = gold;
             TestGame.Do("tap Level1");
             TestGame.Do("tap PlayButtonClicked");
@@ -154,6 +162,9 @@ namespace Game.Tests
             Assert.Equal(lives, LifeController.Instance.Count);
             Assert.DoesNotContain("panel RefreshLifes", TestGame.Screen());
             Assert.Equal(lives == 0, TestGame.Screen().Contains("panel Shop"));
+            LifeController.Instance.SpendLife();
+            Assert.Equal(Math.Max(lives - 1, 0), LifeController.Instance.Count);
+            Assert.Equal(lives > 0, LifeController.Instance.SecondsToNextLife > 470);
         }
 
         [Fact]
