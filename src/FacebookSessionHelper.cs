@@ -130,10 +130,19 @@ public static class FacebookSessionHelper
 	public static void Login (Action<bool> callback = null)
 	{
 		_onLoginedCallback = callback;
+		SingletonGameObject<GameManager>.Instance.StartCoroutine(DRALAVELNetworkUtils.CheckInternetConnectionWithPing(OnCheckedInternetConnectionForLogin));
 	}
 
 	private static void OnCheckedInternetConnectionForLogin (bool isValid)
 	{
+		if (isValid)
+		{
+			_currentFacebookBinder.LoginWithReadPermissions(_permissionsList.Select(permission => permission.ToString()).ToArray(), OnLogined);
+		}
+		else
+		{
+			OnLogined(false);
+		}
 	}
 	
 	private static void OnLogined (bool isSuccess)
@@ -186,6 +195,7 @@ public static class FacebookSessionHelper
 	private static void RequestPlayerLikes (Action<List<FacebookUserLikeInfo>> callback)
 	{
 		_requestPlayerLikesCallback = callback;
+		SingletonGameObject<GameManager>.Instance.StartCoroutine(DRALAVELNetworkUtils.CheckInternetConnectionWithPing(OnCheckInternetForRequestPlayerLikes));
 	}
 
 
@@ -232,6 +242,7 @@ public static class FacebookSessionHelper
 		Assert.Test (_isInitialized, "You must initialize facebook manager before calling method RequestPlayerInfo()");
 
 		_requestPlayerInfoCallback = callback;
+		SingletonGameObject<GameManager>.Instance.StartCoroutine(DRALAVELNetworkUtils.CheckInternetConnectionWithPing(OnCheckInternetForRequestPlayerInfo));
 	}
 
 	private static void OnCheckInternetForRequestPlayerInfo (bool isValid)
@@ -269,6 +280,7 @@ public static class FacebookSessionHelper
 		Assert.Test (_isInitialized, "You must initialize facebook manager before calling method RequestPlayerInfoWithoutFriends()");
 
 		_onGetedPlayerInfoCallback = callback;
+		SingletonGameObject<GameManager>.Instance.StartCoroutine(DRALAVELNetworkUtils.CheckInternetConnectionWithPing(OnCheckInternetForRequestPlayerInfoWithoutFriends));
 	}
 
 	private static void OnCheckInternetForRequestPlayerInfoWithoutFriends (bool isValid)
@@ -305,7 +317,13 @@ public static class FacebookSessionHelper
 	{
 		Assert.Test (_isInitialized, "You must initialize facebook manager before calling method CheckIsSessionValid()");
 
-		callback.SafeInvoke (false);
+		// Callers asking while a check runs are answered by that check.
+		_onCheckedSessionCallbackList.Add (callback);
+		if (!_isSessionCheking)
+		{
+			_isSessionCheking = true;
+			_currentFacebookBinder.CheckIsSessionValid (OnSessionCheked);
+		}
 	}
 
 	private static void OnSessionCheked (bool isSessionValid)

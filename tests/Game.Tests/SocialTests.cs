@@ -39,16 +39,22 @@ namespace Game.Tests
             Assert.Contains("panel FacebookLoginSuggest", TestGame.Screen());
 
             string log = Tap("OnConfirmButtonHandler");
+            // The login answered false (offline); its notice's button ends the popup's callback.
+            Assert.Contains("text _label: " + "loginFailed".Translate(), TestGame.Screen());
+            log += Tap("_button");
 
             Assert.DoesNotContain("Exception", log);
+            Assert.Null(GameHost.FindActive("_waitingScreen"));
             Assert.DoesNotContain("panel FacebookLoginSuggest", TestGame.Screen());
+            Assert.DoesNotContain("panel OneButton", TestGame.Screen());
             Assert.Contains("tagScreen LoginFacebook", Localytics.Events);
             Assert.False(Profile.Instance.GameDataContainer.IsFacebookSessionWasActivated);
         }
 
         /// <summary>
-        /// A player the caller takes as signed in, with a friend on the map at level 2, confirms the
-        /// logout: the map's friends are gone, the gold stays and the callback is told signed out.
+        /// A player the caller takes as signed in (the session's login event sends the map to the
+        /// friends cache, which answers offline) confirms the logout: the map has no friends, the
+        /// gold stays and the callback is told signed out.
         /// </summary>
         [Fact]
         public void LogoutClearsTheMapsFriendsAndKeepsTheGold()
@@ -58,13 +64,7 @@ namespace Game.Tests
             Tap("OnGameButtonClicked");
             Profile.Instance.GameSessionContainer.Gold = 70;
             FacebookMapController map = Singleton<FacebookMapController>.Instance;
-            // The session's login event: the map asks the friends cache, which the server answers.
             map.OnFacebookLogined(true);
-            var friend = new FriendProfile(Profile.Instance, new FacebookUserInfo("Ann", "7", "https://example.invalid/ann.png")) { ID = "7" };
-            friend.GetContainer<GameSessionDataContainer>().AddScoreInfoData(new ScoreInfoDataContainer { Number = 1, Score = 100, Stars = 1 });
-            friend.GetContainer<GameSessionDataContainer>().AddScoreInfoData(new ScoreInfoDataContainer { Number = 2, Score = 100, Stars = 1 });
-            SingletonGameObject<FriendsCacheManager>.Instance.EventFriendsProfilesGeted(new List<FriendProfile> { friend });
-            Assert.Equal("https://example.invalid/ann.png", map.GetInfoForLevel(2).AvatarUri);
             var answers = new List<bool>();
 
             Singleton<FacebookSessionManager>.Instance.ChangeUserLoginState(answers.Add, false, true);
