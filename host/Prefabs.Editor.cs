@@ -30,8 +30,8 @@ public static partial class Prefabs
         var eventSystem = new GameObject("EventSystem");
         eventSystem.AddComponent<EventSystem>();
         var root = new GameObject("Editor").AddComponent<SRootMainGameEditor>();
-        root.MainCamera = EditorParts.Instead(root.MainCamera, camera);
-        root.EventSystem = EditorParts.Instead(root.EventSystem, eventSystem);
+        Set(root, "MainCamera", camera);
+        Set(root, "EventSystem", eventSystem);
         root.LocationManagerCanvas = EditorParts.Load<SLocationController>("LocationManagerCanvas");
         root.LevelEditCanvas = EditorParts.Load<SLevelController>("LevelEditCanvas");
     }
@@ -44,7 +44,7 @@ public static partial class Prefabs
             {
                 SLocationController location = Window<SLocationController>(null, "LocationManagerCanvas", "OnCommit");
                 ListScrollBehaivour list = location.FilesList;
-                list.ElementField = Instead(list.ElementField, Load<GameObject>("ElementField"));
+                Set(list, "ElementField", Load<GameObject>("ElementField"));
                 Buttons(list, list.gameObject, "OnClickNew", "OnClickEdit");
                 location.PopupNameFile = Load<PopUpInputNameLevelBehaviour>("PopupNameFile");
                 return location.gameObject;
@@ -55,7 +55,7 @@ public static partial class Prefabs
             {
                 PopUpInputNameLevelBehaviour popup = Window<PopUpInputNameLevelBehaviour>(null, "PopupNameFile", "onOk", "OnCancel");
                 InputField name = Child(popup.gameObject, "InputName").AddComponent<InputField>();
-                name.textComponent = Instead(name.textComponent, popup.InputTxt);
+                name.textComponent = popup.InputTxt;
                 return popup.gameObject;
             });
 
@@ -64,9 +64,9 @@ public static partial class Prefabs
                 SLevelController level = Window<SLevelController>(null, "LevelEditCanvas", "OnClickFileBtn", "OnClickPathBtn", "OnClickSettingsBtn", "OnClickTestBtn");
                 GameObject canvas = level.gameObject;
                 level.BackgroundImg.AddComponent<Image>();
-                level.NodePrefab = Instead(level.NodePrefab, Load<GameObject>("NodePrefab"));
-                level.LinePrefab = Instead(level.LinePrefab, Load<GameObject>("LinePrefab"));
-                level.DalrivioPrefab = Instead(level.DalrivioPrefab, Load<GameObject>("DalrivioPrefab"));
+                Set(level, "NodePrefab", Load<GameObject>("NodePrefab"));
+                Set(level, "LinePrefab", Load<GameObject>("LinePrefab"));
+                Set(level, "DalrivioPrefab", Load<GameObject>("DalrivioPrefab"));
                 level.BackgroundSelectCanvas = Load<SBackgroundController>("BackgroundSelectCanvas");
                 level.StarSettingCanvas = Load<SStarSettingController>("StarSettingCanvas");
                 level.ReturnToEditorCanvas = Load<SReturnToEditor>("ReturnToEditorCanvas");
@@ -79,10 +79,10 @@ public static partial class Prefabs
                 level.LineWindow = lines;
 
                 SPathWindow paths = Window<SPathWindow>(canvas, "PathWindow", "OnClickAddPath", "OnClickPathEdit");
-                paths.LevelController = Instead(paths.LevelController, level);
+                Set(paths, "LevelController", level);
                 paths.PathSelectCanvas = Load<SPathSelectController>("PathSelectCanvas");
                 SToogleLine modes = Child(paths.gameObject, "ToogleLine").AddComponent<SToogleLine>();
-                modes.LineWindow = Instead(modes.LineWindow, lines.gameObject);
+                Set(modes, "LineWindow", lines.gameObject);
                 Toggles(modes, "SelectAdd", "SelectDel", "SelectLayer");
                 level.PathWindow = paths;
 
@@ -94,7 +94,7 @@ public static partial class Prefabs
             Prefab("NodePrefab", () =>
             {
                 GameObject node = Marker("NodePrefab", typeof(SDragNode));
-                Tools.AddPersistentListener(node.AddComponent<Button>().onClick, node.GetComponent<SDragNode>().Clicker);
+                Wire(node, node.GetComponent<SDragNode>().Clicker);
                 return node;
             });
             Prefab("LinePrefab", () => Marker("LinePrefab", typeof(SLineEdit)));
@@ -103,8 +103,8 @@ public static partial class Prefabs
             Prefab("PathSelectCanvas", () =>
             {
                 SPathSelectController select = Window<SPathSelectController>(null, "PathSelectCanvas", "OnBackBtn");
-                select.LevelController = Instead(select.LevelController, null);
-                select.ElementPathIcon = Instead(select.ElementPathIcon, Load<GameObject>("ElementPathIcon"));
+                Set(select, "LevelController", null);
+                Set(select, "ElementPathIcon", Load<GameObject>("ElementPathIcon"));
                 select.WaveSelectCanvas = Load<SWaveSelectController>("WaveSelectCanvas");
                 return select.gameObject;
             });
@@ -112,14 +112,14 @@ public static partial class Prefabs
             {
                 GameObject icon = Marker("ElementPathIcon", typeof(SpathIcon));
                 SpathIcon row = icon.GetComponent<SpathIcon>();
-                row.PathSelectController = Instead(row.PathSelectController, null);
+                Set(row, "PathSelectController", null);
                 Buttons(row, icon, "OnClickEdit", "OnClickRemove", "OnClickClone");
                 return icon;
             });
             Prefab("WaveSelectCanvas", () =>
             {
                 SWaveSelectController waves = Window<SWaveSelectController>(null, "WaveSelectCanvas", "OnBackBtn", "OnClickWaveEdit", "NewWave", "RemoveSelectedWave");
-                waves.WavesElement = Instead(waves.WavesElement, Load<GameObject>("WavesElement"));
+                Set(waves, "WavesElement", Load<GameObject>("WavesElement"));
                 SWaveBalanceController balance = waves.WaveBalance.AddComponent<SWaveBalanceController>();
                 Limit(1, 300, false, balance.Speed);
                 Limit(0, 5000, false, balance.DraftPos);
@@ -135,7 +135,7 @@ public static partial class Prefabs
             Prefab("BackgroundSelectCanvas", () =>
             {
                 SBackgroundController backgrounds = Window<SBackgroundController>(null, "BackgroundSelectCanvas", "OnBackToEditor");
-                backgrounds.Element = Instead(backgrounds.Element, Load<GameObject>("BackgroundIcon"));
+                Set(backgrounds, "Element", Load<GameObject>("BackgroundIcon"));
                 return backgrounds.gameObject;
             });
             Prefab("BackgroundIcon", () => new GameObject("BackgroundIcon").AddComponent<SBackgroundIcon>().gameObject);
@@ -161,17 +161,6 @@ public static partial class Prefabs
             return Resources.Load<T>("Editor/" + name);
         }
 
-        /// <summary>
-        /// The engine filled the field with a blank child of its own; the inspector holds another
-        /// value (or none), so that child goes.
-        /// </summary>
-        public static T Instead<T>(T filled, T value) where T : UnityEngine.Object
-        {
-            Component component = filled as Component;
-            UnityEngine.Object.DestroyImmediate(component != null ? component.gameObject : (UnityEngine.Object)filled);
-            return value;
-        }
-
         /// <summary>A canvas (under parent when given) carrying T, with buttons wired to T's methods.</summary>
         static T Window<T>(GameObject parent, string name, params string[] buttons) where T : MonoBehaviour
         {
@@ -186,7 +175,7 @@ public static partial class Prefabs
         static SDragWindow DragWindow(GameObject parent, string name, MonoBehaviour target, params string[] buttons)
         {
             SDragWindow window = Window<SDragWindow>(parent, name);
-            window.DragWindow = Instead(window.DragWindow, window.gameObject);
+            Set(window, "DragWindow", window.gameObject);
             Buttons(target, window.gameObject, buttons);
             return window;
         }
@@ -206,7 +195,7 @@ public static partial class Prefabs
         {
             foreach (string method in methods)
             {
-                Tools.AddPersistentListener(Child(at, method).AddComponent<Button>().onClick, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method));
+                Wire(Child(at, method), Handler(target, method));
             }
         }
 

@@ -85,8 +85,16 @@ public static partial class Prefabs
         PanelSetup[UIHUDManager.HUDPanelType.Game.ToString()] = panel =>
         {
             var hud = panel.GetComponent<UIHUD>();
-            Wire(Child(panel, "ChangeColor"), hud, "ChangeColor");
-            Wire(Child(panel, "Pause"), hud, "Pause");
+            Wire(Child(panel, "ChangeColor"), hud.ChangeColor);
+            Wire(Child(panel, "Pause"), hud.Pause);
+            // The shop buttons, one shown at a time: the one the mines tutorial highlights (hidden
+            // until then), and the shop's own.
+            foreach (var shop in new[] { Tuple.Create(hud.FakeShopButtonTransform, "OnHLShopButtonCliked"), Tuple.Create(hud.ShopButtonTransform, "OnShopButtonCliked") })
+            {
+                shop.Item1.name = shop.Item2;
+                Wire(shop.Item1.gameObject, Handler(hud, shop.Item2));
+            }
+            hud.FakeShopButtonTransform.gameObject.SetActive(false);
             // The power-up buttons, each with its icon and price.
             var bonuses = panel.transform.Find("_bonusesPanel").GetComponent<UIBonuses>();
             foreach (BonusType type in new[] { BonusType.Minefield, BonusType.MagicEraser, BonusType.BallGun })
@@ -94,12 +102,12 @@ public static partial class Prefabs
                 GameObject button = Child(bonuses.gameObject, type.ToString());
                 button.AddComponent<Image>();
                 UIBonusButton bonus = button.AddComponent<UIBonusButton>();
-                Field(bonus, "_type", type);
-                Field(bonus, "_ico", Child(button, "Ico").AddComponent<Image>());
-                Field(bonus, "_price", Child(button, "Price").AddComponent<Text>());
-                Field(bonus, "_animation", button.AddComponent<Animation>());
-                Wire(button, bonus, "OnClickInvoker");
-                Field<List<UIBonusButton>>(bonuses, "_bonusButtons").Add(bonus);
+                Set(bonus, "_type", type);
+                Set(bonus, "_ico", Child(button, "Ico").AddComponent<Image>());
+                Set(bonus, "_price", Child(button, "Price").AddComponent<Text>());
+                Set(bonus, "_animation", button.AddComponent<Animation>());
+                Wire(button, bonus.OnClickInvoker);
+                Get<List<UIBonusButton>>(bonuses, "_bonusButtons").Add(bonus);
             }
             panel.transform.Find("Ticked").gameObject.AddComponent<Ticked>();
             panel.transform.Find("_currentColor").gameObject.AddComponent<Animator>();
@@ -107,9 +115,9 @@ public static partial class Prefabs
             GameObject score = panel.transform.Find("Score").gameObject;
             UIScore bar = score.AddComponent<UIScore>();
             // The bar starts empty.
-            Field<Image>(bar, "_progress").fillAmount = 0;
-            Field<Image>(bar, "_targetProgressImage").fillAmount = 0;
-            List<UIProgressStar> stars = Field<List<UIProgressStar>>(bar, "_stars");
+            Get<Image>(bar, "_progress").fillAmount = 0;
+            Get<Image>(bar, "_targetProgressImage").fillAmount = 0;
+            List<UIProgressStar> stars = Get<List<UIProgressStar>>(bar, "_stars");
             for (int i = 1; i <= 3; i++)
             {
                 GameObject star = Child(score, "Star" + i);
@@ -120,7 +128,7 @@ public static partial class Prefabs
                 {
                     if (particles.gameObject != star) particles.gameObject.AddComponent<SpriteRenderer>();
                 }
-                Field<Sprite>(progressStar, "_gettedSprite", new Sprite { name = "star" });
+                Set(progressStar, "_gettedSprite", new Sprite { name = "star" });
                 stars.Add(progressStar);
             }
             Shows(panel, "ball");
@@ -130,12 +138,13 @@ public static partial class Prefabs
 
         PanelChildren[PopUpManager.PopUpType.Loose.ToString()] = new[] { "Shop" };
         PanelSetup[PopUpManager.PopUpType.Loose.ToString()] = panel => panel.transform.Find("Shop").gameObject.AddComponent<BonuseButtonAni>();
-        PanelSetup[PopUpManager.PopUpType.LooseShopPanel.ToString()] = panel => Wire(Child(panel, "CloseButton"), panel.GetComponent<UILooseShopPanel>(), "CloseButton");
+        PanelSetup[PopUpManager.PopUpType.LooseShopPanel.ToString()] = panel => Wire(Child(panel, "CloseButton"), panel.GetComponent<UILooseShopPanel>().CloseButton);
         PanelSetup[PopUpManager.PopUpType.Deadui.ToString()] = panel =>
         {
             var dead = panel.GetComponent<deadUI>();
             panel.transform.Find("_DeadTime").gameObject.AddComponent<Text>();
-            foreach (string offer in new[] { "btnIapTime", "btnIapBall" }) Wire(Child(panel, offer), dead, offer);
+            Wire(Child(panel, "btnIapTime"), dead.btnIapTime);
+            Wire(Child(panel, "btnIapBall"), dead.btnIapBall);
         };
         // The pre-play popup closes from its cross's left, the pause popup resumes from its centre.
         PanelSetup[PopUpManager.PopUpType.Pause.ToString()] = panel => CubeSet(panel.GetComponent<UIPausePopUp>(), null, "OnTogglePauseClicked", null);
@@ -170,21 +179,13 @@ public static partial class Prefabs
     /// <summary>A star row: three stars, each with its image.</summary>
     static void Stars(UIStarComponent component)
     {
-        List<UIOneStar> stars = Field<List<UIOneStar>>(component, "_stars");
+        List<UIOneStar> stars = Get<List<UIOneStar>>(component, "_stars");
         for (int i = 1; i <= 3; i++)
         {
             UIOneStar star = Child(component.gameObject, "Star" + i).AddComponent<UIOneStar>();
-            Field<Sprite>(star, "_activeImage", new Sprite { name = "star" });
+            Set(star, "_activeImage", new Sprite { name = "star" });
             stars.Add(star);
         }
-    }
-
-    /// <summary>A button on `target` calling the component's method, as the inspector wires it.</summary>
-    static void Wire(GameObject target, MonoBehaviour behaviour, string method)
-    {
-        Button button = target.AddComponent<Button>();
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick,
-            (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), behaviour, method));
     }
 
     /// <summary>A child text showing what the picture shows there (the host's `screen` prints texts).</summary>
@@ -195,22 +196,6 @@ public static partial class Prefabs
         child.AddComponent<ScreenPicture>();
     }
 
-    /// <summary>An inspector value of a component, read (and set, when given).</summary>
-    static T Field<T>(object component, string name, T value = null) where T : class
-    {
-        FieldInfo field = component.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-        if (value != null)
-        {
-            field.SetValue(component, value);
-        }
-        return (T)field.GetValue(component);
-    }
-
-    static void Field(object component, string name, BonusType value)
-    {
-        component.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, value);
-    }
-
     /// <summary>What the picture shows where the text `name` stands.</summary>
     public static string Picture(GameObject text)
     {
@@ -218,10 +203,10 @@ public static partial class Prefabs
         {
             case "ball":
                 UIHUD view = text.GetComponentInParent<UIHUD>();
-                return "ball " + Swatch(Field<Image>(view, "_currentColor")) + ", next " + Swatch(Field<Image>(view, "_nextColor"));
+                return "ball " + Swatch(Get<Image>(view, "_currentColor")) + ", next " + Swatch(Get<Image>(view, "_nextColor"));
             case "score":
                 Transform bars = text.transform.parent.Find("Score");
-                int lit = bars.GetComponentsInChildren<UIProgressStar>().Count(s => Field<Image>(s, "_backImage").sprite != null);
+                int lit = bars.GetComponentsInChildren<UIProgressStar>().Count(s => Get<Image>(s, "_backImage").sprite != null);
                 return "bar " + Mathf.RoundToInt(bars.Find("_progress").GetComponent<Image>().fillAmount * 100) + "%, stars " + lit;
             case "stars":
                 return "stars " + text.GetComponentInParent<UIStarComponent>().StarCount;
@@ -291,7 +276,6 @@ public class AnimatorClips : MonoBehaviour
         public string Function;
     }
 
-    static readonly FieldInfo StateField = typeof(Animator).GetField("m_StateHash", BindingFlags.NonPublic | BindingFlags.Instance);
     static readonly FieldInfo TimeField = typeof(Animator).GetField("m_NormalizedTime", BindingFlags.NonPublic | BindingFlags.Instance);
 
     [SerializeField]
@@ -368,7 +352,7 @@ public class AnimatorClips : MonoBehaviour
             return false;
         }
         TimeField.SetValue(animator, float.NaN);
-        int state = (int)StateField.GetValue(animator);
+        int state = (int)Prefabs.AnimatorState.GetValue(animator);
         _playing = _clips.FirstOrDefault(c => Animator.StringToHash(c.State) == state);
         _time = _playing == null ? 0f : normalized * _playing.Length;
         return true;

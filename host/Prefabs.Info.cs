@@ -27,7 +27,7 @@ public static partial class Prefabs
             {
                 Child(faq.ImagesTrans.gameObject, "Entry" + i).AddComponent<Text>();
             }
-            InfoButton(panel, "OnBackToMain", faq.OnBackToMain);
+            Wire(Child(panel, "OnBackToMain"), faq.OnBackToMain);
         };
         // The credits list that rolls at the end of the credits: its close button is the cube's
         // centre, which closes the popup.
@@ -46,10 +46,6 @@ public static partial class Prefabs
         {
             PanelSetup[type.ToString()] = panel => CubeSet(panel.GetComponent<UISettingsPopUp>(), "OnInformationButtonClicked", null, "OnAboutButtonClicked");
         }
-
-        // The message popups' buttons: the action set from the code goes to the button's UIButton.
-        PanelSetup[PopUpManager.PopUpType.OneButton.ToString()] = panel => InfoUIButtons(panel, "_button");
-        PanelSetup[PopUpManager.PopUpType.TwoButtons.ToString()] = panel => InfoUIButtons(panel, "_firstButton", "_secondButton");
 
         EngineLoop.RegisterPrefab(ComicsPagePath, () =>
         {
@@ -89,7 +85,7 @@ public static partial class Prefabs
         foreach (GameObject button in new[] { comics.CloseBtn, comics.FinishBtn })
         {
             GameObject pressed = button;
-            InfoButton(button, null, () => comics.OnBackToMain(pressed));
+            Wire(button, () => comics.OnBackToMain(pressed));
         }
         // What the picture shows: the page in view (1363 x 768 pages scaled to the screen's
         // width, one below the other).
@@ -123,7 +119,7 @@ public static partial class Prefabs
 
         var menu = new GameObject("CreditsMenu");
         menu.AddComponent<Canvas>();
-        InfoButton(menu, "BackToMainMenu", menu.AddComponent<UICreditsMenu>().BackToMainMenu);
+        Wire(Child(menu, "BackToMainMenu"), menu.AddComponent<UICreditsMenu>().BackToMainMenu);
         // What the picture shows: each author on the path, at its screen point.
         GameObject authors = Child(menu, "authors");
         authors.AddComponent<Text>();
@@ -134,21 +130,5 @@ public static partial class Prefabs
                 Vector3 point = Camera.main.WorldToScreenPoint(mob.transform.position);
                 return mob.GetComponent<SpriteRenderer>().sprite.name + "@" + Mathf.RoundToInt(point.x) + "," + Mathf.RoundToInt(point.y);
             }));
-    }
-
-    static void InfoUIButtons(GameObject panel, params string[] buttons)
-    {
-        foreach (string name in buttons)
-        {
-            GameObject button = panel.transform.Find(name).gameObject;
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.GetComponent<Button>().onClick, button.AddComponent<UIButton>().OnClick);
-        }
-    }
-
-    /// <summary>A child button `name` (or the object itself, with no name) calling `handler`, as the inspector wires it.</summary>
-    static void InfoButton(GameObject parent, string name, UnityEngine.Events.UnityAction handler)
-    {
-        GameObject button = name == null ? parent : Child(parent, name);
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.AddComponent<Button>().onClick, handler);
     }
 }

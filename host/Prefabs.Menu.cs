@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -33,45 +32,45 @@ public static partial class Prefabs
         var company = panel.GetComponent<UICompany>();
 
         // The star counter, found by name in UICompany.UpdateScreen.
-        var stars = MenuField<UILeaderboardButton>(company, "_uiLeaderboardButton");
+        var stars = Get<UILeaderboardButton>(company, "_uiLeaderboardButton");
         stars.gameObject.name = "LeaderboardsButton";
-        MenuButton(stars.gameObject, stars.OnClicked);
+        Wire(stars.gameObject, stars.OnClicked);
 
         // The bonus buttons, found by name in UICompany.Start; each greys its icon, price and count.
-        var bonuses = MenuField<SKUIBtnAd>(company, "_bonuseMain");
+        var bonuses = Get<SKUIBtnAd>(company, "_bonuseMain");
         bonuses.gameObject.name = "BonucesMain";
         foreach (KeyValuePair<string, UnityAction> bonus in new Dictionary<string, UnityAction>
             { { "btnMINE", bonuses.addMine }, { "btnBALL", bonuses.addMob }, { "btnFINGER", bonuses.addFinger } })
         {
-            GameObject button = MenuField<Button>(bonuses, bonus.Key).gameObject;
+            GameObject button = Get<Button>(bonuses, bonus.Key).gameObject;
             button.AddComponent<Image>();
             Child(button, "Ico").AddComponent<Image>();
             Child(button, "Price").AddComponent<Text>();
             Child(button, "num").AddComponent<Text>();
-            MenuButton(button, bonus.Value);
+            Wire(button, bonus.Value);
         }
-        MenuButton(panel.transform.Find("BtnPresent").gameObject, bonuses.BtnPresent_Onclick);
+        Wire(panel.transform.Find("BtnPresent").gameObject, bonuses.BtnPresent_Onclick);
 
         // The map scroll: a view over the map content; the levels layer holds the locations.
         GameObject view = Child(panel, "MapScroll");
         ((RectTransform)view.transform).sizeDelta = MapViewSize;
         var scrollRect = view.AddComponent<ScrollRect>();
         var scroll = view.AddComponent<UIMapScroll>();
-        MenuReplace(scroll, "_scrollRect", scrollRect);
-        GameObject content = MenuField<GameObject>(scroll, "_content");
+        Set(scroll, "_scrollRect", scrollRect);
+        GameObject content = Get<GameObject>(scroll, "_content");
         content.name = "Content";
         scrollRect.content = MapRect(content, view, 0f, 0f, MapWidth, MapViewSize.y);
-        MapRect(MenuField<RectTransform>(scroll, "_mainBackground").gameObject, content, 0f, 0f, MapWidth, MapViewSize.y).name = "Background";
-        GameObject layer = MapRect(MenuField<RectTransform>(scroll, "_levelsLayer").gameObject, content, 0f, 0f, MapWidth, MapViewSize.y).gameObject;
+        MapRect(Get<RectTransform>(scroll, "_mainBackground").gameObject, content, 0f, 0f, MapWidth, MapViewSize.y).name = "Background";
+        GameObject layer = MapRect(Get<RectTransform>(scroll, "_levelsLayer").gameObject, content, 0f, 0f, MapWidth, MapViewSize.y).gameObject;
         layer.name = "Levels";
 
-        var locations = MenuField<UIMapLocations>(scroll, "_locations");
+        var locations = Get<UIMapLocations>(scroll, "_locations");
         locations.gameObject.name = "Locations";
         MapRect(locations.gameObject, layer, 0f, 0f, MapWidth, MapViewSize.y);
-        MenuReplace(company, "_locations", locations);
+        Set(company, "_locations", locations);
 
         float step = (MapLastButtonX - MapFirstButtonX) / (MapLocationsCount * MapLevelsInLocation - 1);
-        List<UIMapLocation> mapLocations = MenuField<List<UIMapLocation>>(locations, "_levels");
+        List<UIMapLocation> mapLocations = Get<List<UIMapLocation>>(locations, "_levels");
         for (int location = 1; location <= MapLocationsCount; location++)
         {
             GameObject locationObject = MapRect(Child(locations.gameObject, "Location" + location), locations.gameObject, 0f, 0f, MapWidth, MapViewSize.y).gameObject;
@@ -80,14 +79,14 @@ public static partial class Prefabs
             float firstX = MapFirstButtonX + (location - 1) * MapLevelsInLocation * step;
             if (location == 1)
             {
-                MenuReplace<UIComicsLevelButton>(mapLocation, "_comics", null);
+                Set(mapLocation, "_comics", null);
             }
             else
             {
-                var comics = MenuField<UIComicsLevelButton>(mapLocation, "_comics");
+                var comics = Get<UIComicsLevelButton>(mapLocation, "_comics");
                 MapButton(comics, locationObject, "Comics" + (location - 1), firstX - step / 2, 200f, comics.OnComicsButtonPressed);
             }
-            List<UIMapLevelButton> levels = MenuField<List<UIMapLevelButton>>(mapLocation, "_levels");
+            List<UIMapLevelButton> levels = Get<List<UIMapLevelButton>>(mapLocation, "_levels");
             for (int i = 0; i < MapLevelsInLocation; i++)
             {
                 var level = Child(locationObject, "Level" + ((location - 1) * MapLevelsInLocation + i + 1)).AddComponent<UIMapLevelButton>();
@@ -95,12 +94,12 @@ public static partial class Prefabs
                 MapButton(level, locationObject, level.gameObject.name, firstX + i * step, i % 2 == 0 ? -100f : 100f, level.OnLevelButtonPressed);
             }
         }
-        var lastComics = MenuField<UIComicsLevelButton>(locations, "_lastComicsLevelButton");
+        var lastComics = Get<UIComicsLevelButton>(locations, "_lastComicsLevelButton");
         MapButton(lastComics, locations.gameObject, "Comics10", MapLastButtonX + step / 2, 200f, lastComics.OnComicsButtonPressed);
-        var faq = MenuField<UIFaqLevelButton>(locations, "_faqLevelButton");
+        var faq = Get<UIFaqLevelButton>(locations, "_faqLevelButton");
         MapButton(faq, locations.gameObject, "Faq", MapLastButtonX + step, 0f, faq.OnFaqButtonPressed);
         var movie = MapRect(Child(layer, "MovieButton"), layer, MapFirstButtonX / 2, 200f, 100f, 100f).gameObject.AddComponent<UIMovieButton>();
-        MenuButton(movie.gameObject, movie.OnMovieButtonPressed);
+        Wire(movie.gameObject, movie.OnMovieButtonPressed);
     }
 
     /// <summary>
@@ -111,13 +110,13 @@ public static partial class Prefabs
     {
         button.gameObject.name = name;
         MapRect(button.gameObject, parent, x, y, 100f, 100f);
-        MenuButton(button.gameObject, handler);
-        MenuReplace(button, "_border", button.gameObject.AddComponent<UIMapLevelButtonBorder>());
-        MenuField<Text>(button, "_levelNumberText").gameObject.name = "LevelNumber";
-        var starComponent = MenuField<UIStarComponent>(button, "_starComponent");
+        Wire(button.gameObject, handler);
+        Set(button, "_border", button.gameObject.AddComponent<UIMapLevelButtonBorder>());
+        Get<Text>(button, "_levelNumberText").gameObject.name = "LevelNumber";
+        var starComponent = Get<UIStarComponent>(button, "_starComponent");
         for (int star = 1; star <= 3; star++)
         {
-            MenuField<List<UIOneStar>>(starComponent, "_stars").Add(Child(starComponent.gameObject, "Star" + star).AddComponent<UIOneStar>());
+            Get<List<UIOneStar>>(starComponent, "_stars").Add(Child(starComponent.gameObject, "Star" + star).AddComponent<UIOneStar>());
         }
     }
 
@@ -131,42 +130,5 @@ public static partial class Prefabs
         rect.anchoredPosition = new Vector2(x, y);
         rect.localScale = Vector3.one;
         return rect;
-    }
-
-    /// <summary>A button whose inspector listener is the handler.</summary>
-    static void MenuButton(GameObject go, UnityAction handler)
-    {
-        Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, handler);
-    }
-
-    static T MenuField<T>(object owner, string field)
-    {
-        return (T)MenuFieldInfo(owner, field).GetValue(owner);
-    }
-
-    /// <summary>An inspector field of the object's class or of a base class.</summary>
-    static FieldInfo MenuFieldInfo(object owner, string field)
-    {
-        for (System.Type type = owner.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                return info;
-            }
-        }
-    }
-
-    /// <summary>Points an inspector field at the given object, dropping the blank child made for it.</summary>
-    static void MenuReplace<T>(Component owner, string field, T value) where T : Component
-    {
-        FieldInfo info = MenuFieldInfo(owner, field);
-        var blank = (Component)info.GetValue(owner);
-        info.SetValue(owner, value);
-        if (blank != null && blank.transform.parent == owner.transform && blank.gameObject.name == field)
-        {
-            Object.DestroyImmediate(blank.gameObject);
-        }
     }
 }

@@ -19,7 +19,7 @@ public static partial class Prefabs
         EngineLoop.RegisterPrefab("TutorialConfig", () =>
         {
             var config = new GameObject("TutorialConfig").AddComponent<TutorialConfig>();
-            PlayGet<List<TutorialInfo>>(config, "_list").AddRange(new[]
+            Get<List<TutorialInfo>>(config, "_list").AddRange(new[]
             {
                 Tutorial(TutorialKey.Simple, 1, "tutorial1"),
                 Tutorial(TutorialKey.ChangeColor, 2, "tutorial2"),
@@ -48,14 +48,14 @@ public static partial class Prefabs
             var sam = new GameObject("TutorSam");
             Canvas canvas = sam.AddComponent<Canvas>();
             var view = sam.AddComponent<UITutorialSam>();
-            PlaySet(view, "_canvas", canvas);
-            var textBox = PlayGet<GameObject>(view, "SamTextBox");
+            Set(view, "_canvas", canvas);
+            var textBox = Get<GameObject>(view, "SamTextBox");
             textBox.name = "TextBox";
             textBox.AddComponent<Animator>();
-            PlayGet<GameObject>(view, "SamText").AddComponent<Text>();
+            Get<GameObject>(view, "SamText").AddComponent<Text>();
             GameObject picture = Child(sam, "Sam");
             picture.AddComponent<Image>();
-            PlaySet(view, "_objects", new[] { textBox, picture });
+            Set(view, "_objects", new[] { textBox, picture });
             return sam;
         });
         // Sam: shoots (ball gun), winds his watch while the eraser runs (magic eraser) or lays the
@@ -67,12 +67,12 @@ public static partial class Prefabs
             body.AddComponent<SpriteRenderer>();
             body.AddComponent<Animator>();
             var control = body.AddComponent<SamControl>();
-            PlaySet(control, "_mainParent", root);
+            Set(control, "_mainParent", root);
             // The clock is a prefab of its own, put on Sam's stuff when the eraser starts.
             var clock = new GameObject("ClockArrows");
             clock.AddComponent<Image>();
             clock.AddComponent<SamClocks>();
-            PlaySet(control, "_clockArrows", clock);
+            Set(control, "_clockArrows", clock);
             body.AddComponent<AnimatorClips>().Set(null,
                 Clip("Shot", 0.5f, 0f, "OnShowing", 0.5f, "Next"),
                 Clip("ShotLoop", 0.6f, 0.3f, "MainActionEvent", 0.6f, "Next"),
@@ -90,24 +90,6 @@ public static partial class Prefabs
     {
         return new TutorialInfo { Key = key, Level = level, LocalizationName = text, EndByBonusBtn = endByBonusButton, MonsterIndex = monster };
     }
-
-    static T PlayGet<T>(object owner, string name)
-    {
-        return (T)owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-    }
-
-    /// <summary>Sets an inspector value; the blank child the engine made for the field goes.</summary>
-    static void PlaySet(Component owner, string name, object value)
-    {
-        FieldInfo field = owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-        object blank = field.GetValue(owner);
-        GameObject made = blank is Component ? ((Component)blank).gameObject : blank as GameObject;
-        field.SetValue(owner, value);
-        if (made != null && made.name == name && made.transform.parent == owner.transform)
-        {
-            Object.DestroyImmediate(made);
-        }
-    }
 }
 
 /// <summary>
@@ -117,7 +99,6 @@ public static partial class Prefabs
 /// </summary>
 public class SamStates : MonoBehaviour
 {
-    static readonly FieldInfo StateField = typeof(Animator).GetField("m_StateHash", BindingFlags.NonPublic | BindingFlags.Instance);
     static readonly FieldInfo ParametersField = typeof(Animator).GetField("m_Parameters", BindingFlags.NonPublic | BindingFlags.Instance);
     static readonly int ActionEnd = Animator.StringToHash("ActionEnd");
 
@@ -131,7 +112,7 @@ public class SamStates : MonoBehaviour
     {
         get
         {
-            int hash = (int)StateField.GetValue(GetComponent<Animator>());
+            int hash = (int)Prefabs.AnimatorState.GetValue(GetComponent<Animator>());
             return NextState.Keys.FirstOrDefault(state => Animator.StringToHash(state) == hash);
         }
     }

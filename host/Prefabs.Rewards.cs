@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,10 +19,10 @@ public static partial class Prefabs
         {
             var game = panel.GetComponent<UIBonusGamePopUp>();
             // The close button is the one that ends the game.
-            RewardsReplace(game, "_closeButton", Child(panel, "OnGameButtonClicked"));
+            Set(game, "_closeButton", Child(panel, "OnGameButtonClicked"));
             // One prize view per BonusGamePrizeOption.PrizeType, kept outside the popup as its
             // own asset; a box shows a copy of it.
-            RewardsSet(game, "_bonusesViews", Enum.GetNames(typeof(BonusGamePrizeOption.PrizeType)).Select(type =>
+            Set(game, "_bonusesViews", Enum.GetNames(typeof(BonusGamePrizeOption.PrizeType)).Select(type =>
             {
                 var view = new GameObject(type);
                 Child(view, "Count").AddComponent<Text>();
@@ -33,29 +32,28 @@ public static partial class Prefabs
             {
                 GameObject box = Child(panel, "Box" + i);
                 box.AddComponent<Animator>();
-                var button = box.AddComponent<Button>();
                 var package = box.AddComponent<UIPackage>();
-                RewardsReplace(package, "_bonusGame", game);
-                UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, package.OnClick);
+                Set(package, "_bonusGame", game);
+                Wire(box, package.OnClick);
             }
         };
 
         PanelSetup[PopUpManager.PopUpType.GetReward.ToString()] = panel =>
         {
             // One picture per BonusType, in the enum's order.
-            RewardsSet(panel.GetComponent<UIGetRewardPopUp>(), "_bonuses",
+            Set(panel.GetComponent<UIGetRewardPopUp>(), "_bonuses",
                 Enum.GetNames(typeof(Assets.Scripts.GameLogic.Utils.BonusType)).Select(name => new Sprite { name = name }).ToList());
             Child(panel, "_starsCounter/Splitter").AddComponent<Text>();
         };
         PanelSetup[PopUpManager.PopUpType.BonusStar.ToString()] = panel => Child(panel, "_counter/Splitter").AddComponent<Text>();
         PanelSetup[PopUpManager.PopUpType.RewardPanel.ToString()] = panel =>
-            RewardsSet(panel.GetComponent<UIRewardPanel>(), "_imgList", RewardSprites());
+            Set(panel.GetComponent<UIRewardPanel>(), "_imgList", RewardSprites());
 
         EngineLoop.RegisterPrefab("Prefabs/UI/PopUps/ExtraLevelReward", () =>
         {
             var hint = new GameObject("ExtraLevelReward");
             hint.AddComponent<Image>();
-            RewardsSet(hint.AddComponent<UIExtraLevelRreward>(), "_imgList", RewardSprites());
+            Set(hint.AddComponent<UIExtraLevelRreward>(), "_imgList", RewardSprites());
             return hint;
         });
     }
@@ -64,19 +62,5 @@ public static partial class Prefabs
     static List<Sprite> RewardSprites()
     {
         return new[] { "life", "gold", "mine", "eraser", "ballgun" }.Select(name => new Sprite { name = name }).ToList();
-    }
-
-    static void RewardsSet(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
-    }
-
-    /// <summary>Points a serialized reference at the given object, instead of the blank child the engine made for it.</summary>
-    static void RewardsReplace(object target, string field, UnityEngine.Object value)
-    {
-        FieldInfo info = target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
-        var blank = (UnityEngine.Object)info.GetValue(target);
-        UnityEngine.Object.DestroyImmediate(blank is Component ? ((Component)blank).gameObject : blank);
-        info.SetValue(target, value);
     }
 }

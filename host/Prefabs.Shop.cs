@@ -11,16 +11,14 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Prefabs
 {
-    const BindingFlags ShopAnyInstance = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
     static partial void RegisterShop()
     {
         PanelSetup["Shop"] = panel =>
         {
             var shop = panel.GetComponent<UIShopPopup>();
-            ShopWire(((Button)ShopField(shop, "_closeButton")).gameObject, shop, "Close");
-            ((List<Sprite>)ShopField(shop, "_iconsForFreeTab")).Add(new Sprite());
-            var toggles = (List<UITabToggle>)ShopField(ShopField(shop, "_shopToggler"), "_toggles");
+            Wire(Get<Button>(shop, "_closeButton").gameObject, shop.Close);
+            Get<List<Sprite>>(shop, "_iconsForFreeTab").Add(new Sprite());
+            var toggles = Get<List<UITabToggle>>(Get<object>(shop, "_shopToggler"), "_toggles");
             // Tab 1 bonus packs, 2 coin packs, 3 free caps: the order OpenTab's callers count in.
             toggles.Add(ShopTab(shop, "_bonusShopTab", "TabBonus", ShopBonusPack(), 3, 2));
             toggles.Add(ShopTab(shop, "_iapShopTab", "TabCoins", ShopCoinPack(), 4, 1));
@@ -30,33 +28,33 @@ public static partial class Prefabs
             var sam = new GameObject("SamTutorial");
             Canvas samCanvas = sam.AddComponent<Canvas>();
             var tutorialSam = sam.AddComponent<UITutorialSam>();
-            ShopSetField(tutorialSam, "_canvas", samCanvas);
-            ((GameObject)ShopField(tutorialSam, "SamText")).AddComponent<Text>();
-            ((GameObject)ShopField(tutorialSam, "SamTextBox")).AddComponent<Animator>();
-            ShopSetField(shop, "_samTutorial", sam);
+            Set(tutorialSam, "_canvas", samCanvas);
+            Get<GameObject>(tutorialSam, "SamText").AddComponent<Text>();
+            Get<GameObject>(tutorialSam, "SamTextBox").AddComponent<Animator>();
+            Set(shop, "_samTutorial", sam);
         };
         PanelSetup["AdGiftTips"] = panel =>
         {
             var feedback = panel.GetComponent<UIADFeedback>();
-            ShopSetField(feedback, "spLives", new Sprite());
-            ShopSetField(feedback, "spCups", new Sprite());
-            ShopWire(Child(panel, "closeView"), feedback, "closeView");
+            Set(feedback, "spLives", new Sprite());
+            Set(feedback, "spCups", new Sprite());
+            Wire(Child(panel, "closeView"), feedback.closeView);
         };
         PanelSetup["NewPresent"] = panel =>
         {
             GameObject buy = Child(panel, "BtnBuy");
-            ShopWire(buy, panel.GetComponent<UINewPresent>(), "btnBuyClick");
+            Wire(buy, panel.GetComponent<UINewPresent>().btnBuyClick);
             buy.AddComponent<UIButtonDecor>();
         };
         ShopExtend("LooseShopPanel", panel =>
         {
             GameObject twelve = Child(panel, "BonusShopTwelve");
-            ShopWire(twelve, twelve.AddComponent<BonusShopTwelve>(), "ButtonClicked");
+            Wire(twelve, twelve.AddComponent<BonusShopTwelve>().ButtonClicked);
         });
         ShopExtend(UIFrontendManager.FrontendPanelType.Company.ToString(), panel =>
         {
             GameObject lives = Child(panel, "LivesButton");
-            ShopWire(lives, lives.AddComponent<UIFrontendManagerLivesButton>(), "OnRefreshButtonHandler");
+            Wire(lives, lives.AddComponent<UIFrontendManagerLivesButton>().OnRefreshButtonHandler);
         });
     }
 
@@ -78,16 +76,14 @@ public static partial class Prefabs
     /// <summary>A tab toggle of the shop and the grid of its tab, filled from the given button prefab.</summary>
     static UITabToggle ShopTab(UIShopPopup shop, string tabField, string toggleName, BaseUIPurchaseButton button, int rows, int cols)
     {
-        var tab = (UIShopTab)ShopField(shop, tabField);
-        ShopSetField(tab.ScrollGrid, "_rowCount", rows);
-        ShopSetField(tab.ScrollGrid, "_colCount", cols);
-        ShopSetField(tab.ScrollGrid, "_contentElement", button);
-        GameObject toggleObject = Child(((Component)ShopField(shop, "_shopToggler")).gameObject, toggleName);
-        Button toggleButton = toggleObject.AddComponent<Button>();
+        var tab = Get<UIShopTab>(shop, tabField);
+        Set(tab.ScrollGrid, "_rowCount", rows);
+        Set(tab.ScrollGrid, "_colCount", cols);
+        Set(tab.ScrollGrid, "_contentElement", button);
+        GameObject toggleObject = Child(Get<Component>(shop, "_shopToggler").gameObject, toggleName);
         var toggle = toggleObject.AddComponent<UITabToggle>();
-        ShopSetField(toggle, "_associatedTab", tab);
-        ShopSetField(toggle, "_buttonScript", toggleButton);
-        ShopWire(toggleObject, toggle, "OnToggleClicked");
+        Set(toggle, "_associatedTab", tab);
+        Set(toggle, "_buttonScript", Wire(toggleObject, toggle.OnToggleClicked));
         return toggle;
     }
 
@@ -102,14 +98,14 @@ public static partial class Prefabs
         prefab.AddComponent<UIButtonDecor>();
         var button = prefab.AddComponent<T>();
         prefab.AddComponent<PackName>();
-        ShopWire(prefab, button, "ButtonClicked");
+        Wire(prefab, button.ButtonClicked);
         return button;
     }
 
     static BaseUIPurchaseButton ShopBonusPack()
     {
         var button = ShopPackButton<UIBonusPurchaseButton>("Pack");
-        var layers = (List<UIButtonLayer>)ShopField(button, "_layers");
+        var layers = Get<List<UIButtonLayer>>(button, "_layers");
         // Layer n (ImageId n) shows this many rewards: one bonus, two, three, BallGun only, lives.
         foreach (int count in new[] { 1, 2, 3, 1, 1 })
         {
@@ -118,13 +114,13 @@ public static partial class Prefabs
             {
                 GameObject reward = Child(layer.gameObject, "Reward" + i);
                 var control = new UIBonusRewardLayerControl();
-                ShopSetField(control, "_countLabel", Child(reward, "_countLabel").AddComponent<Text>());
-                ShopSetField(control, "_bonusIco", Child(reward, "_bonusIco").AddComponent<Image>());
-                ((List<UIBonusRewardLayerControl>)ShopField(layer, "_controls")).Add(control);
+                Set(control, "_countLabel", Child(reward, "_countLabel").AddComponent<Text>());
+                Set(control, "_bonusIco", Child(reward, "_bonusIco").AddComponent<Image>());
+                Get<List<UIBonusRewardLayerControl>>(layer, "_controls").Add(control);
             }
             foreach (object type in Enum.GetValues(typeof(Assets.Scripts.GameLogic.Utils.BonusType)))
             {
-                ((List<Sprite>)ShopField(layer, "_bonusIcos")).Add(new Sprite { name = type.ToString() });
+                Get<List<Sprite>>(layer, "_bonusIcos").Add(new Sprite { name = type.ToString() });
             }
             layers.Add(layer);
         }
@@ -136,45 +132,6 @@ public static partial class Prefabs
         var button = ShopPackButton<UIAPurchaseButton>("Coins");
         button.gameObject.AddComponent<FirsPay>();
         return button;
-    }
-
-    /// <summary>A Button on the object whose click calls the method, as an inspector listener.</summary>
-    static void ShopWire(GameObject target, MonoBehaviour behaviour, string method)
-    {
-        Button button = target.GetComponent<Button>() ?? target.AddComponent<Button>();
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick,
-            (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), behaviour, method));
-    }
-
-    static FieldInfo ShopFindField(Type type, string name)
-    {
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            FieldInfo field = t.GetField(name, ShopAnyInstance | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return field;
-            }
-        }
-        throw new MissingFieldException(type.Name, name);
-    }
-
-    static object ShopField(object owner, string name)
-    {
-        return ShopFindField(owner.GetType(), name).GetValue(owner);
-    }
-
-    /// <summary>Sets an inspector value; the blank child the engine made for the field goes.</summary>
-    static void ShopSetField(object owner, string name, object value)
-    {
-        FieldInfo field = ShopFindField(owner.GetType(), name);
-        object old = field.GetValue(owner);
-        GameObject blank = old is Component ? ((Component)old).gameObject : old as GameObject;
-        field.SetValue(owner, value);
-        if (blank != null && blank.name == name && owner is Component && blank.transform.parent == ((Component)owner).transform)
-        {
-            UnityEngine.Object.DestroyImmediate(blank);
-        }
     }
 }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -56,7 +57,6 @@ public static partial class Prefabs
     static partial void RegisterShop();
     static partial void RegisterInfo();
     static partial void RegisterRewards();
-    static partial void RegisterSocial();
     static partial void RegisterEditor();
     static partial void RegisterPlay();
 
@@ -67,7 +67,6 @@ public static partial class Prefabs
         RegisterShop();
         RegisterInfo();
         RegisterRewards();
-        RegisterSocial();
         RegisterEditor();
         RegisterPlay();
         EngineLoop.RegisterPrefab("PopUpManager", () => Manager<PopUpManager>(
@@ -118,14 +117,13 @@ public static partial class Prefabs
                 && typeof(MonoBehaviour).IsAssignableFrom(method.DeclaringType) && method.DeclaringType != typeof(MonoBehaviour)
                 && !panel.GetComponentsInChildren<Button>(true).Any(placed => placed.name == method.Name))
             {
-                Button button = Child(panel, method.Name).AddComponent<Button>();
-                UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), behaviour, method));
+                Wire(Child(panel, method.Name), Handler(behaviour, method.Name));
             }
         }
         // The game's buttons carry a UIButton (SetClickAction) and a label child named "Text" (SetText).
         foreach (Button button in panel.GetComponentsInChildren<Button>(true))
         {
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, button.gameObject.AddComponent<UIButton>().OnClick);
+            Wire(button.gameObject, button.gameObject.AddComponent<UIButton>().OnClick);
             if (button.transform.Find(UnityUIExtensions.textObjectName) == null)
             {
                 Child(button.gameObject, UnityUIExtensions.textObjectName).AddComponent<Text>();
@@ -143,15 +141,14 @@ public static partial class Prefabs
     {
         var cube = Child(popup.gameObject, "CubeSet").AddComponent<UICubeSet>();
         var events = new[] { cube._eventLeft, cube._eventCenter, cube._eventRight };
-        var clicks = new UnityEngine.Events.UnityAction[] { cube.BtClickLeft, cube.BtClickCenter, cube.BtClickRight };
+        var clicks = new UnityAction[] { cube.BtClickLeft, cube.BtClickCenter, cube.BtClickRight };
         string[] handlers = { left, centre, right };
         for (int i = 0; i < handlers.Length; i++)
         {
             if (handlers[i] != null)
             {
-                UnityEditor.Events.UnityEventTools.AddPersistentListener(events[i],
-                    (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), popup, handlers[i]));
-                UnityEditor.Events.UnityEventTools.AddPersistentListener(Child(cube.gameObject, handlers[i]).AddComponent<Button>().onClick, clicks[i]);
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(events[i], Handler(popup, handlers[i]));
+                Wire(Child(cube.gameObject, handlers[i]), clicks[i]);
             }
         }
     }
@@ -170,5 +167,55 @@ public static partial class Prefabs
             at = next;
         }
         return at.gameObject;
+    }
+
+    /// <summary>The Animator stand-in's state, which the host's animator clips read.</summary>
+    public static readonly FieldInfo AnimatorState = typeof(Animator).GetField("m_StateHash", BindingFlags.NonPublic | BindingFlags.Instance);
+
+    /// <summary>A Button on the object (its own, or a new one) whose click calls the handler, as the inspector wires it.</summary>
+    static Button Wire(GameObject target, UnityAction handler)
+    {
+        Button button = target.GetComponent<Button>() ?? target.AddComponent<Button>();
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, handler);
+        return button;
+    }
+
+    /// <summary>The object's method so named, as the inspector names a listener.</summary>
+    static UnityAction Handler(object target, string method)
+    {
+        return (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method);
+    }
+
+    /// <summary>An inspector field of the object's class or of a base class.</summary>
+    static FieldInfo FieldOf(object owner, string field)
+    {
+        for (Type type = owner.GetType(); type != null; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (info != null)
+            {
+                return info;
+            }
+        }
+        throw new MissingFieldException(owner.GetType().Name, field);
+    }
+
+    /// <summary>An inspector value.</summary>
+    static T Get<T>(object owner, string field)
+    {
+        return (T)FieldOf(owner, field).GetValue(owner);
+    }
+
+    /// <summary>Sets an inspector value; the blank child the engine made for the field goes.</summary>
+    static void Set(object owner, string field, object value)
+    {
+        FieldInfo info = FieldOf(owner, field);
+        object old = info.GetValue(owner);
+        GameObject blank = old is Component ? ((Component)old).gameObject : old as GameObject;
+        info.SetValue(owner, value);
+        if (blank != null && blank.name == field && owner is Component && blank.transform.parent == ((Component)owner).transform)
+        {
+            UnityEngine.Object.DestroyImmediate(blank);
+        }
     }
 }

@@ -4,32 +4,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lists the configured purchases once connected and answers every purchase as not paid. Only a
-/// test may mark a purchase as paid, through SetPaidByTest; a paid purchase is also what a restore
-/// gives back.
+/// Lists the configured purchases once connected and answers every purchase as not paid, so a
+/// restore gives nothing back.
 /// </summary>
 public class EditorInAppStore : IAPStoreBase
 {
-    private static readonly HashSet<string> PaidStoreIDs = new HashSet<string>();
-
     private List<ConfigIAPInfo> _iapsConfigsList = new List<ConfigIAPInfo>();
     private List<StoreIAPInfo> _avaliablePurchases = new List<StoreIAPInfo>();
     private bool _isStoreConnected;
-
-    /// <summary>
-    /// For tests only: from now on the purchase with this store id is paid (or no longer paid).
-    /// </summary>
-    public static void SetPaidByTest(string storeID, bool isPaid)
-    {
-        if (isPaid)
-        {
-            PaidStoreIDs.Add(storeID);
-        }
-        else
-        {
-            PaidStoreIDs.Remove(storeID);
-        }
-    }
 
     public override void Init(List<ConfigIAPInfo> iapsConfigsList)
     {
@@ -54,10 +36,9 @@ public class EditorInAppStore : IAPStoreBase
     public override void Purchase(IAPInfo iapInfo, Action<StoreIAPInfo, PurchaseResultType> callback)
     {
         StoreIAPInfo storeInfo = _avaliablePurchases.Find(item => item.StoreID == iapInfo.StoreID);
-        bool isPaid = _isStoreConnected && storeInfo != null && PaidStoreIDs.Contains(storeInfo.StoreID);
-        Debug.Log("EditorInAppStore: purchase " + iapInfo.StoreID + (isPaid ? " paid" : " not paid"));
+        Debug.Log("EditorInAppStore: purchase " + iapInfo.StoreID + " not paid");
 
-        callback.SafeInvoke(storeInfo, isPaid ? PurchaseResultType.Purchased : PurchaseResultType.Failed);
+        callback.SafeInvoke(storeInfo, PurchaseResultType.Failed);
     }
 
     public override void RestorePurchases(Action<StoreIAPInfo, PurchaseResultType> callback)
@@ -66,11 +47,6 @@ public class EditorInAppStore : IAPStoreBase
         {
             callback.SafeInvoke(null, PurchaseResultType.Failed);
             return;
-        }
-
-        foreach (StoreIAPInfo storeInfo in _avaliablePurchases.FindAll(item => PaidStoreIDs.Contains(item.StoreID)))
-        {
-            callback.SafeInvoke(storeInfo, PurchaseResultType.Restored);
         }
 
         callback.SafeInvoke(null, PurchaseResultType.RestoreFinished);
