@@ -1,32 +1,22 @@
 namespace Game.Tests
 {
     using System;
-    using System.IO;
     using System.Linq;
     using Assets.Scripts.GameLogic;
     using UnityEngine;
     using Xunit;
+    using static Game.Tests.TestGame;
 
     /// <summary>Issue 22: the analytics events reach the Localytics and Umeng stand-ins.</summary>
     public class AnalyticsTests
     {
-        static LevelController Level
-        {
-            get { return Singleton<GameLogicManager>.Instance.LevelController; }
-        }
-
-        static bool Shown(PopUpManager.PopUpType popUp)
-        {
-            return PopUpManager.Instance.GetPopUpRendererByType(popUp).gameObject.activeInHierarchy;
-        }
-
         /// <summary>Level 3's pre-play popup, opened as the map's level button opens it, then Play until the wave rolls in.</summary>
         static void Play()
         {
             PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.PrePlay);
             PopUpManager.Instance.GetComponentByPopUpType<UIPrePlay>(PopUpManager.PopUpType.PrePlay).Init(1, 3);
             TestGame.Frames(30);
-            GameHost.Execute("tap PlayButtonClicked", TextWriter.Null);
+            TestGame.Do("tap PlayButtonClicked");
             Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Level.pathController != null
                 && Level.pathController[0].State == PathController.PathStates.MoveForward, 1200));
         }
@@ -60,11 +50,11 @@ namespace Game.Tests
                 mob.Color = path.Hero.CurrentColor;
             }
             Vector3 point = Camera.main.WorldToScreenPoint(path.Groups.Main[1].CoorScreen);
-            GameHost.Execute("touch " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y), TextWriter.Null);
+            TestGame.Do("touch " + Mathf.RoundToInt(point.x) + " " + Mathf.RoundToInt(point.y));
             Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Win), 1200));
             int score = (int)Level.ScoreController.Score;
             int stars = Level.ScoreController.GetCurrentStarsCount();
-            GameHost.Execute("tap RestartButtonHandler", TextWriter.Null);
+            TestGame.Do("tap RestartButtonHandler");
             Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Loose), 4000));
 
             Assert.StartsWith("tagEventWithAttributes game_launched {date=", Localytics.Events.First(e => e.StartsWith("tagEvent")));

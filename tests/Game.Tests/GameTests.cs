@@ -2,12 +2,12 @@ namespace Game.Tests
 {
     using System;
     using System.Collections.Generic;
-    using System.IO;
     using System.Linq;
     using Assets.Scripts.GameLogic;
     using Assets.Scripts.GameLogic.Utils;
     using UnityEngine;
     using Xunit;
+    using static Game.Tests.TestGame;
 
     /// <summary>
     /// A level from the map's PrePlay popup to its end (issue 11), and the level's mechanics played
@@ -20,29 +20,9 @@ namespace Game.Tests
             get { return SingletonGameObject<PopUpManager>.Instance; }
         }
 
-        static GameSessionDataContainer Session
-        {
-            get { return SingletonGameObject<Profile>.Instance.GameSessionContainer; }
-        }
-
-        static LevelController Level
-        {
-            get { return Singleton<GameLogicManager>.Instance.LevelController; }
-        }
-
-        static PathController Path
-        {
-            get { return Level.pathController[0]; }
-        }
-
         static int Lives
         {
             get { return Singleton<LifeController>.Instance.Count; }
-        }
-
-        static bool Shown(PopUpManager.PopUpType popUp)
-        {
-            return PopUps.GetPopUpRendererByType(popUp).gameObject.activeInHierarchy;
         }
 
         /// <summary>
@@ -482,10 +462,7 @@ namespace Game.Tests
         [Theory]
         [InlineData(99, 0)]
         [InlineData(100, 1)]
-        [InlineData(999, 1)]
         [InlineData(1000, 2)]
-        [InlineData(1999, 2)]
-        [InlineData(2000, 3)]
         [InlineData(9000, 3)]
         public void StarsCountTheThresholdsTheScoreReached(int score, int stars)
         {

@@ -213,21 +213,14 @@ namespace Game.Tests
             UICompany.IsFirstLaunchCompanyScreen = true;
             GameHost.Start(false);
             Assert.True(AudioController.IsPlaying(AudioControllerDalrivio.music_menu));
-            TextWriter console = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
+            string log = TestGame.Logged(() =>
             {
                 Run("tap OnGameButtonClicked");
                 TestGame.Frames(60);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            });
 
             Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
-            string[] music = log.ToString().Split('\n').Where(line => line.StartsWith("AudioController: play music_")).ToArray();
+            string[] music = log.Split('\n').Where(line => line.StartsWith("AudioController: play music_")).ToArray();
             Assert.Equal(new[] { "music_intro", "music_menu" }, music.Select(line => line.Trim().Substring("AudioController: play ".Length)));
         }
     }

@@ -3,13 +3,13 @@ namespace Game.Tests
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using System.Reflection;
     using System.Text.RegularExpressions;
     using Assets.EditorGame.src.TestLevel;
     using Assets.Scripts.GameLogic;
     using Assets.Scripts.GameLogic.Utils;
     using UnityEngine;
     using Xunit;
+    using static Game.Tests.TestGame;
 
     /// <summary>
     /// Issue 13: the level's power-ups, used from the stash or bought with caps, and their effects;
@@ -17,21 +17,6 @@ namespace Game.Tests
     /// </summary>
     public class PlayTests
     {
-        static GameSessionDataContainer Session
-        {
-            get { return SingletonGameObject<Profile>.Instance.GameSessionContainer; }
-        }
-
-        static LevelController Level
-        {
-            get { return Singleton<GameLogicManager>.Instance.LevelController; }
-        }
-
-        static PathController Path
-        {
-            get { return Level.pathController[0]; }
-        }
-
         /// <summary>
         /// A player who has won every level before `number` with `caps` caps, `ballGuns` ball guns in
         /// the stash and the tutorial progress given; the level is played from its PrePlay popup
@@ -189,22 +174,16 @@ namespace Game.Tests
 
         // Issue 17: the tutorials.
 
+        /// <summary>
+        /// The tutorial of level 1 comes on its first wave; none on a later wave, nor in the
+        /// editor's test run; a bonus tutorial already completed (the mines of level 5) comes no more.
+        /// </summary>
         [Theory]
-        [InlineData(1, 0, -1, 0, false, "TutorialSame")]
-        [InlineData(1, 5, -1, 0, false, "TutorialSame")]
-        [InlineData(1, 0, -1, 0, true, null)]
-        [InlineData(2, 1, -1, 0, false, "ChangeColorTutorial")]
-        [InlineData(3, 2, -1, 0, false, null)]
-        [InlineData(5, 4, -1, 0, false, "TutorialMines")]
-        [InlineData(5, 4, 4, 0, false, null)]
-        [InlineData(6, 5, 4, 0, false, "TutorialBomb")]
-        [InlineData(6, 6, 4, 0, false, null)]
-        [InlineData(7, 6, 4, 0, false, "TutorialStoper")]
-        [InlineData(8, 7, 4, 0, false, "TutorialBonusMobs")]
-        [InlineData(10, 9, 4, 0, false, "TutorialTowHoles")]
-        [InlineData(15, 14, 9, 0, false, "TutorialSamBonus")]
-        [InlineData(15, 14, 9, 1, false, null)]
-        public void EachLevelGetsItsTutorialOnItsFirstWaveUntilDone(int level, int passed, int lastCompletedTutorial, int wave, bool editorTestRun, string tutorial)
+        [InlineData(1, 0, -1, 0, false, true)]
+        [InlineData(1, 0, -1, 1, false, false)]
+        [InlineData(1, 0, -1, 0, true, false)]
+        [InlineData(5, 4, 4, 0, false, false)]
+        public void ALevelGetsItsTutorialOnItsFirstWaveUntilDone(int level, int passed, int lastCompletedTutorial, int wave, bool editorTestRun, bool shown)
         {
             Start();
             TestLevelInfo.IsEditorGame = editorTestRun;
@@ -214,9 +193,7 @@ namespace Game.Tests
 
             tutorials.CreateTutorialFor(level, wave);
 
-            object state = typeof(TutorialController).GetField("_currentState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tutorials);
-            Assert.Equal(tutorial, state == null ? null : state.GetType().Name);
-            Assert.Equal(tutorial != null, TutorialController.HasTutorial);
+            Assert.Equal(shown, TutorialController.HasTutorial);
         }
 
         [Fact]

@@ -122,15 +122,18 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// finishLevelFile gives 10 gold for level 3. The win grants it when the level played is the
-        /// map's current one (and the pre-play popup hints it); a replay of a passed level, or a
-        /// level not in the table, gets nothing.
+        /// finishLevelFile gives 10 gold for level 3, comicReward 2 lives for level 20, which ends
+        /// the second chapter (not the first chapter's 30 gold). The win grants and shows the reward
+        /// when the level played is the map's current one (and the pre-play popup hints it); a
+        /// replay of a passed level, or a level in neither table, gets nothing.
         /// </summary>
         [Theory]
-        [InlineData(3, 2, 10, "x10")]
-        [InlineData(3, 3, 0, null)]
-        [InlineData(2, 1, 0, null)]
-        public void AWinGrantsTheLevelRewardOnlyForTheCurrentListedLevel(int level, int passed, int gold, string hint)
+        [InlineData(3, 2, "x10", 10, 0, "获得奖励  瓶盖 X10")]
+        [InlineData(3, 3, null, 0, 0, null)]
+        [InlineData(2, 1, null, 0, 0, null)]
+        [InlineData(20, 19, "x2", 0, 2, "获得奖励  生命 X2")]
+        [InlineData(20, 20, null, 0, 0, null)]
+        public void AWinGrantsTheLevelOrChapterRewardOnlyForTheCurrentLevel(int level, int passed, string hint, int gold, int lives, string shown)
         {
             TestGame.Fresh();
             GameHost.Start(false);
@@ -151,47 +154,14 @@ namespace Game.Tests
             Assert.Equal(hint, shownHint == null ? null : shownHint.GetComponentsInChildren<UnityEngine.UI.Text>().Single().text);
             PopUpManager.Instance.HideCurrentIfActive(false);
             TestGame.Frames(30);
-            int goldBefore = session.Gold;
+            int goldBefore = session.Gold, livesBefore = session.CurrentLifesCountDataContainer.CurrentLifesCount;
             PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.Win);
             TestGame.Frames(30);
 
             Assert.Equal(goldBefore + gold, session.Gold);
-            Assert.Equal(gold > 0, TestGame.Screen().Contains("获得奖励  瓶盖 X10"));
-        }
-
-        /// <summary>
-        /// comicReward gives 2 lives for level 20, which ends the second chapter: the win shows and
-        /// grants that reward, not the first chapter's 30; a replay of it, once passed, gets nothing.
-        /// </summary>
-        [Theory]
-        [InlineData(19, "x2", 2)]
-        [InlineData(20, null, 0)]
-        public void AChapterWinGrantsTheChapterRewardItShowsOnlyOnce(int passed, string hint, int lives)
-        {
-            TestGame.Fresh();
-            GameHost.Start(false);
-            GameSessionDataContainer session = Profile.Instance.GameSessionContainer;
-            for (int number = 1; number <= passed; number++)
-            {
-                session.AddScoreInfoData(new ScoreInfoDataContainer { Number = number, Score = 500, Stars = 1 });
-            }
-            SingletonGameObject<LocationsController>.Instance.RefreshInfo();
-            ExtraRewardManager.canShowLevelReward = true;
-            ExtraRewardManager.CanShowComicReward = true;
-            PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.PrePlay);
-            PopUpManager.Instance.GetComponentByPopUpType<UIPrePlay>(PopUpManager.PopUpType.PrePlay).Init(1, 20);
-            TestGame.Frames(30);
-            GameObject shownHint = GameHost.FindActive("ExtraLevelReward(Clone)");
-            Assert.Equal(hint, shownHint == null ? null : shownHint.GetComponentsInChildren<UnityEngine.UI.Text>().Single().text);
-            PopUpManager.Instance.HideCurrentIfActive(false);
-            TestGame.Frames(30);
-            int livesBefore = session.CurrentLifesCountDataContainer.CurrentLifesCount, gold = session.Gold;
-            PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.Win);
-            TestGame.Frames(30);
-
-            Assert.Equal(lives > 0, TestGame.Screen().Contains("获得奖励  生命 X2"));
             Assert.Equal(livesBefore + lives, session.CurrentLifesCountDataContainer.CurrentLifesCount);
-            Assert.Equal(gold, session.Gold);
+            Assert.Equal(shown != null, TestGame.Screen().Contains("获得奖励"));
+            Assert.Contains(shown ?? string.Empty, TestGame.Screen());
         }
 
         /// <summary>Levels 10, 15 and 20 each give their three bonuses once (SKGamehelp.gift2user, as their Play runs it).</summary>

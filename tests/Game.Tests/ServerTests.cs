@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
+using Game.Tests;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +31,7 @@ public class ServerTests : IDisposable
     [Fact]
     public void DownloadWritesTheListedFilesThenFetchesOnlyChangedOnes()
     {
-        string dataPath = StartEngine();
+        string dataPath = TestGame.Fresh();
         string served = NewFolder();
         File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"a.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
         File.WriteAllText(Path.Combine(served, "a.txt"), "a1");
@@ -39,7 +40,7 @@ public class ServerTests : IDisposable
         {
             Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER_URL", server.Url);
             LaunchedLoader().DownLoadData();
-            RunFramesUntil(() => ReadLocal(dataPath, "a.txt") == "a1" && ReadLocal(dataPath, "b.txt") == "b1");
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => ReadLocal(dataPath, "a.txt") == "a1" && ReadLocal(dataPath, "b.txt") == "b1"), 3000));
             Xunit.Assert.Equal(new[] { "/version.txt", "/a.txt", "/b.txt" }, server.Paths());
 
             // The next launch: only the entry whose version changed is fetched again.
@@ -49,8 +50,8 @@ public class ServerTests : IDisposable
             server.Clear();
             EngineLoop.Reset();
             LaunchedLoader().DownLoadData();
-            RunFramesUntil(() => ReadLocal(dataPath, "a.txt") == "a2");
-            RunFrames(30);
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => ReadLocal(dataPath, "a.txt") == "a2"), 3000));
+            TestGame.RunUntil(InRealTime(() => false), 30);
             Xunit.Assert.Equal(new[] { "/version.txt", "/a.txt" }, server.Paths());
             Xunit.Assert.Equal("b1", ReadLocal(dataPath, "b.txt"));
         }
@@ -59,7 +60,7 @@ public class ServerTests : IDisposable
     [Fact]
     public void FailedDownloadStopsTheQueueAndGoesOnWithoutIt()
     {
-        string dataPath = StartEngine();
+        string dataPath = TestGame.Fresh();
         string served = NewFolder();
         File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"missing.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
         File.WriteAllText(Path.Combine(served, "b.txt"), "b1");
@@ -68,8 +69,8 @@ public class ServerTests : IDisposable
             Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER_URL", server.Url);
             ZumaLoadManager loader = LaunchedLoader();
             loader.DownLoadData();
-            RunFramesUntil(() => loader.currentLoadFileNum == 1);
-            RunFrames(30);
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => loader.currentLoadFileNum == 1), 3000));
+            TestGame.RunUntil(InRealTime(() => false), 30);
 
             // processData(true): the failed file counts as handled and nothing after it is fetched.
             Xunit.Assert.Equal(new[] { "/version.txt", "/missing.txt" }, server.Paths());
@@ -82,7 +83,7 @@ public class ServerTests : IDisposable
     [Fact]
     public void BinderHandsTheRowsOfATableToTheCallback()
     {
-        StartEngine();
+        TestGame.Fresh();
         string requestBody = null;
         using (var server = new LoopbackServer((path, body) =>
         {
@@ -95,7 +96,7 @@ public class ServerTests : IDisposable
             bool? success = null;
             // No server set: the request fails without being sent.
             new ParseCloudGameServerHelper(owner).GetUsersProfilesBytes(new List<string> { "p1" }, (isSuccess, result) => success = isSuccess);
-            RunFramesUntil(() => success.HasValue);
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => success.HasValue), 3000));
             Xunit.Assert.False(success);
             Xunit.Assert.Empty(server.Paths());
 
@@ -106,7 +107,7 @@ public class ServerTests : IDisposable
                 success = isSuccess;
                 profiles = result;
             });
-            RunFramesUntil(() => success.HasValue);
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => success.HasValue), 3000));
 
             Xunit.Assert.True(success);
             Xunit.Assert.Equal(new byte[] { 1, 2, 3 }, profiles["p1"]);
@@ -124,14 +125,6 @@ public class ServerTests : IDisposable
     {
     }
 
-    string StartEngine()
-    {
-        EngineLoop.Reset();
-        string dataPath = NewFolder();
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
-        return dataPath;
-    }
-
     /// <summary>
     /// The loader once the game has launched, as GameLauncher.Start has it: processData(true), then
     /// its Update runs the launch (whatever the launch still lacks here only logs), which is done
@@ -141,7 +134,7 @@ public class ServerTests : IDisposable
     {
         ZumaLoadManager loader = ZumaLoadManager.Instance();
         loader.processData(true);
-        RunFrames(12);
+        TestGame.Frames(12);
         return loader;
     }
 
@@ -165,23 +158,14 @@ public class ServerTests : IDisposable
         return File.Exists(file) ? (200, File.ReadAllText(file)) : (404, "");
     }
 
-    static void RunFramesUntil(Func<bool> done)
+    /// <summary>The condition, asked a millisecond later each frame: the server answers in real time, not in frames.</summary>
+    static Func<bool> InRealTime(Func<bool> condition)
     {
-        for (int i = 0; i < 3000 && !done(); i++)
+        return () =>
         {
-            EngineLoop.RunFrame();
             Thread.Sleep(1);
-        }
-        Xunit.Assert.True(done());
-    }
-
-    static void RunFrames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.RunFrame();
-            Thread.Sleep(1);
-        }
+            return condition();
+        };
     }
 
     /// <summary>An HTTP server on 127.0.0.1 and a free port; it records the paths asked.</summary>

@@ -8,6 +8,7 @@ namespace Game.Tests
     using AssemblyCSharp;
     using UnityEngine;
     using Xunit;
+    using static Game.Tests.TestGame;
 
     /// <summary>Issues 14, 15 and 20: lives and their timer, the shop, the rewarded video.</summary>
     public class ShopTests
@@ -40,11 +41,6 @@ namespace Game.Tests
             GameHost.Start(false);
             TestGame.Do("tap OnGameButtonClicked");
             return folder;
-        }
-
-        static GameSessionDataContainer Session
-        {
-            get { return Profile.Instance.GameSessionContainer; }
         }
 
         /// <summary>The refill timer's stored start point, as if that many seconds had passed.</summary>

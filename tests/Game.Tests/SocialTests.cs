@@ -1,8 +1,6 @@
 namespace Game.Tests
 {
-    using System;
     using System.Collections.Generic;
-    using System.IO;
     using Xunit;
 
     /// <summary>
@@ -14,18 +12,7 @@ namespace Game.Tests
         /// <summary>Taps the button; returns what the game logged meanwhile.</summary>
         static string Tap(string name)
         {
-            TextWriter console = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
-            {
-                GameHost.Execute("tap " + name, log);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return log.ToString();
+            return TestGame.Logged(() => TestGame.Tap(name));
         }
 
         [Fact]

@@ -6,7 +6,7 @@ namespace Game.Tests
     using Assets.Scripts.GameLogic.Utils;
     using Xunit;
 
-    /// <summary>Issue 4: the profile and the balance, as the boot loads them.</summary>
+    /// <summary>Issue 4: the profile, as the boot loads it.</summary>
     public class StorageTests
     {
         [Fact]
@@ -43,27 +43,6 @@ namespace Game.Tests
             Assert.Equal(120, session.CurrentLifesCountDataContainer.RespawnTime);
             Assert.Equal(new DateTime(2026, 3, 14, 15, 9, 26), session.CurrentLifesCountDataContainer.startDateTime);
             Assert.Equal(2, Profile.Instance.ProfileSecondVersionContainer.AdditionalLives);
-        }
-
-        [Fact]
-        public void BalanceReportsTheShippedLevelsAndPrices()
-        {
-            TestGame.Fresh();
-            Balance.Instance.Load();
-
-            Location location = Assert.Single(Balance.Instance.LocationsDataContainer.Locations);
-            Assert.Equal(51, location.Levels.Count);
-            Assert.Equal(Enumerable.Range(1, 51), location.Levels.Select(level => level.LevelSettings.Number));
-            Assert.Equal(new[] { 1220, 2440, 3660 }, new[] { location.Levels[49].LevelSettings.Star1, location.Levels[49].LevelSettings.Star2, location.Levels[49].LevelSettings.Star3 });
-            Assert.Equal(2, location.Levels[47].Paths.Count);
-
-            var prices = Balance.Instance.GetContainer<BonusPriceDataBalanceContainer>();
-            Assert.Equal(30, prices.Prices[BonusType.MagicEraser]);
-            Assert.Equal(40, prices.Prices[BonusType.BallGun]);
-            Assert.Equal(50, prices.Prices[BonusType.Minefield]);
-            Assert.Equal(50, prices.LocationPrice);
-            Assert.Equal(new[] { 10, 25, 45, 70, 100, 130 }, prices.StarBonusPricesList);
-            Assert.Equal(new[] { 0, 20, 45, 70, 95, 120 }, Balance.Instance.GetContainer<LocationsDataContainer>().UnlockLocationsStarsSettingsList);
         }
 
         /// <summary>

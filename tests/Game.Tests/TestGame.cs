@@ -3,6 +3,7 @@ namespace Game.Tests
     using System;
     using System.IO;
     using System.Reflection;
+    using Assets.Scripts.GameLogic;
     using UnityEngine;
 
     /// <summary>
@@ -14,7 +15,7 @@ namespace Game.Tests
         /// <summary>A new empty device; returns its persistent data folder.</summary>
         public static string Fresh()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             Restart(folder);
             return folder;
@@ -77,6 +78,44 @@ namespace Game.Tests
             {
                 EngineLoop.RunFrame();
             }
+        }
+
+        /// <summary>What the game logs (Debug.Log goes to standard output) while the action runs.</summary>
+        public static string Logged(Action action)
+        {
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return log.ToString();
+        }
+
+        public static bool Shown(PopUpManager.PopUpType popUp)
+        {
+            return PopUpManager.Instance.GetPopUpRendererByType(popUp).gameObject.activeInHierarchy;
+        }
+
+        public static GameSessionDataContainer Session
+        {
+            get { return Profile.Instance.GameSessionContainer; }
+        }
+
+        public static LevelController Level
+        {
+            get { return Singleton<GameLogicManager>.Instance.LevelController; }
+        }
+
+        /// <summary>The level's first path.</summary>
+        public static PathController Path
+        {
+            get { return Level.pathController[0]; }
         }
     }
 }
