@@ -76,6 +76,22 @@ namespace Game.Tests
             TestGame.Do("touch " + hand.Groups[1].Value + " " + hand.Groups[2].Value);
         }
 
+        /// <summary>
+        /// Level 1's chain as it comes out (the mobs out of the portal, then the waiting ones, last
+        /// first) coloured by turns in the two colours other than the ball's, but the ball's at the
+        /// given places.
+        /// </summary>
+        static void ColourTheChain(params int[] ballAt)
+        {
+            MobsInfo.MobColor ball = Path.Hero.CurrentColor;
+            MobsInfo.MobColor[] others = new[] { MobsInfo.MobColor.Red, MobsInfo.MobColor.Orange, MobsInfo.MobColor.Green }.Where(c => c != ball).ToArray();
+            List<MobSimple> chain = Path.Groups.Main.Concat(Path.Groups.AllMobs().Except(Path.Groups.Main).Reverse()).ToList();
+            for (int i = 0; i < chain.Count; i++)
+            {
+                chain[i].Color = ballAt.Contains(i) ? ball : others[i % 2];
+            }
+        }
+
         static Dictionary<MobsInfo.MobColor, int> Colours()
         {
             return Path.Groups.AllMobs().GroupBy(mob => mob.Color).ToDictionary(group => group.Key, group => group.Count());
@@ -200,6 +216,7 @@ namespace Game.Tests
         public void LevelOnesTutorialAsksForTheTouchItPointsAtAndThenLetsThePlayerGo()
         {
             PlayLevel(1);
+            ColourTheChain(1, 3);
             Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.Tutorial, 600));
             Assert.Contains("text SamText: Tap the monster the hand points at", TestGame.Screen());
             Dictionary<MobsInfo.MobColor, int> colours = Colours();
@@ -230,17 +247,8 @@ namespace Game.Tests
         public void LevelOnesTutorialPointsOnlyAtAShotThatMakesThreeOfTheBallsColour()
         {
             PlayLevel(1);
-            MobsInfo.MobColor ball = Path.Hero.CurrentColor;
-            MobsInfo.MobColor[] others = new[] { MobsInfo.MobColor.Red, MobsInfo.MobColor.Orange, MobsInfo.MobColor.Green }.Where(c => c != ball).ToArray();
-            // The chain as it comes out: the mobs out of the portal, then the waiting ones, last first.
-            List<MobSimple> chain = Path.Groups.Main.Concat(Path.Groups.AllMobs().Except(Path.Groups.Main).Reverse()).ToList();
-            int i = 0;
-            foreach (MobSimple mob in chain)
-            {
-                mob.Color = others[i++ % 2];
-            }
             int back = Path.Groups.Main.Count - 1;
-            chain[back].Color = chain[back + 2].Color = ball;
+            ColourTheChain(back, back + 2);
 
             Assert.True(TestGame.RunUntil(() => Path.State == PathController.PathStates.Tutorial, 300));
             TouchTheHand();
