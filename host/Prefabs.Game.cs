@@ -146,16 +146,10 @@ public static partial class Prefabs
             Wire(Child(panel, "btnIapTime"), dead.btnIapTime);
             Wire(Child(panel, "btnIapBall"), dead.btnIapBall);
         };
-        // The pre-play popup closes from its cross's left, the pause popup resumes from its centre.
-        PanelSetup[PopUpManager.PopUpType.Pause.ToString()] = panel => CubeSet(panel.GetComponent<UIPausePopUp>(), null, "OnTogglePauseClicked", null);
         foreach (PopUpManager.PopUpType type in new[] { PopUpManager.PopUpType.PrePlay, PopUpManager.PopUpType.Win })
         {
             PanelSetup[type.ToString()] = panel =>
             {
-                if (panel.GetComponent<UIPrePlay>() != null)
-                {
-                    CubeSet(panel.GetComponent<UIPrePlay>(), "CloseButtonClicked", null, null);
-                }
                 foreach (UIStarComponent stars in panel.GetComponentsInChildren<UIStarComponent>(true))
                 {
                     Stars(stars);
@@ -163,6 +157,9 @@ public static partial class Prefabs
                 }
             };
         }
+        // The pre-play popup closes from its cross's left, the pause popup resumes from its centre.
+        Extend(PopUpManager.PopUpType.PrePlay.ToString(), panel => CubeSet(panel.GetComponent<UIPrePlay>(), "CloseButtonClicked", null, null));
+        PanelSetup[PopUpManager.PopUpType.Pause.ToString()] = panel => CubeSet(panel.GetComponent<UIPausePopUp>(), null, "OnTogglePauseClicked", null);
     }
 
     /// <summary>A catalogue prefab: a GameObject so named, filled by `fill`.</summary>

@@ -46,31 +46,16 @@ public static partial class Prefabs
             Wire(buy, panel.GetComponent<UINewPresent>().btnBuyClick);
             buy.AddComponent<UIButtonDecor>();
         };
-        ShopExtend("LooseShopPanel", panel =>
+        Extend("LooseShopPanel", panel =>
         {
             GameObject twelve = Child(panel, "BonusShopTwelve");
             Wire(twelve, twelve.AddComponent<BonusShopTwelve>().ButtonClicked);
         });
-        ShopExtend(UIFrontendManager.FrontendPanelType.Company.ToString(), panel =>
+        Extend(UIFrontendManager.FrontendPanelType.Company.ToString(), panel =>
         {
             GameObject lives = Child(panel, "LivesButton");
             Wire(lives, lives.AddComponent<UIFrontendManagerLivesButton>().OnRefreshButtonHandler);
         });
-    }
-
-    /// <summary>Adds to a panel's setup that another area may have registered before.</summary>
-    static void ShopExtend(string panelName, Action<GameObject> setup)
-    {
-        Action<GameObject> before;
-        PanelSetup.TryGetValue(panelName, out before);
-        PanelSetup[panelName] = panel =>
-        {
-            if (before != null)
-            {
-                before(panel);
-            }
-            setup(panel);
-        };
     }
 
     /// <summary>A tab toggle of the shop and the grid of its tab, filled from the given button prefab.</summary>

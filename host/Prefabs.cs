@@ -153,6 +153,21 @@ public static partial class Prefabs
         }
     }
 
+    /// <summary>Adds to a panel's setup that another area may have registered before.</summary>
+    static void Extend(string panelName, Action<GameObject> setup)
+    {
+        Action<GameObject> before;
+        PanelSetup.TryGetValue(panelName, out before);
+        PanelSetup[panelName] = panel =>
+        {
+            if (before != null)
+            {
+                before(panel);
+            }
+            setup(panel);
+        };
+    }
+
     public static GameObject Child(GameObject parent, string path)
     {
         Transform at = parent.transform;
@@ -173,7 +188,7 @@ public static partial class Prefabs
     public static readonly FieldInfo AnimatorState = typeof(Animator).GetField("m_StateHash", BindingFlags.NonPublic | BindingFlags.Instance);
 
     /// <summary>A Button on the object (its own, or a new one) whose click calls the handler, as the inspector wires it.</summary>
-    static Button Wire(GameObject target, UnityAction handler)
+    public static Button Wire(GameObject target, UnityAction handler)
     {
         Button button = target.GetComponent<Button>() ?? target.AddComponent<Button>();
         UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, handler);

@@ -43,7 +43,7 @@ public static class Scenes
         {
             MainCamera();
             var intro = new GameObject("Intro").AddComponent<StartVideoIntro>();
-            UnityEditor.Events.UnityEventTools.AddPersistentListener(intro.BtnSkip.AddComponent<UnityEngine.UI.Button>().onClick, intro.OnSkipVideoButtonCliked);
+            Prefabs.Wire(intro.BtnSkip, intro.OnSkipVideoButtonCliked);
         });
         EngineLoop.RegisterScene(ScenesHelper.CreditsSceneName, () =>
         {

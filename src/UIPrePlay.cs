@@ -144,10 +144,9 @@ public class UIPrePlay : MonoBehaviour
         }
 
         // No score record means the level is not played yet, which shows zero stars.
-        if (SingletonGameObject<Profile>.Instance.GameSessionContainer.GetScoreInfoData(levelNumber) != null)
+        if (scoreInfo != null)
         {
-            this._starComponent.StarCount = SingletonGameObject<Profile>.Instance.GameSessionContainer.
-                GetScoreInfoData(levelNumber).Stars;
+            this._starComponent.StarCount = scoreInfo.Stars;
         }
         else
         {

@@ -18,7 +18,7 @@ namespace Game.Tests
             TestGame.Frames(30);
             TestGame.Do("tap PlayButtonClicked");
             Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName == ScenesHelper.GameSceneName && Level.pathController != null
-                && Level.pathController[0].State == PathController.PathStates.MoveForward, 1200));
+                && Path.State == PathController.PathStates.MoveForward, 1200));
         }
 
         static string Tagged(string name)
