@@ -1,6 +1,7 @@
 using Assets.Scripts.GameLogic.Utils;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 /// <summary>
@@ -55,7 +56,7 @@ public class GameSessionDataContainer : IStorageDataContainer
         CurrentLifesCountDataContainer.RespawnTime = storage.LoadValue<int>(RespawnTimeKey, -2);
         // The fallback string must stay parseable by DateTime.Parse, or a fresh install throws
         // here.
-        CurrentLifesCountDataContainer.startDateTime = DateTime.Parse( storage.LoadValue<string>(lifeLastDateTimeKey,"1/1/2014 0:0:0"));
+        CurrentLifesCountDataContainer.startDateTime = DateTime.Parse( storage.LoadValue<string>(lifeLastDateTimeKey,"1/1/2014 0:0:0"), CultureInfo.InvariantCulture);
         // Gold is read from PlayerPrefs, not from the given storage, so it is the same for every
         // storage passed in, including the database one.
         Gold = int.Parse( UnityEngine.PlayerPrefs.GetString("dddd", "0"));
@@ -75,9 +76,8 @@ public class GameSessionDataContainer : IStorageDataContainer
     public void Save(StorageBase storage, string prefix = "")
     {
         storage.SetValue<int>(CurrentLifesCountKey, CurrentLifesCountDataContainer.CurrentLifesCount);
-        // Written in a fixed month-first format; Load parses it with the current culture, so a
-        // culture that reads day first can misread or reject it.
-        storage.SetValue<string>(lifeLastDateTimeKey, CurrentLifesCountDataContainer.startDateTime.ToString("MM/dd/yyyy HH:mm:ss"));
+        // Written month first in the invariant culture, which Load parses it with.
+        storage.SetValue<string>(lifeLastDateTimeKey, CurrentLifesCountDataContainer.startDateTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
         storage.SetValue<int>(RespawnTimeKey, CurrentLifesCountDataContainer.RespawnTime);
         // PlayerPrefs.Save flushes gold to disk at once, separate from when the storage itself is
         // written.

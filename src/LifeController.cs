@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Keeps the life count and refills it over time up to MaxLifesCount.
@@ -71,6 +72,7 @@ public class LifeController : Singleton<LifeController>
 	{
 		Count = MaxLifesCount;
 		RespawnTime = -1;
+		SetTimer();
 	}
 
 	public override string ToString()
@@ -96,12 +98,12 @@ public class LifeController : Singleton<LifeController>
             string savedStartPoint = PlayerPrefs.GetString("lifestartpoint", "1/1/2014 0:0:0");
             if (!savedStartPoint.Equals("-1"))
             {
-                _count.startDateTime = System.DateTime.Parse(savedStartPoint);
+                _count.startDateTime = System.DateTime.Parse(savedStartPoint, CultureInfo.InvariantCulture);
             }
             else
             {
                 _count.startDateTime = DateTime.Now;
-                string startPoint = _count.startDateTime.ToString("MM/dd/yyyy HH:mm:ss");
+                string startPoint = _count.startDateTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString("lifestartpoint", startPoint);
                 PlayerPrefs.Save();
             }

@@ -81,24 +81,37 @@ namespace Game.Tests
             Assert.Equal("-1", PlayerPrefs.GetString("lifestartpoint"));
         }
 
-        /// <summary>Lives spent from a full count come back one per 480 s, counted from the stored start.</summary>
+        /// <summary>
+        /// Lives spent from a full count come back one per 480 s, counted from the stored start, on
+        /// a device that reads dates day first as well.
+        /// </summary>
         [Theory]
-        [InlineData(1, 481, 5, -1)]
-        [InlineData(3, 961, 4, 479)]
-        public void LivesComeBackOnePerPeriodAcrossARestart(int spent, int passed, int lives, int secondsToNextLife)
+        [InlineData(1, 481, 5, -1, "")]
+        [InlineData(3, 961, 4, 479, "")]
+        [InlineData(3, 961, 4, 479, "en-GB")]
+        public void LivesComeBackOnePerPeriodAcrossARestart(int spent, int passed, int lives, int secondsToNextLife, string culture)
         {
-            string folder = OnTheMap();
-            for (int i = 0; i < spent; i++)
+            CultureInfo deviceCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(culture);
+            try
             {
-                LifeController.Instance.SpendLife();
-            }
-            TestGame.Frames(1);
-            Profile.Instance.Save();
-            PassSeconds(passed);
-            Restart(folder);
+                string folder = OnTheMap();
+                for (int i = 0; i < spent; i++)
+                {
+                    LifeController.Instance.SpendLife();
+                }
+                TestGame.Frames(1);
+                Profile.Instance.Save();
+                PassSeconds(passed);
+                Restart(folder);
 
-            Assert.Equal(lives, LifeController.Instance.Count);
-            Assert.InRange(LifeController.Instance.SecondsToNextLife, secondsToNextLife - 5, secondsToNextLife);
+                Assert.Equal(lives, LifeController.Instance.Count);
+                Assert.InRange(LifeController.Instance.SecondsToNextLife, secondsToNextLife - 5, secondsToNextLife);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = deviceCulture;
+            }
         }
 
         /// <summary>
