@@ -32,8 +32,7 @@ public class Balance : StorageHandler<Balance>
     private string _locationsDataFilePath = string.Empty;
 
     /// <summary>
-    /// These callbacks wait on one server refresh. All of them are invoked with the same result,
-    /// then the list is cleared.
+    /// These callbacks wait on one server refresh. All of them are invoked with the same result.
     /// </summary>
     private List<Action<bool>> _loadingDataFromDatabaseCallbacksList  = new List<Action<bool>>();
 
@@ -196,14 +195,15 @@ public class Balance : StorageHandler<Balance>
     }
 
     /// <summary>
-    /// IsLoadingDataStarted is reset only after the callbacks have run, so a LoadFromDatabase
-    /// called from inside a callback just queues and does not start a new refresh.
+    /// The list and IsLoadingDataStarted are reset before the callbacks run, so a LoadFromDatabase
+    /// called from inside a callback starts a new refresh.
     /// </summary>
     private void OnLoadingDataFromServerComplited(bool isSuccess)
     {
-        _loadingDataFromDatabaseCallbacksList.ForEach(callback => callback.SafeInvoke(isSuccess));
-        _loadingDataFromDatabaseCallbacksList.Clear();
+        List<Action<bool>> callbacks = _loadingDataFromDatabaseCallbacksList;
+        _loadingDataFromDatabaseCallbacksList = new List<Action<bool>>();
         IsLoadingDataStarted = false;
+        callbacks.ForEach(callback => callback.SafeInvoke(isSuccess));
     }
 
     protected override bool LoadStorage()
@@ -276,8 +276,7 @@ public class Balance : StorageHandler<Balance>
 
     /// <summary>
     /// If the parsed XML is null, has no version, or has a version other than XmlVersion, this
-    /// falls back to re-reading the XML from its source and replaces the container object itself.
-    /// Any reference taken earlier from LocationsDataContainer then points to the old object.
+    /// falls back to re-reading the XML from its source and takes its version and locations.
     /// </summary>
     private void LoadLocationsDataFromXMLDataString(string xmlDataStr)
     {
@@ -293,7 +292,9 @@ public class Balance : StorageHandler<Balance>
 			// When the source XML is the one that failed the check, the same document is parsed
 			// again and kept, whatever its version is.
 			xmlDataStr = GetLocationsXMLText();
-            _locationsDataContainer = MainSerializator.Deserialize<LocationsDataContainer>(xmlDataStr) as LocationsDataContainer;
+            locContainer = MainSerializator.Deserialize<LocationsDataContainer>(xmlDataStr) as LocationsDataContainer;
+            _locationsDataContainer.version = locContainer.version;
+            _locationsDataContainer.Locations = locContainer.Locations;
         }
     }
 

@@ -49,7 +49,7 @@ public class BonusGameDataBalanceContainer : IStorageDataContainer
 	{
 		TimePeriod = storage.LoadValue(TimePeriodKey, TimePeriod);
 		GoldBonus = storage.LoadValue(GoldBonusKey, GoldBonus);
-		// Below version 2, PrizeOptionsData keeps whatever it already had, which is null for a new
+		// Below version 2, PrizeOptionsData keeps whatever it already had, which is empty for a new
 		// container.
 		if (SingletonGameObject<Balance>.Instance.ReadVersion >= 2)
 			{
@@ -60,7 +60,7 @@ public class BonusGameDataBalanceContainer : IStorageDataContainer
 	/// <summary>
 	/// The keys look like PRIZE_OPTION + index + field, for example
 	/// "PRIZE_OPTION0PRIZE_OPTION_TYPE", and the count is stored under
-	/// "PRIZE_OPTIONPRIZE_OPTIONS_COUNT". This throws if prizeOptions is null.
+	/// "PRIZE_OPTIONPRIZE_OPTIONS_COUNT".
 	/// </summary>
 	private void SavePrizeOptions(StorageBase storage, BonusGamePrizeOption[] prizeOptions)
 	{
@@ -99,6 +99,7 @@ public class BonusGameDataBalanceContainer : IStorageDataContainer
 	{
 		TimePeriod = -1;
 		GoldBonus = 10;
+		PrizeOptionsData = new BonusGamePrizeOption[0];
 	}
 	#endregion
 	public int TimePeriod{get; set;}

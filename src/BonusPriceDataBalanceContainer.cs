@@ -34,9 +34,8 @@ public class BonusPriceDataBalanceContainer : IStorageDataContainer
 	public void Load(StorageBase storage, string prefix = "")
 	{
 		Reset();
-		// LifePrice is written by Save under LifePriceKey but is never read back here. After a
-		// load it is always 20.
-		LifePrice = 20;
+		// A storage without LifePriceKey gives 20.
+		LifePrice = storage.LoadValue(prefix + LifePriceKey, 20);
 		
 		DRALAVELUtils.PerfomOnEllEnumItems<BonusType>((item) => 
             {

@@ -92,8 +92,8 @@ public static class GlobalSetting {
 	}
 
 	public static void isNewDay() {
-		// The date number has no zero padding: month 3 and day 7 add "37" after the year.
-		int date = int.Parse(System.DateTime.Now.Date.Year.ToString()+System.DateTime.Now.Date.Month.ToString()+System.DateTime.Now.Date.Day.ToString());
+		// The date number is yyyymmdd: month 3 and day 7 add "0307" after the year.
+		int date = int.Parse(System.DateTime.Now.Date.Year.ToString()+System.DateTime.Now.Date.Month.ToString("00")+System.DateTime.Now.Date.Day.ToString("00"));
 		// GetInt returns 0 for an absent key, so only the first call of a day resets the counters.
 		// A new key is stored for each day.
 		if(PlayerPrefs.GetInt("newday"+date.ToString())==0){
@@ -221,7 +221,7 @@ public static class GlobalSetting {
 	//单日最多播放视频次数限定
 	public static bool CheckAdCount() {
 		bool needstart=false;
-		int date = int.Parse(System.DateTime.Now.Date.Year.ToString()+System.DateTime.Now.Date.Month.ToString()+System.DateTime.Now.Date.Day.ToString());
+		int date = int.Parse(System.DateTime.Now.Date.Year.ToString()+System.DateTime.Now.Date.Month.ToString("00")+System.DateTime.Now.Date.Day.ToString("00"));
 	   	//如果当天第一次玩，则需要初始化pp的key为时间，公里数为0
 		if(PlayerPrefs.GetInt(date.ToString())==0){
 			PlayerPrefs.SetInt(date.ToString(),date);

@@ -9,13 +9,13 @@ public class LifeSettingsEditorDataContainer : IStorageDataContainer
 
 	#region Implemented abstract members of IStorageDataContainer
 	/// <summary>
-	/// RegenerationTime is saved but not read back, so after a load it is always 480, which is 8 ×
-	/// 60. A missing MaxLivesCount loads as 0, not as the reset value 5.
+	/// A missing RegenerationTime loads as 480, which is 8 × 60, and a missing MaxLivesCount as 0,
+	/// not as the reset values.
 	/// </summary>
 	public void Load (StorageBase storage, string prefix = "")
 	{
 		Reset();
-		RegenerationTime = (int)(8.0f * 60.0f);
+		RegenerationTime = storage.LoadValue(prefix + "RegenerationTime", (int)(8.0f * 60.0f));
 		MaxLivesCount = storage.LoadValue(prefix + "MaxLivesCount", (int)0);
 	}
 

@@ -4,6 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class PopUpInputNameLevelBehaviour : MonoBehaviour {
+    private const string OtherNameText = "Введите другое имя файла";
+
     public Text InputTxt;
 
 	void Start () {
@@ -18,8 +20,8 @@ public class PopUpInputNameLevelBehaviour : MonoBehaviour {
 
     public void onOk()
     {
-        // An empty name is ignored and the popup stays open.
-        if(InputTxt.text.Count() < 1)
+        // An empty name, or the warning itself, is ignored and the popup stays open.
+        if(InputTxt.text.Count() < 1 || InputTxt.text == OtherNameText)
         {
             return;
         }
@@ -28,7 +30,7 @@ public class PopUpInputNameLevelBehaviour : MonoBehaviour {
         if(FilesEditorManager.Instance.IsExistsFile(path))
         {
             // The warning replaces the typed name, so the user must retype before confirming.
-            InputTxt.text = "Введите другое имя файла";
+            InputTxt.text = OtherNameText;
             return;
         }
 

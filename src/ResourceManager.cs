@@ -18,8 +18,7 @@ public static class ResourceManager {
         public ResourceType ResourceType { get; private set;}
 
         /// <summary>
-        /// When id or path is missing, the entry keeps a null Id, and adding it to the table
-        /// throws.
+        /// When id or path is missing, the entry keeps a null Id and is left out of the table.
         /// </summary>
         public ResourceInfo(XElement resourceInfo) {
             XAttribute idAttribute = resourceInfo.Attribute("id");
@@ -87,14 +86,14 @@ public static class ResourceManager {
         while ( !request.isDone ) {
             yield return request;
         }
-        Resources.Add(key, request.asset as T);
+        Resources[key] = request.asset as T;
         _isResourceEndedAsyncLoad = true;
     }
 
     public static Sprite GetResourceFromBinary(string key, float pixelPerUnit = 1f) {
         // Id cache shared with raw loads: the TextAsset cached under this key is replaced by the
         // sprite.
-        if (Resources.Contains(key)) {
+        if (Resources.Contains(key) && !(Resources[key] is TextAsset)) {
             return (Sprite)Resources[key];
         }
         
@@ -114,6 +113,10 @@ public static class ResourceManager {
 
     public static IEnumerator GetResourceFromBinaryCorotine(string key, Action<Sprite> callback ,float pixelPerUnit = 1f)
     {
+        // An earlier load of this key that is still decoding its TextAsset is waited for.
+        while (Resources[key] is TextAsset) {
+            yield return 0;
+        }
         if (Resources.Contains(key)) {
             callback.SafeInvoke((Sprite)Resources[key]);
             yield break;
@@ -193,11 +196,13 @@ public static class ResourceManager {
 
     private static void FillResourcesDataHashTable(IEnumerable<XElement> xmlResources) {
 
-        // Duplicate ids throw in Hashtable.Add, which stops the fill partway.
+        // Of duplicate ids the last one is kept.
         var resourcesData = xmlResources.Select(resource => new ResourceInfo(resource));
 
         foreach ( var resourceData in resourcesData ) {
-            _resourcesHashtable.Add(resourceData.Id, resourceData);
+            if ( resourceData.Id != null ) {
+                _resourcesHashtable[resourceData.Id] = resourceData;
+            }
         }
     }
 

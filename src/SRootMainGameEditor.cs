@@ -21,10 +21,10 @@ public class SRootMainGameEditor : MonoBehaviour {
 	
     private void Awake() 
 	{
-        // A later copy returns without registering itself, but it is not destroyed and its Start
-        // still runs.
+        // A later copy is destroyed before its Start, so the kept root stays the only one.
         if (m_Instance != null)
         {   
+            Destroy(gameObject);
             return;
         }
 

@@ -91,6 +91,8 @@ public class ZumaLoadManager : MonoBehaviour
 					}
 				} else if (!haveLoad) {
 					StopAllCoroutines ();
+					if (_loadList.Count > 0)
+						File.Delete(GetVersionPath());
 					processData (true);
 				} else if (!_loadFinish) {
 					processData (true);
@@ -120,10 +122,13 @@ public class ZumaLoadManager : MonoBehaviour
 			File.WriteAllBytes(strGlobalFile, model);
 			_loadList.RemoveAt(0);
 			currentLoadFileNum ++;
-			processData();
+			if (_loadList.Count == 0)
+				processData();
 			_canLoad = true;
 		} else {
 			currentLoadFileNum ++;
+			// The saved version list names files that are not here, so the next launch fetches all.
+			File.Delete(GetVersionPath());
 			processData(true);
 		}
 	}

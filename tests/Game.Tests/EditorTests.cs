@@ -67,11 +67,29 @@ namespace Game.Tests
             Assert.Equal(new[] { 100, 200, 300 }, new[] { level.LevelSettings.Star1, level.LevelSettings.Star2, level.LevelSettings.Star3 });
             Assert.NotEqual(0f, level.LevelSettings.SemPosition.X);
 
+            // Reopened, on a window grown to 1920x1080 once the level is shown.
             TestGame.Restart(folder);
             GameHost.Start(true);
-            Run("tap a1.xml", "tap a1.xml", "tap OnClickFileBtn", "tap OnClickSaveLevel");
+            Run("tap a1.xml", "tap a1.xml");
+            UnityEngine.Screen.SetResolution(1920, 1080, true);
+            Run("frames 2", "tap OnClickFileBtn", "tap OnClickSaveLevel");
 
             Assert.Equal(saved, File.ReadAllText(file));
+        }
+
+        /// <summary>A level whose background the catalogue lacks takes the one whose icon is tapped.</summary>
+        [Fact]
+        public void BackgroundIsTakenFromTheTappedIcon()
+        {
+            string folder = Folder("a1");
+            string file = Path.Combine(folder, "Levels", "a1.xml");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("b-01", "b-99"));
+            TestGame.Restart(folder);
+            GameHost.Start(true);
+
+            Run("tap a1.xml", "tap a1.xml", "tap OnClickSettingsBtn", "tap OnClickBackground", "tap BackgroundIcon(Clone)", "tap OnBackToEditor");
+
+            Assert.Equal("b-01", MainSerializator.Deserialize<Level>(File.ReadAllText(file)).LevelSettings.BackgroundName);
         }
 
         [Theory]

@@ -1,8 +1,11 @@
 namespace Game.Tests
 {
     using System;
+    using System.Collections;
+    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Reflection;
     using UnityEngine;
     using Xunit;
 
@@ -87,6 +90,27 @@ namespace Game.Tests
 
             Assert.Equal(ScenesHelper.MainMenuSceneName, ScenesHelper.CurrentSceneName);
             Assert.Contains("panel Company", TestGame.Screen());
+        }
+
+        /// <summary>
+        /// Two images asking for one page at once, and a third while it decodes: each gets it.
+        /// </summary>
+        [Fact]
+        public void OverlappingLoadsOfOnePageEachGetIt()
+        {
+            TestGame.Fresh();
+            GameHost.Start(false);
+            var sprites = new List<Sprite>();
+            Func<IEnumerator> load = () => ResourceManager.GetResourceFromBinaryCorotine("c-01-1", sprites.Add);
+            var cache = (Hashtable)typeof(ResourceManager).GetField("Resources", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ResourceManager.DeleteCachedResource("c-01-1");
+            GameManager.Instance.StartCoroutine(load());
+            GameManager.Instance.StartCoroutine(load());
+            Assert.True(TestGame.RunUntil(() => cache["c-01-1"] is TextAsset, 60));
+            GameManager.Instance.StartCoroutine(load());
+            TestGame.Frames(60);
+
+            Assert.Equal(3, sprites.Count(sprite => sprite != null));
         }
 
         /// <summary>

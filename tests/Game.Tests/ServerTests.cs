@@ -72,11 +72,35 @@ public class ServerTests : IDisposable
             Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => loader.currentLoadFileNum == 1), 3000));
             TestGame.RunUntil(InRealTime(() => false), 30);
 
-            // processData(true): the failed file counts as handled and nothing after it is fetched.
+            // processData(true): the failed file counts as handled and nothing after it is fetched;
+            // the version list goes, so the next launch fetches every file again.
             Xunit.Assert.Equal(new[] { "/version.txt", "/missing.txt" }, server.Paths());
             Xunit.Assert.False(File.Exists(Path.Combine(dataPath, "missing.txt")));
             Xunit.Assert.False(File.Exists(Path.Combine(dataPath, "b.txt")));
-            Xunit.Assert.True(File.Exists(Path.Combine(dataPath, "version.txt")));
+            Xunit.Assert.False(File.Exists(Path.Combine(dataPath, "version.txt")));
+        }
+    }
+
+    /// <summary>A download started at launch: the game's data loads once the last listed file is here.</summary>
+    [Fact]
+    public void TheLaunchWaitsForEveryListedFile()
+    {
+        string dataPath = TestGame.Fresh();
+        string served = NewFolder();
+        File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"a.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
+        File.WriteAllText(Path.Combine(served, "a.txt"), "a1");
+        File.WriteAllText(Path.Combine(served, "b.txt"), "b1");
+        using (var server = new LoopbackServer((path, body) =>
+        {
+            Thread.Sleep(path == "/b.txt" ? 200 : 0);
+            return ServeFile(served, path);
+        }))
+        {
+            Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER_URL", server.Url);
+            ZumaLoadManager.Instance().DownLoadData();
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => SingletonGameObject<GameManager>.IsInitialized), 3000));
+
+            Xunit.Assert.Equal("b1", ReadLocal(dataPath, "b.txt"));
         }
     }
 

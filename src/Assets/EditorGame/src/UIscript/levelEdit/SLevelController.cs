@@ -287,6 +287,15 @@ namespace Assets.EditorGame.src.UIscript.levelEdit
 
         private void OnScreenChanged()
         {
+            // The markers of a loaded level sit in pixels of the old field, so the level is taken
+            // back to game coordinates and laid out again on the new field.
+            bool isLevelLoaded = m_DalrivioImg != null;
+            if (isLevelLoaded)
+            {
+                SaveLevel();
+                clearEditor();
+            }
+
             RectTransform rec = GameField43.GetComponent<RectTransform>();
             GameFieldHeight = Screen.height;
             // Integer division truncates before the multiply. A 1080 height gives a width of 1440,
@@ -305,6 +314,11 @@ namespace Assets.EditorGame.src.UIscript.levelEdit
             var wProportionate = (screeh/h*w);
             m_BackgroundRect.SetWidth(wProportionate);
             m_BackgroundRect.SetHeight(screeh);
+
+            if (isLevelLoaded)
+            {
+                LoadLevel(m_LevelEdit, NumLevelTxt.text);
+            }
 
         }
     }

@@ -68,9 +68,11 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Backgrounds
         /// </summary>
         public void SelectElement(SBackgroundIcon backgroundIcon)
         {
-            // Assumes an icon was highlighted in Start; if no key matched the current background
-            // this field is still null here.
-            this.m_LastSelectedIcon.selectImg.color = Color.white;
+            // No icon is highlighted yet when no key matched the level's background.
+            if (this.m_LastSelectedIcon != null)
+            {
+                this.m_LastSelectedIcon.selectImg.color = Color.white;
+            }
             backgroundIcon.selectImg.color = Color.yellow;
             this.m_LastSelectedIcon = backgroundIcon;
             this.Level.LevelSettings.BackgroundName = backgroundIcon.ID;
