@@ -147,6 +147,9 @@ public static class ResourceManager {
 
 	public static IEnumerator GetTextureFromBinaryCorotine(string key, Action<Texture2D> callback )
 	{
+		while (Resources[key] is TextAsset) {
+			yield return 0;
+		}
 		if (Resources.Contains(key)) {
             Debug.Log("key = " + key);
             Debug.Log("Resources[key] = " + Resources[key]);
