@@ -237,13 +237,12 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
         canShowLevelReward = false;
         ProcessLevelReward();
         string str = string.Empty;
-        // Returns an empty string when no reward applies. The cached levelStr keeps the text from
-        // the last level that did grant.
+        // Returns an empty string when no reward applies, and keeps it for the later calls.
         if (GetLevelReward(SKGamehelp.CurentLevel) != null && SingletonGameObject<LocationsController>.Instance.CurrentLevelNumber == SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel.LevelSettings.Number)
         {
             str = "获得奖励  " + LevelRewartStr;
-            levelStr = str;
         }
+        levelStr = str;
         return str;
     }
 
@@ -301,8 +300,8 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
             {
                 str = ("通过章节-" + getName(SingletonGameObject<LocationsController>.Instance.LastOpenedComics()) + "\n获得奖励  " + ComicRewartStr);
             }
-            comicStr = str;
         }
+        comicStr = str;
         return str;
     }
 

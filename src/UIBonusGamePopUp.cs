@@ -72,7 +72,7 @@ public class UIBonusGamePopUp : MonoBehaviour
         SingletonGameObject<DelaysManager>.Instance.ScheduleAction(ShowOther, 1.0f);
 
         var gameSessionData = SingletonGameObject<Profile>.Instance.GameSessionContainer;
-        // These cases pass each prize type to a different bonus key.
+        // The hammer and bomb prizes go to the bonuses of those names.
         switch (prize.Type)
         {
             case BonusGamePrizeOption.PrizeType.Gold:
@@ -89,10 +89,10 @@ public class UIBonusGamePopUp : MonoBehaviour
                 gameSessionData.BonusesList[BonusType.Hammer] += prize.Count;
                 break;
             case BonusGamePrizeOption.PrizeType.Hammer:
-                gameSessionData.BonusesList[BonusType.Explosion] += prize.Count;
+                gameSessionData.BonusesList[BonusType.Hammer] += prize.Count;
                 break;
             case BonusGamePrizeOption.PrizeType.Bombs:
-                gameSessionData.BonusesList[BonusType.Rockets] += prize.Count;
+                gameSessionData.BonusesList[BonusType.Bomb] += prize.Count;
                 break;
             default:
                 Assert.Log("You won something Wrong: " + prize);

@@ -11,7 +11,11 @@
 				if (_decor == null)
 				{
 					// Cached after the first lookup; a decor is added only when none is attached.
-					_decor = gameObject.GetComponent<UIButtonDecor>() ?? gameObject.AddComponent<UIButtonDecor>();
+					_decor = gameObject.GetComponent<UIButtonDecor>();
+					if (_decor == null)
+					{
+						_decor = gameObject.AddComponent<UIButtonDecor>();
+					}
 				}
 				return _decor;
 			}

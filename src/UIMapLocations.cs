@@ -104,6 +104,13 @@ public class UIMapLocations : MonoBehaviour
 		int currentLocationIndex = 0;
 		int currentLevelIndex = 0;
 
+		// Past the last level (all passed) there is no button to index, so the zero position comes
+		// first.
+		if (SingletonGameObject<LocationsController>.Instance.CurrentLevelNumber 
+		    > SingletonGameObject<LocationsController>.Instance.LevelsCount) {
+			return Vector2.zero;
+		}
+
 		SingletonGameObject<LocationsController>.Instance.ToLocationsAndLevel (SingletonGameObject<LocationsController>.Instance.CurrentLevelNumber, 
 		                                                                       out currentLocationIndex, 
 		                                                                       out currentLevelIndex);
@@ -111,11 +118,7 @@ public class UIMapLocations : MonoBehaviour
 		UIMapLevelButton nextLevel =
 			_levels [currentLocationIndex].Levels [currentLevelIndex];
 
-		// The indexing above runs before this check, so indexes out of range throw before a zero
-		// position can be returned.
-		if (nextLevel == null ||
-		    SingletonGameObject<LocationsController>.Instance.CurrentLevelNumber 
-		    > SingletonGameObject<LocationsController>.Instance.LevelsCount) {
+		if (nextLevel == null) {
 			return Vector2.zero;
 		}
 

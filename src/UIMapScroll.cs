@@ -190,8 +190,9 @@ public class UIMapScroll : UIScrollListController
 
         foreach (GameObject obj in _occludeeButtons)
         {
-            // Tests world position against a rect built in local units scaled by lossy scale.
-            if (!_occlusionRect.Contains(obj.transform.position))
+            // Tests the position relative to this object against a rect built in local units scaled
+            // by lossy scale.
+            if (!_occlusionRect.Contains(obj.transform.position - transform.position))
             {
                 obj.SetActive(false);
                 continue;

@@ -56,7 +56,7 @@ public class UIPrePlay : MonoBehaviour
 	    SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel =
             locContainer.Locations[this._location - 1].Levels[this._level - 1];
 	    SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLocation =
-            locContainer.Locations[0];
+            locContainer.Locations[this._location - 1];
 			
         this.SetupPlayerScoreInfo();
 

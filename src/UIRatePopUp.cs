@@ -17,6 +17,7 @@ public class UIRatePopUp : MonoBehaviour
 		GameLogicManager.IsShouldShowRate = false;
 
 		SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
+		SingletonGameObject<ServerDataManager>.Instance.IsUpdatingUserDataByServerTransactionBloked = false;
 
         //Отсылаем на страницу
         Singleton<DRALAVELEtceteraManager>.Instance.ShowRateUs("APP_STORE_ID");

@@ -122,17 +122,18 @@ public class UIScrollGrid : MonoBehaviour
 
     _totalItemCount = data.Count;
     // Scroll range in pages is items/cols minus visible rows, one step per page. 12 items, 3 cols,
-    // 2 rows gives 4-2=2 pages and a step of 0.5. Zero pages divides by zero.
-    _scrollStep = 1 / (_totalItemCount / (float)_colCount - _rowCount);
+    // 2 rows gives 4-2=2 pages and a step of 0.5. Zero pages (exactly one screen) take a step of 1.
+    var pages = _totalItemCount / (float)_colCount - _rowCount;
+    _scrollStep = pages != 0 ? 1 / pages : 1;
     var contentSize = new ElementSize(_maskImage.rectTransform);
     _cellWidth = contentSize.Width / _rowCount;
     _cellHeight = contentSize.Height / _colCount;
     var itemSize = new ElementSize(_cellWidth, _cellHeight);
     var itemsCount = _totalItemCount;
     var cellCount = _rowCount * _colCount;
-    // Content is at least one screen wide; otherwise one cell per item over columns plus the
-    // remainder.
-    _content.SetWidth(itemSize.Width * (itemsCount <= _rowCount ? _rowCount : itemsCount / _colCount + itemsCount % _colCount));
+    // Content is at least one screen wide; otherwise one cell per item over columns plus one for
+    // the remainder.
+    _content.SetWidth(itemSize.Width * (itemsCount <= _rowCount ? _rowCount : itemsCount / _colCount + (itemsCount % _colCount > 0 ? 1 : 0)));
     var rowCount = _rowCount;
     var colCount = _colCount;
     for (int i = 0; i < itemsCount; i++)

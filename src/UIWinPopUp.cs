@@ -156,6 +156,7 @@ public class UIWinPopUp : MonoBehaviour
         SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
         var container = SingletonGameObject<Profile>.Instance.GameSessionContainer;
 
+        SingletonGameObject<LocationsController>.Instance.RefreshInfo(false);
         int lastOpenedComics = SingletonGameObject<LocationsController>.Instance.LastOpenedComics();
         // Number >= LevelsCount means the last level was just won, so there is no next level to
         // highlight on the map.

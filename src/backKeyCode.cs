@@ -51,13 +51,8 @@ public class backKeyCode : MonoBehaviour {
 					GameObject.Find ("Shop").gameObject.GetComponent<UIShopPopup>().Close();
 					SKGamehelp.backUITpye=SKGamehelp.BackType.none;
 				}
-				// The shop branches above are overridden here: the shop is closed again and the
-				// state always ends as none.
 				_canPress=false;
 				_count=0;
-				
-				GameObject.Find ("Shop").gameObject.GetComponent<UIShopPopup>().Close();
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
 				break;
 
 			case SKGamehelp.BackType.NewPresent:

@@ -8,10 +8,7 @@ namespace AssemblyCSharp
         public FreePurchaseInfo(FreeButtonType buttonType, string description, Sprite buttonIco, Action onClick, bool canGet = true)
         {
             ButtonType = buttonType;
-            // The enum value is assigned and then replaced, so every free reward ends up 20
-            // whatever the button type.
             CapsReward = (int) buttonType;
-            CapsReward = 20;
             Description = description;
             ButtonIco = buttonIco;
             OnClick = onClick;

@@ -185,6 +185,26 @@ namespace Game.Tests
             Assert.Equal(stars, Session.Stars);
         }
 
+        /// <summary>A win of the one level of location 1 not yet passed goes on, by Next, straight to comic 1.</summary>
+        [Fact]
+        public void NextAfterAWinThatOpensAComicGoesToTheComic()
+        {
+            OpenLevel(ShortWave);
+            foreach (int number in Enumerable.Range(1, 10).Where(number => number != 3))
+            {
+                Session.AddScoreInfoData(new ScoreInfoDataContainer { Number = number, Score = 500, Stars = 1 });
+            }
+            Play();
+            ClearTheWave();
+            Assert.True(TestGame.RunUntil(() => Shown(PopUpManager.PopUpType.Win), 1200));
+
+            GameHost.FindActive("NextLevelButtonHandler").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+            Assert.True(TestGame.RunUntil(() => ScenesHelper.CurrentSceneName != ScenesHelper.GameSceneName, 600));
+            Assert.Equal(ScenesHelper.ComicsSceneName, ScenesHelper.CurrentSceneName);
+            Assert.Equal(1, DragComics.ComicsId);
+        }
+
         /// <summary>At the end of the waves the level's goal (GeneralSchema) decides the win.</summary>
         [Theory]
         [InlineData(GeneralSchema.general_scores, 100, true)]

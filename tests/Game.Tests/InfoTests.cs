@@ -172,7 +172,7 @@ namespace Game.Tests
         /// <summary>
         /// The back key closes what is open and goes back to where it was opened: the settings from
         /// the menu or the map, About and the help opened from their cross, the pre-play popup on
-        /// the map, and the pause popup in a level, which then goes on.
+        /// the map, the pause popup in a level, which then goes on, and the shop opened in a level.
         /// </summary>
         [Theory]
         [InlineData(false, "tap OnSettingsButtonClicked", "Settings", "MainMenu")]
@@ -181,6 +181,7 @@ namespace Game.Tests
         [InlineData(true, "tap OnSettingsButtonClicked;tap OnAboutButtonClicked", "Faq", "Company")]
         [InlineData(true, "tap Level1", "PrePlay", "Company")]
         [InlineData(true, "tap Level1;tap PlayButtonClicked;frames 200;key Escape;frames 60", "Pause", "Game")]
+        [InlineData(true, "tap Level1;tap PlayButtonClicked;frames 200;tap OnShopButtonCliked", "Shop", "Game")]
         public void BackKeyClosesWhatIsOpen(bool onMap, string commands, string popup, string panel)
         {
             TestGame.Fresh();
@@ -197,9 +198,10 @@ namespace Game.Tests
             TestGame.Frames(60);
             Assert.Contains("panel " + popup, TestGame.Screen());
 
-            Assert.True(Run("key Escape"));
+            string log = TestGame.Logged(() => Assert.True(Run("key Escape")));
             TestGame.Frames(30);
 
+            Assert.DoesNotContain("Exception", log);
             Assert.DoesNotContain("panel " + popup, TestGame.Screen());
             Assert.Contains("panel " + panel, TestGame.Screen());
             Assert.False(EngineLoop.QuitRequested);

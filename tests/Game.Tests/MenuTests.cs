@@ -115,7 +115,8 @@ namespace Game.Tests
         /// <summary>
         /// After levels 1 and 2 (500 points each): a passed level opens PrePlay with its best score,
         /// the current level with none, a level not reached nothing; a level of the next location
-        /// offers it, one past SKGamehelp.UmengLock (50), reached by panning the map, is coming soon.
+        /// offers it, one past SKGamehelp.UmengLock (50), reached by panning the map, is coming soon;
+        /// with the map at the screen's centre, as an overlay canvas has it, a level in view is there.
         /// </summary>
         [Theory]
         [InlineData("Level1", 0, "PrePlay", "text _playerScoreText: 500")]
@@ -123,9 +124,15 @@ namespace Game.Tests
         [InlineData("Level4", 0, null, null)]
         [InlineData("Level11", 0, "OpenLocation", "text _title: Open The Forest")]
         [InlineData("Level51", -1300, "OpenLocation", "text _title: 精彩内容，敬请期待！")]
-        public void LevelButtonOpensPrePlayOrOffersTheNextLocation(string button, int pan, string popup, string text)
+        [InlineData("Level15", 0, "OpenLocation", "text _title: Open The Forest", true)]
+        public void LevelButtonOpensPrePlayOrOffersTheNextLocation(string button, int pan, string popup, string text, bool centred = false)
         {
             StartOnMap(2, 3);
+            if (centred)
+            {
+                GameHost.FindActive("Company").transform.parent.position = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+                TestGame.Frames(1);
+            }
             if (pan != 0)
             {
                 Assert.Null(GameHost.FindActive(button));

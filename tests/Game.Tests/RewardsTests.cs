@@ -125,7 +125,8 @@ namespace Game.Tests
         /// finishLevelFile gives 10 gold for level 3, comicReward 2 lives for level 20, which ends
         /// the second chapter (not the first chapter's 30 gold). The win grants and shows the reward
         /// when the level played is the map's current one (and the pre-play popup hints it); a
-        /// replay of a passed level, or a level in neither table, gets nothing.
+        /// replay of a passed level, or a level in neither table, gets nothing; a later win of
+        /// level 2, shown twice, tells of no earlier reward.
         /// </summary>
         [Theory]
         [InlineData(3, 2, "x10", 10, 0, "获得奖励  瓶盖 X10")]
@@ -162,6 +163,19 @@ namespace Game.Tests
             Assert.Equal(livesBefore + lives, session.CurrentLifesCountDataContainer.CurrentLifesCount);
             Assert.Equal(shown != null, TestGame.Screen().Contains("获得奖励"));
             Assert.Contains(shown ?? string.Empty, TestGame.Screen());
+
+            // The win's buttons set the flags back; then level 2 (in neither table) is won.
+            ExtraRewardManager.canShowLevelReward = true;
+            ExtraRewardManager.CanShowComicReward = true;
+            PopUpManager.Instance.GetComponentByPopUpType<UIPrePlay>(PopUpManager.PopUpType.PrePlay).Init(1, 2);
+            for (int shows = 0; shows < 2; shows++)
+            {
+                PopUpManager.Instance.HideCurrentIfActive(false);
+                TestGame.Frames(30);
+                PopUpManager.Instance.SetActiveByType(PopUpManager.PopUpType.Win);
+                TestGame.Frames(30);
+            }
+            Assert.DoesNotContain("获得奖励", TestGame.Screen());
         }
 
         /// <summary>Levels 10, 15 and 20 each give their three bonuses once (SKGamehelp.gift2user, as their Play runs it).</summary>

@@ -194,6 +194,11 @@ namespace Game.Tests
             {
                 Assert.Contains("text _priceTitle: " + price, screen);
             }
+            // The free tab's one pack fills its one screen: a drag leaves it where it is.
+            TestGame.Do("tap TabFree");
+            TestGame.Do("drag _scrollRect -100 0");
+            TestGame.Frames(30);
+            Assert.Equal(0f, GameHost.FindActive("FreeTutorial").GetComponentInParent<UIScrollGrid>().TargetProgress);
         }
 
         /// <summary>
