@@ -27,9 +27,16 @@ public class BtnGetCaps : MonoBehaviour
         _counter.material = Resources.Load<Material>("Fonts/font3D2/FontBitmap");
 
 
-        // Keeps the label in step with gold changes; it is never unsubscribed, so the handler
-        // checks _counter for null.
+        // Keeps the label in step with gold changes until this button is destroyed.
         SingletonGameObject<Profile>.Instance.GameSessionContainer.OnChangeGoldCount +=  SetCounter;
+    }
+
+    void OnDestroy()
+    {
+        if (!SingletonGameObject<Profile>.IsWasDestroyed)
+        {
+            SingletonGameObject<Profile>.Instance.GameSessionContainer.OnChangeGoldCount -= SetCounter;
+        }
     }
 
     private void SetCounter(int prevCount, int nextCount) {

@@ -50,7 +50,7 @@ public class EventsTrackersManager : Singleton<EventsTrackersManager>
     private const string LivesRerstoreMadeEventName = "lives_rerstore_made";
     private const string AnyWorldUnlockedMadeEventName = "any_world_unlocked";
     private const string NotEnoughCapsClosedEventName = "not_enough_caps_closed";
-    private const string StarsBonusAquiredEventName = "stars_bonus_aquired ";
+    private const string StarsBonusAquiredEventName = "stars_bonus_aquired";
     private const string ComixClosedEventName = "comix_closed";
 
     private const string ShopTabOpenedEventName = "shop_tab_opened";

@@ -63,8 +63,7 @@ public class UILoosePopUp : MonoBehaviour
     public void RetryButtonHandler()
     {
         SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
-        // With no lives left, returns to the menu and shows the refill popup. The restart below
-        // still runs.
+        // With no lives left, returns to the menu and shows the refill popup instead of the restart.
         if (Singleton<LifeController>.Instance.Count <= 0)
         {
             ScenesHelper.LoadSceneWithWaitingScreenAsync(
@@ -79,6 +78,7 @@ public class UILoosePopUp : MonoBehaviour
                     // Blocks server updates to user data while the refill popup is shown.
                     SingletonGameObject<ServerDataManager>.Instance.IsUpdatingUserDataByServerTransactionBloked = true;
                 });
+            return;
         }
 
         Singleton<GameLogicManager>.Instance.Restart();

@@ -31,6 +31,7 @@ public class UILooseShopPanel : MonoBehaviour, ITickable
 
     public void CloseButton()
     {
+        this.count = 0;
         this.timeCount = 5;
         this._timeTxt.text = "5";
 

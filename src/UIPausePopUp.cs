@@ -32,6 +32,7 @@ public class UIPausePopUp : MonoBehaviour
                 SingletonGameObject<UIFrontendManager>.Instance.SetActiveByType(UIFrontendManager.FrontendPanelType.Company);
                 SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.RefreshLifes, true);
                                                          });
+            return;
         }
         // 数据库埋点 - 关卡事件结束（失败）
         Singleton<EventsTrackersManager>.Instance.CallLevelEndedEvent(GameLogicManager.Instance.LevelController.LevelNumber, "pause", "restarted", GameLogicManager.Instance.LevelController.ScoreController.GetCurrentStarsCount());
