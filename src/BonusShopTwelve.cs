@@ -55,8 +55,7 @@ public class BonusShopTwelve : MonoBehaviour
     }
 
     /// <summary>
-    /// Result 0 returns early and leaves _canbuy false, so further purchases from this class stay
-    /// blocked.
+    /// Result 0 returns early; nativeJNI.payCallback has set _canbuy back to true for any result.
     /// </summary>
     private void buyCallBack(int result)
     {
