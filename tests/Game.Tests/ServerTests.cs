@@ -32,10 +32,7 @@ public class ServerTests : IDisposable
     public void DownloadWritesTheListedFilesThenFetchesOnlyChangedOnes()
     {
         string dataPath = TestGame.Fresh();
-        string served = NewFolder();
-        File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"a.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
-        File.WriteAllText(Path.Combine(served, "a.txt"), "a1");
-        File.WriteAllText(Path.Combine(served, "b.txt"), "b1");
+        string served = ServedAAndB();
         using (var server = new LoopbackServer((path, body) => ServeFile(served, path)))
         {
             Environment.SetEnvironmentVariable("GAME_UPDATE_SERVER_URL", server.Url);
@@ -86,10 +83,7 @@ public class ServerTests : IDisposable
     public void TheLaunchWaitsForEveryListedFile()
     {
         string dataPath = TestGame.Fresh();
-        string served = NewFolder();
-        File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"a.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
-        File.WriteAllText(Path.Combine(served, "a.txt"), "a1");
-        File.WriteAllText(Path.Combine(served, "b.txt"), "b1");
+        string served = ServedAAndB();
         using (var server = new LoopbackServer((path, body) =>
         {
             Thread.Sleep(path == "/b.txt" ? 200 : 0);
@@ -160,6 +154,16 @@ public class ServerTests : IDisposable
         loader.processData(true);
         TestGame.Frames(12);
         return loader;
+    }
+
+    /// <summary>A served folder listing a.txt and b.txt, both at version 1.</summary>
+    string ServedAAndB()
+    {
+        string served = NewFolder();
+        File.WriteAllText(Path.Combine(served, "version.txt"), "{\"a\":{\"Filename\":\"a.txt\",\"Version\":1},\"b\":{\"Filename\":\"b.txt\",\"Version\":1}}");
+        File.WriteAllText(Path.Combine(served, "a.txt"), "a1");
+        File.WriteAllText(Path.Combine(served, "b.txt"), "b1");
+        return served;
     }
 
     string NewFolder()
