@@ -245,7 +245,7 @@ public class CreditsLevel
             ChangeLine(indexLine, mob);
       	}
 		
-      	line.SetPositionCreditsMob(nextPositonInPath, mob);
+      	mob.CurrentLine.SetPositionCreditsMob(nextPositonInPath, mob);
     }
 
 	void FormMainToWait(CreditsMob mob) {

@@ -12,11 +12,11 @@ public static class GameHelper
 	{
 		if( isPauseActive == true )
 		{
-			Time.timeScale = 1;
+			Time.timeScale = 0;
 		}
 		else
 		{
-			Time.timeScale = 0;
+			Time.timeScale = 1;
 		}
 	}
 

@@ -55,12 +55,11 @@ public class HeroController : IResetable
     public void Reset()
     {
         CreateWaveColorBase();
-        // The next ball must differ from the first; with only one color available this loop never
-        // ends.
+        // The next ball differs from the first, unless the level has only one color.
         do
         {
             _nextColor = GetRndomColor();
-        } while (_nextColor == _first);
+        } while (_nextColor == _first && _countOfColors > 1);
 
         _currentColor = _first;
         // If no first color was set, red is used as the current ball.
@@ -85,8 +84,9 @@ public class HeroController : IResetable
     private void SetDirection(Vector2 dir)
     {
         int localSide;
-        // Compares with the hero's right edge, not her centre, to choose which way she faces.
-        if(dir.x < _heroCoordinate.x + _heroHalfWidht)
+        // Compares the direction from the hero's centre with her right edge, not her centre, to
+        // choose which way she faces.
+        if(dir.x < _heroHalfWidht)
         {
             localSide = -1;
         }

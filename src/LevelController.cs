@@ -509,7 +509,7 @@ public class LevelController : IResetable, ITickable
     {
         if (_sam)
             return;
-        if ((type == BonusType.MagicEraser && _paths[0].State == PathController.PathStates.Tutorial) || (_paths[1].State == PathController.PathStates.Tutorial) || (_paths[2].State == PathController.PathStates.Tutorial))
+        if (type == BonusType.MagicEraser && (_paths[0].State == PathController.PathStates.Tutorial || (_paths[1].State == PathController.PathStates.Tutorial) || (_paths[2].State == PathController.PathStates.Tutorial)))
         {
           
                 _tutorial.PauseEraserEvent += PauseEraser;

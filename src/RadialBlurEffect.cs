@@ -115,10 +115,9 @@ public class RadialBlurEffect : MonoBehaviour
 
 		BackgroundRenderer.UseMask = EffectEnabled;
 
-		// The keywords go on the shared asset, not the instance; OnPreRender also draws with the
-		// shared asset.
-		m_pixelOrNothingMaterial.EnableKeyword("ALPHA_PASS");
-		m_pixelOrNothingMaterial.DisableKeyword("COLOR_PASS");
+		// The keywords go on the instance, which OnPreRender draws with, not on the shared asset.
+		m_pixelOrNothingMaterialInstance.EnableKeyword("ALPHA_PASS");
+		m_pixelOrNothingMaterialInstance.DisableKeyword("COLOR_PASS");
 	}
 
 	void OnDestroy()
@@ -153,8 +152,8 @@ public class RadialBlurEffect : MonoBehaviour
 		// Clears to transparent black so only the occluder's pixels reach the mask.
 		GL.Clear(true, true, new Color(0, 0, 0, 0));
 
-		m_pixelOrNothingMaterial.mainTexture = m_occluder.MeshRenderer.sharedMaterial.mainTexture;
-		m_pixelOrNothingMaterial.SetPass(0);
+		m_pixelOrNothingMaterialInstance.mainTexture = m_occluder.MeshRenderer.sharedMaterial.mainTexture;
+		m_pixelOrNothingMaterialInstance.SetPass(0);
 
 		// MeshFilter.mesh makes an instance copy on first access.
 		Graphics.DrawMeshNow(m_occluder.MeshFilter.mesh, Occluder.transform.localToWorldMatrix);

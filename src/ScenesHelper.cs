@@ -79,11 +79,13 @@ public static class ScenesHelper
 
     private static void ExecuteSceneLoadedCallback()
     {
-        // The callback and pending name are cleared after invoking, so a new load may start from
-        // inside the callback without tripping the assert.
-        _onLoadedSceneCallback.SafeInvoke(_loadingSceneName);
+        // The callback and pending name are cleared before invoking, so a new load may start from
+        // inside the callback without tripping the assert, and keeps its own callback.
+        Action<string> onLoadedSceneCallback = _onLoadedSceneCallback;
+        string loadedSceneName = _loadingSceneName;
         _onLoadedSceneCallback = null;
         _loadingSceneName = string.Empty;
+        onLoadedSceneCallback.SafeInvoke(loadedSceneName);
     }
 
     public static string LoadingSceneName

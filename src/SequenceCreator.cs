@@ -26,12 +26,12 @@ public static class SequenceCreator
         foreach (int seq in randomSequence)
         {
             // Loops until the colour differs from the previous group, so adjacent groups never
-            // share a colour. With countColor 1 this never ends.
+            // share a colour, unless there is only one colour.
             do
             {
                 mobColor = GetRandomMobColor(mobsInfo.CountColor);
             }
-            while (mobColor == prevColor);
+            while (mobColor == prevColor && mobsInfo.CountColor > 1);
 
             for (int i = seqList[seq]; i > 0; i--)
             {

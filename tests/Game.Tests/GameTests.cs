@@ -118,6 +118,21 @@ namespace Game.Tests
 
         // Issue 11: the level's life cycle.
 
+        /// <summary>A wave of one colour plays: its chain and the hero's ball take that colour.</summary>
+        [Fact]
+        public void AOneColourWavePlays()
+        {
+            OpenLevel(level =>
+            {
+                ShortWave(level);
+                level.Paths[0].WaveRules[0].MobsInfo.CountColor = 1;
+            });
+
+            Assert.True(System.Threading.Tasks.Task.Run(() => Play()).Wait(TimeSpan.FromSeconds(60)));
+            Assert.All(Path.Groups.AllMobs(), mob => Assert.Equal(MobsInfo.MobColor.Red, mob.Color));
+            Assert.Equal(MobsInfo.MobColor.Red, Path.Hero.CurrentColor);
+        }
+
         [Fact]
         public void PrePlayShowsTheGoalAndPlayStartsTheLevelThatLeftAloneIsLostForALife()
         {
