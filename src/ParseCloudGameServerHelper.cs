@@ -15,8 +15,9 @@ public class ParseCloudGameServerHelper : IGameServerHelper
     private const string playerIDColumnName = "playerId";
 
     /// <summary>
-    /// Paging offset shared across GetAllUsersIDs calls. It is reset to 0 only when a page comes
-    /// back short, so two overlapping GetAllUsersIDs runs would disturb each other's offsets.
+    /// Paging offset shared across GetAllUsersIDs calls. It is reset to 0 whenever a scan ends (a
+    /// short page, no data or a failure), so two overlapping GetAllUsersIDs runs would disturb each
+    /// other's offsets.
     /// </summary>
     private int _skipRecords = 0;
     /// <summary>
@@ -90,19 +91,23 @@ public class ParseCloudGameServerHelper : IGameServerHelper
 
     public void GetAllUsersIDs(Action<bool, Dictionary<string, string>> callback = null)
     {
-        // A failed request gives (false, null). A success with no data gives (true, null), and the
-        // page loop stops without resetting _skipRecords.
+        // A failed request gives (false, null). A success with no data gives (true, null) on the
+        // first page and the pages before it on a later one. Either ends the scan, so the offset
+        // is cleared first and the next scan starts again from row 0.
         Action<bool, Hashtable> callbackWrapper = (isSuccess, dataHashTable) =>
         {
             if (isSuccess == false)
             {
+                _skipRecords = 0;
                 callback.SafeInvoke(false, null);
                 return;
             }
 
             if (dataHashTable == null)
             {
-                callback.SafeInvoke(true, null);
+                bool isLaterPage = _skipRecords != 0;
+                _skipRecords = 0;
+                callback.SafeInvoke(true, isLaterPage ? _resultDictionary : null);
                 return;
             }
 

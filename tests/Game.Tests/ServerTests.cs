@@ -139,6 +139,37 @@ public class ServerTests : IDisposable
         }
     }
 
+    /// <summary>
+    /// A scan whose second page fails, then one of exactly 1000 rows: the second scan starts at row
+    /// 0 again and ends with its rows when the next page is empty.
+    /// </summary>
+    [Fact]
+    public void EveryScanOfThePlayersStartsAtTheFirstRow()
+    {
+        TestGame.Fresh();
+        string page = "{\"rows\":[" + string.Join(",", Enumerable.Range(0, 1000).Select(i => "{\"facebookId\":\"f" + i + "\",\"objectId\":\"o" + i + "\"}")) + "]}";
+        var answers = new Queue<(int, string)>(new[] { (200, page), (500, ""), (200, page), (200, "{\"rows\":[]}") });
+        var skips = new ConcurrentQueue<int>();
+        using (var server = new LoopbackServer((path, body) =>
+        {
+            skips.Enqueue(JsonDocument.Parse(body).RootElement.GetProperty("skip").GetInt32());
+            return answers.Dequeue();
+        }))
+        {
+            Environment.SetEnvironmentVariable("GAME_CLOUD_SERVER_URL", server.Url);
+            var helper = new ParseCloudGameServerHelper(new GameObject("owner").AddComponent<CoroutineOwner>());
+            var results = new List<Dictionary<string, string>>();
+            helper.GetAllUsersIDs((isSuccess, ids) => results.Add(ids));
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => results.Count == 1), 3000));
+            helper.GetAllUsersIDs((isSuccess, ids) => results.Add(ids));
+            Xunit.Assert.True(TestGame.RunUntil(InRealTime(() => results.Count == 2), 3000));
+
+            Xunit.Assert.Equal(new[] { 0, 1000, 0, 1000 }, skips.ToArray());
+            Xunit.Assert.Null(results[0]);
+            Xunit.Assert.Equal(1000, results[1].Count);
+        }
+    }
+
     public class CoroutineOwner : MonoBehaviour
     {
     }
