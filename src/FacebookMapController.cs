@@ -11,6 +11,7 @@ public class FacebookMapController : Singleton<FacebookMapController>
     private Dictionary<int, FriendScoreItem> _data ;
     private int _latestHash;
     private bool _isValid;
+    private bool _isUpdateScheduled;
     
     private int IntervalSecondsToUpdate = 120;
 
@@ -56,9 +57,13 @@ public class FacebookMapController : Singleton<FacebookMapController>
             SingletonGameObject<FriendsCacheManager>.Instance.GetFriendsProfiles();
         }
 
-        // Each UpdateInfo call, including the one from a login event, schedules another chain.
-        // Repeated calls leave several timers running.
-        SingletonGameObject<DelaysManager>.Instance.ScheduleAction(() => UpdateInfo(), IntervalSecondsToUpdate, false);
+        // One chain only: a call, including the one from a login event, while the next poll is
+        // already scheduled schedules no other.
+        if(!_isUpdateScheduled)
+        {
+            _isUpdateScheduled = true;
+            SingletonGameObject<DelaysManager>.Instance.ScheduleAction(() => { _isUpdateScheduled = false; UpdateInfo(); }, IntervalSecondsToUpdate, false);
+        }
     }
 
     /// <summary>

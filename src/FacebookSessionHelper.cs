@@ -259,8 +259,9 @@ public static class FacebookSessionHelper
 
 	private static void OnRequstWithoutFriends (FacebookUserInfo info)
 	{
-		// Reading IsNeedUpdatePlayerFriendsInfo restarts its timer whenever it returns true.
-		if (IsNeedUpdatePlayerFriendsInfo == false)
+		// Reading IsNeedUpdatePlayerFriendsInfo restarts its timer whenever it returns true. A null
+		// info (no player info to be had) is passed on as it is.
+		if (info == null || IsNeedUpdatePlayerFriendsInfo == false)
 		{
 			_requestPlayerInfoCallback.SafeInvoke (info);
 		}
@@ -269,8 +270,9 @@ public static class FacebookSessionHelper
 			RequestUserFriendsByID (info.ID, delegate (List<FacebookUserInfo> friendsInfosList)
 			                       {
 				// Passes PlayerInfo rather than the list, because the friends handler has already
-				// stored the list in PlayerInfo.FriendsInfosList.
-				_requestPlayerInfoCallback.SafeInvoke (PlayerInfo);
+				// stored the list in PlayerInfo.FriendsInfosList; a failed friends request (null list)
+				// passes null.
+				_requestPlayerInfoCallback.SafeInvoke (friendsInfosList != null ? PlayerInfo : null);
 			}, new string[] { "id", "name", "picture" });
 		}
 	}
@@ -469,6 +471,12 @@ public static class FacebookSessionHelper
 	/// </summary>
 	private static void OnCheckedNewInGameFriends (FacebookUserInfo playerInfo)
 	{
+		// Null when the info could not be had; the next check asks again.
+		if (playerInfo == null)
+		{
+			return;
+		}
+
 		GameDataContainer gameDataContainer = Profile.Instance.GetContainer<GameDataContainer>();		
 		
 		if (gameDataContainer.IsFirstNewFacebookFriendsRequest)
@@ -505,6 +513,13 @@ public static class FacebookSessionHelper
 	
 	private static void  OnRequestUserFriendsByIDGraphRequest (string error, object responceData)
 	{
+		// A failed request keeps the previous friends list and answers null.
+		if (error != null)
+		{
+			_requestUserFriendsByIDCallback.SafeInvoke (null);
+			return;
+		}
+
 		// Replaces the previous friends list outright, so PlayerInfo must already be set.
 		PlayerInfo.FriendsInfosList = new List<FacebookUserInfo> ();
 		
@@ -536,7 +551,8 @@ public static class FacebookSessionHelper
 	
 	private static void OnRequestEnd (string error, object responceData)
 	{
-		FacebookUserInfo info = ConstructUserInfoByResponsData (responceData, RequestUserInfoByIDFields);		
+		// A failed request answers null.
+		FacebookUserInfo info = error == null ? ConstructUserInfoByResponsData (responceData, RequestUserInfoByIDFields) : null;
 		_onRequestUserInfoByIDCallback.SafeInvoke (info);
 	}
 	
@@ -710,10 +726,10 @@ public static class FacebookSessionHelper
 	{
 		get
         {
-			// Compares Time.time seconds against _updatePlayerInfoTimePeriodMin, and stamps the
-			// time whenever it returns true.
+			// Compares the Time.time seconds passed with _updatePlayerInfoTimePeriodMin minutes, and
+			// stamps the time whenever it returns true.
 			float deltaTime = UnityEngine.Time.time - _lastTimeUpdatePlayerInfo;
-			if ( IsFirstPlayerInfoRequest || ( deltaTime >= _updatePlayerInfoTimePeriodMin) )
+			if ( IsFirstPlayerInfoRequest || ( deltaTime >= _updatePlayerInfoTimePeriodMin * 60) )
 			{
 				_lastTimeUpdatePlayerInfo = UnityEngine.Time.time;
 				return true;
@@ -729,7 +745,7 @@ public static class FacebookSessionHelper
 		{
 			// Uses the same period as player info, with its own timestamp.
 			float deltaTime = UnityEngine.Time.time - _lastTimeUpdatePlayerFriendsInfo;
-			if ( IsFirstPlayerFriendsInfoRequest || ( deltaTime >= _updatePlayerInfoTimePeriodMin) )
+			if ( IsFirstPlayerFriendsInfoRequest || ( deltaTime >= _updatePlayerInfoTimePeriodMin * 60) )
 			{
 				_lastTimeUpdatePlayerFriendsInfo = UnityEngine.Time.time;
 				return true;

@@ -211,8 +211,8 @@ public class FacebookSessionManager : Singleton<FacebookSessionManager>
                     SingletonGameObject<Profile>.Instance.Reset();
                 }
                 SingletonGameObject<Profile>.Instance.SaveToDatabase(OnDataSavedOnServer);
-                // Returns without completing the callbacks. They run only after the save and
-                // friends refresh finish in OnFriendsProfilesGeted.
+                // Returns without completing the callbacks or dismissing the waiting screen. Both
+                // happen only after the save and friends refresh finish in OnFriendsProfilesGeted.
                 return;
             }
             else
@@ -267,6 +267,7 @@ public class FacebookSessionManager : Singleton<FacebookSessionManager>
     private void OnFriendsProfilesGeted(System.Collections.Generic.List<FriendProfile> friendsProfilesList)
     {
         SingletonGameObject<FriendsCacheManager>.Instance.EventFriendsProfilesGeted -= OnFriendsProfilesGeted;
+        SingletonGameObject<WaitingScreenController>.Instance.ItemLoaded();
         ExecureCheckedFacebookSessionWithReducingCallback(true);
         ExecureFacebookUserLoginStateChangedCallback(true);
     }

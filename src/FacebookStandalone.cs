@@ -240,8 +240,8 @@ public class FacebookStandalone : SingletonGameObject<FacebookStandalone>, IFace
 
 		IList scopesList = scopes as IList;
 
-		// Runs on every successful check, so the same scopes are appended again each time the
-		// timer fires.
+		// The reply's scopes replace the list, so a repeated check adds no duplicates.
+		_currentPermissions.Clear();
 		foreach (string str in scopesList)
 		{
 			_currentPermissions.Add(str);

@@ -158,9 +158,9 @@ public class UIFriendScoresPanel : MonoBehaviour
         LayoutGroup.startCorner     = GridLayoutGroup.Corner.UpperLeft;
         LayoutGroup.startAxis       = GridLayoutGroup.Axis.Horizontal;
         LayoutGroup.childAlignment  = TextAnchor.MiddleCenter;
-        // With FixedRowCount and constraintCount = _displayedFriendsCount, that many rows are
-        // allowed.
-        LayoutGroup.constraint      = GridLayoutGroup.Constraint.FixedRowCount;
+        // With FixedColumnCount and constraintCount = _displayedFriendsCount, the tiles stand in
+        // one row.
+        LayoutGroup.constraint      = GridLayoutGroup.Constraint.FixedColumnCount;
         LayoutGroup.constraintCount = this._displayedFriendsCount;
     }
 

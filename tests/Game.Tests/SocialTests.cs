@@ -52,6 +52,14 @@ namespace Game.Tests
             Profile.Instance.GameSessionContainer.Gold = 70;
             FacebookMapController map = Singleton<FacebookMapController>.Instance;
             map.OnFacebookLogined(true);
+            TestGame.Frames(30);
+            // A second login event starts no second poll: in the interval after it, its own fetch
+            // and the first poll's.
+            int fetches = 0;
+            SingletonGameObject<FriendsCacheManager>.Instance.EventFriendsProfilesGeted += profiles => fetches++;
+            map.OnFacebookLogined(true);
+            TestGame.Frames(121 * 60);
+            Assert.Equal(2, fetches);
             var answers = new List<bool>();
 
             Singleton<FacebookSessionManager>.Instance.ChangeUserLoginState(answers.Add, false, true);
