@@ -54,10 +54,11 @@ public class GroupsList<T> : List<T>, IResetable where T : MobsGroup<MobSimple>,
 		group.Combo = 1;
 
 		int i = FindIndex(groupFind => groupFind == nextGroup);
+		int oldIndex = IndexOf(group);
 		// The merged group takes the next group's slot and its own old slot is then removed,
 		// keeping the list order.
 		this[i] = group;
-		Remove(group);
+		RemoveAt(oldIndex);
 	}
 
 	public void AddNewGroup(List<MobSimple> mobs, int pos = 2, float speed = 0, int combo = 1)

@@ -379,7 +379,8 @@ public class MobControl : MonoBehaviour
         // завершение транзакции - перевод из BInfectoid[To] в IDLE[TO]. первый после анимации разворота, второй после появления моба на поле
         Stm.OnEndTransactionTo += (state) => 
         {
-            switch (state) 
+            // The machine passes the state being left, so the target is read from NextState.
+            switch (Stm.NextState) 
             {
                 case MobStates.BBomb:
                 case MobStates.BInfectoid:
@@ -431,7 +432,7 @@ public class MobControl : MonoBehaviour
         // Coroutines cannot start on an inactive object, so a hidden mob finishes the transaction
         // at once with no animation.
         if (this.gameObject.activeInHierarchy)
-            StartCoroutine(BackToTheBase());
+            StartCoroutine("BackToTheBase");
         else
             Stm.EndChangeStateTransaction();
     }
@@ -587,7 +588,7 @@ public class MobControl : MonoBehaviour
 
         
         // запускает моргание
-        StartCoroutine(Blink());
+        StartCoroutine("Blink");
 
         // включение компонентов и запуск анимации
         anim.enabled = true;

@@ -83,8 +83,8 @@ public class MobSimple : IPoolable
 		View(true);
 		IsActiveState = true;
 		_mobView.EventClickAction += OnClickAction;
-		// Special effect subscribers from the previous use are dropped here, but the view
-		// subscription is added again on every Load.
+		// Special effect subscribers from the previous use are dropped here; the view
+		// subscription added below is removed again by UnLoad.
 		EventShowSpecialEffect = null;
 		_mobView.OnAddSpecialEffect += OnAddSpecialEffect;
 		_mobView.Stm.ForceChangeState(MobControl.MobStates.IDLE);
@@ -113,6 +113,7 @@ public class MobSimple : IPoolable
 
         View(false);
 		_mobView.EventClickAction = null;
+		_mobView.OnAddSpecialEffect -= OnAddSpecialEffect;
         MobView.OnActivateBomb = null;
         MobView.OnClickAnimEnd = null;
         MobView.Body.transform.localEulerAngles = Vector3.zero;

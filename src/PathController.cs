@@ -351,7 +351,7 @@ public class PathController : IResetable, ITickable
             ChangeLine(indexLine, mob);
         }
 
-        line.SetPositionMob(pos, mob);
+        mob.CurrentLine.SetPositionMob(pos, mob);
     }
 
     private void ChangeLine(int lineIndex, MobSimple mob)
@@ -385,6 +385,7 @@ public class PathController : IResetable, ITickable
         {
             Groups.FromMainToDamage(mob);
         }
+        _fromMainToDamage.Clear();
 
 
         Groups.DelEmpty();

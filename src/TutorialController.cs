@@ -139,6 +139,7 @@ public class TutorialController : IResetable, ITickable
         }
         _currentLevel = level;
         _currentWave = wave;
+        _currentState = null;
         // Tutorials run only on the next unpassed level or on level 1, and only at wave 0.
         if ((Profile.Instance.GameSessionContainer.LastPassedLevel + 1) == _currentLevel || _currentLevel == 1)
         {

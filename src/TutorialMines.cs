@@ -9,6 +9,7 @@ internal class TutorialMines : PathStateTutorial
     GameObject _handEffect;
 
     float _draftPosition;
+    bool _draftSaved;
     bool _alreadyInit;
 
     UIBonuses _uiBonusesComponent;
@@ -88,10 +89,11 @@ internal class TutorialMines : PathStateTutorial
 
     public override bool IsConditionToStart()
     {
-        // Saves the current position and sets it to 170 short of the path length. After that, the
-        // zero check stops the saved position being overwritten.
-        if (_draftPosition == 0)
+        // Saves the current position once and sets it to 170 short of the path length; the flag
+        // stops the saved position being overwritten.
+        if (!_draftSaved)
         {
+            _draftSaved = true;
             _draftPosition = _pathController.PositionDraft;
             _pathController.PositionDraft = _pathController.PathLength - 170;
         }

@@ -152,6 +152,11 @@ namespace Game.Tests
             Assert.Equal(4, Lives);
             Assert.Null(Session.GetScoreInfoData(3));
             Assert.Equal(0, Session.Stars);
+            // Each mob that rolled out went back to the pool once, so it still grows past its 125.
+            for (int i = 0; i < 130; i++)
+            {
+                MobsFactory.Get();
+            }
         }
 
         [Fact]
@@ -352,6 +357,9 @@ namespace Game.Tests
             float front = chain[0].PositonInPath;
             TestGame.Frames(60);
             Assert.Equal(front + 50f, chain[0].PositonInPath, 0);
+            // On the frame it turns the corner at (440, 330) it stands on the line going down.
+            Assert.True(TestGame.RunUntil(() => chain[0].CurrentLine.Index == 1, 600));
+            Assert.Equal(440, chain[0].CoorScreen.x, 2);
         }
 
         /// <summary>A shot makes a run of the hero's colour; a run of the minimum (3) collapses, a shorter one stays.</summary>

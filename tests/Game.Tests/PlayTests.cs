@@ -192,7 +192,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The tutorial of level 1 comes on its first wave; none on a later wave, nor in the
-        /// editor's test run; a bonus tutorial already completed (the mines of level 5) comes no more.
+        /// editor's test run; a bonus tutorial already completed (the mines of level 5) comes no more;
+        /// level 1's tutorial made before does not stay.
         /// </summary>
         [Theory]
         [InlineData(1, 0, -1, 0, false, true)]
@@ -206,6 +207,7 @@ namespace Game.Tests
             Progress(passed, lastCompletedTutorial);
             var tutorials = new TutorialController();
             tutorials.Init(new List<PathController> { new PathController(), new PathController(), new PathController() });
+            tutorials.CreateTutorialFor(1, 0);
 
             tutorials.CreateTutorialFor(level, wave);
 
