@@ -61,13 +61,13 @@ public class BonusMobsController : IResetable, ITickable
 
 	void LifeTimeUpdater(float dTime)
 	{
-		for (int i = 0; i < _bonusMobs.Count; i++)
+		for (int i = _bonusMobs.Count - 1; i >= 0; i--)
 		{
 			MobSimple mob = _bonusMobs[i];
 			mob.LifeTime -= dTime;
 
-			// Mobs removed here are still checked for expiry in the same pass, and removal shifts
-			// the next mob into this index.
+			// Mobs removed here are still checked for expiry in the same pass; the walk runs from
+			// the end, so a removal skips no mob.
 			if (!mob.IsActiveState)
 				_bonusMobs.Remove(mob);
 

@@ -129,6 +129,7 @@ public class LineSimple
 		{
 			return beginingValue + change;
 		}
+		currTime /= duration;
 		if(periud == 1) 
 		{
 			periud = (float)duration * 0.3f;

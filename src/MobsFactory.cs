@@ -56,8 +56,8 @@ public static class MobsFactory
 
     private static MobControl.MonsterType GetRandomType()
     {
-        // Random.value is 0 to 1 inclusive, giving types 1–6, or 7 on exactly 1.0.
-        return (MobControl.MonsterType) ((int) (Random.value* MobTypesCount) + 1);
+        // The integer range excludes its maximum, giving types 1–6.
+        return (MobControl.MonsterType) Random.Range(1, MobTypesCount + 1);
     }
 }
 

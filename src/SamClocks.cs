@@ -28,7 +28,7 @@ public class SamClocks : MonoBehaviour
     private bool _isNotEndAudio;
     void OnEnable()
     {
-        // A freshly enabled clock starts paused until TimerPaused is set false.
+        // A freshly enabled clock is reset and stopped but not held, so StartClocks starts it.
         TimerPaused = true;
         _forcePause = false;
     }

@@ -135,12 +135,12 @@ internal class SoftTutorial : PathStateTutorial
     }
 
     /// <summary>
-    /// Only the mob-click handler is removed; the colour-change handler stays unless
-    /// NeedToShowSoftTutor(false) is called.
+    /// Removes the mob-click and colour-change handlers that NeedToShowSoftTutor added.
     /// </summary>
     public override void Destroy()
     {
         _pathController.OnClickedToMob -= OnShotComplete;
+        SingletonGameObject<UIHUDManager>.Instance.HUD.OnChangeColor -= ChangeColorsNetxtToCurrent;
         base.Destroy();
     }
 }
