@@ -16,7 +16,7 @@ public class DRALAVELEtceteraManager : Singleton<DRALAVELEtceteraManager>
     private static IEtceteraBinder CreateCurrentBinder()
     {
 #if UNITY_ANDROID && !UNITY_EDITOR
-        return new DRALAVELEtecteraAndroid();
+        return new DRALAVELEtceteraAndroid();
 #else
         return new EtceteraStandalone();
 #endif

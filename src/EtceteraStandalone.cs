@@ -4,7 +4,7 @@ using UnityEngine;
 /// Desktop binder: every sharing call is only logged, and mail and SMS are reported as unavailable.
 /// </summary>
 public class EtceteraStandalone : IEtceteraBinder {
-    #region regioning
+    #region Logging
     
     private void Log(string message) {
         Debug.Log("EtceteraStandalone() " + message);

@@ -3,13 +3,13 @@ using UnityEngine;
 /// <summary>
 /// Android binder built on Etcetera; attachments and screenshots in mail are not supported.
 /// </summary>
-public class DRALAVELEtecteraAndroid : IEtceteraBinder {
-    #region regioning
+public class DRALAVELEtceteraAndroid : IEtceteraBinder {
+    #region Logging
     
     /// <summary>
-    /// Log compiles away unless DENIG_DRALAVEL_ETECTERA_ANDROID is defined.
+    /// Log compiles away unless DEBUG_DRALAVEL_ETCETERA_ANDROID is defined.
     /// </summary>
-    [System.Diagnostics.Conditional("DENIG_DRALAVEL_ETECTERA_ANDROID")]
+    [System.Diagnostics.Conditional("DEBUG_DRALAVEL_ETCETERA_ANDROID")]
     private void Log(string message) {
     }
     
