@@ -77,7 +77,7 @@ public class EventsTrackersManager : Singleton<EventsTrackersManager>
         SingletonGameObject<Profile>.Instance.GameDataContainer.QuantityGameLaunches++;
 
         // Until this line runs, the tracker list is empty and events go nowhere.
-        AddEvenTracker(Singleton<DRALAVELLocaliticsManager>.Instance);
+        AddEvenTracker(Singleton<DRALAVELLocalyticsManager>.Instance);
     }
 
     /// <summary>

@@ -276,12 +276,12 @@ public class FacebookSessionManager : Singleton<FacebookSessionManager>
     {
         if (!isSessionValid)
         {
-            Singleton<DRALAVELLocaliticsManager>.Instance.TagScreen("LoginFacebook");
+            Singleton<DRALAVELLocalyticsManager>.Instance.TagScreen("LoginFacebook");
             FacebookSessionHelper.Login(OnFacebookLoginCallback);
         }
         else
         {
-            Singleton<DRALAVELLocaliticsManager>.Instance.TagScreen("LogoutFacebook");
+            Singleton<DRALAVELLocalyticsManager>.Instance.TagScreen("LogoutFacebook");
             StartLogout();
         }
     }

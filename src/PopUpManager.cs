@@ -185,7 +185,7 @@ public class PopUpManager : UIPanel<PopUpManager>
                 Camera.main.GetComponent<BlurAnimation>().EventAnimationFinished += OnBlurAnimationFinished;
             }
 
-        DRALAVELLocaliticsManager.Instance.TagScreen(name.ToString());
+        DRALAVELLocalyticsManager.Instance.TagScreen(name.ToString());
 
     }
 

@@ -167,7 +167,7 @@ public class UIMapLevelButton : MonoBehaviour {
         if (!IsOpen && Location - 1 == SingletonGameObject<LocationsController>.Instance.GetLastOpenedLocationID()) {
 			UIOpenLocation.Location = this.Location;
             SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.OpenLocation, true);
-            Singleton<DRALAVELLocaliticsManager>.Instance.TagScreen("OpenNextLocation");
+            Singleton<DRALAVELLocalyticsManager>.Instance.TagScreen("OpenNextLocation");
         }
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class LocaliticsAndroid : ILocaliticsBinder
+public class LocalyticsAndroid : ILocalyticsBinder
 {
     public void Init()
     {

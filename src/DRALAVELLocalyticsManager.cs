@@ -4,14 +4,14 @@ using System.Collections.Generic;
 /// The Localytics analytics tracker: starts a Localytics session and passes the game's events and
 /// screens on to it.
 /// </summary>
-public class DRALAVELLocaliticsManager : Singleton<DRALAVELLocaliticsManager>, IEventTrackerBinder
+public class DRALAVELLocalyticsManager : Singleton<DRALAVELLocalyticsManager>, IEventTrackerBinder
 {
-    private ILocaliticsBinder _currentBinder;
+    private ILocalyticsBinder _currentBinder;
 
     protected override void Init()
     {
         base.Init();
-        _currentBinder = new LocaliticsAndroid();
+        _currentBinder = new LocalyticsAndroid();
         _currentBinder.Init();
         _currentBinder.StartSession();
     }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-public interface ILocaliticsBinder
+public interface ILocalyticsBinder
 {
 	void Init();
 
