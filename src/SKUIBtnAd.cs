@@ -249,7 +249,7 @@ public class SKUIBtnAd : MonoBehaviour {
 		
 		if(SingletonGameObject<LocationsController>.Instance.CurrentLevelNumber <= 10)
 		{
-			if((int)Btntype == 0)
+			if(Btntype == BonusType.MagicEraser)
 			{
 				return false;
 			}

@@ -181,9 +181,7 @@ public class nativeJNI : MonoBehaviour
 	{
 		AndroidJavaClass jc = new AndroidJavaClass ("com.jalnetix.baojixiaoguaiwu.UnityPlayerNativeActivity");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		int operationID = jo.Call<int>("GetPlatformID");
-		
-		return operationID;
+		return jo.Call<int>("GetPlatformID");
 	}
 	public void HidePresent(string data="")
 	{
@@ -217,9 +215,7 @@ public class nativeJNI : MonoBehaviour
 
 		AndroidJavaClass jc = new AndroidJavaClass ("com.jalnetix.baojixiaoguaiwu.UnityPlayerNativeActivity");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		int result = jo.Call<int>("GetQuitType");
-
-		return result;
+		return jo.Call<int>("GetQuitType");
 	}
 
 	public void QuitGame()
