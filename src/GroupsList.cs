@@ -231,7 +231,7 @@ public class GroupsList<T> : List<T>, IResetable where T : MobsGroup<MobSimple>,
 	public void FromMainToDamage(MobSimple mob)
 	{
 		Main.Remove(mob);
-		mob.ParentGroupId = -1;
+		mob.ParentGroupId = MobsGroup<MobSimple>.NO_GROUP_ID;
         mob.View(false);
 		mob.Destroy();
 	}
@@ -240,7 +240,7 @@ public class GroupsList<T> : List<T>, IResetable where T : MobsGroup<MobSimple>,
 	{
 	    mob.EasingTime = 0f;
 		RemoveMob(mob);
-		mob.ParentGroupId = -1;
+		mob.ParentGroupId = MobsGroup<MobSimple>.NO_GROUP_ID;
 		mob.View(false);
 		Wait.Add(mob);
 	}

@@ -191,7 +191,7 @@ public class LevelController : IResetable, ITickable
             this.Ticked.GetComponent<Ticked>().init();
         }
 
-        if (lsSettings.generSchema == 3)
+        if (lsSettings.generSchema == (int)GeneralSchema.general_combo)
         {
             SKGamehelp.ComboCount = 0;
         }
@@ -416,7 +416,7 @@ public class LevelController : IResetable, ITickable
                     GameLogicManager glm = GameLogicManager.Instance;
                     Debug.Log("win.......................");
                     LevelSettings lsSettings = SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel.LevelSettings;
-                    if((lsSettings.GameSchema == 1) && (lsSettings.generSchema == 2))
+                    if((lsSettings.GameSchema == 1) && (lsSettings.generSchema == (int)GeneralSchema.general_time))
                     {
                         timeOver = true;
                     }

@@ -26,7 +26,7 @@ public class MobSimple : IPoolable
 	public Action<MobSimple, string> EventShowSpecialEffect;
 	public Action<MobSimple> EventBombActivated;
 
-	public int   ParentGroupId    = -1;
+	public int   ParentGroupId    = MobsGroup<MobSimple>.NO_GROUP_ID;
 	public float PositonInPath    = 0f;
 	public float EasingTime;
 
@@ -92,7 +92,7 @@ public class MobSimple : IPoolable
 
 	public void ResetState()
 	{
-		ParentGroupId = -1;
+		ParentGroupId = MobsGroup<MobSimple>.NO_GROUP_ID;
 		BonusActivated = false;
 		IsWaitToChange = false;
 		EasingTime = 0;

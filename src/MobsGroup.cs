@@ -36,8 +36,8 @@ public class MobsGroup<T> : List<T> where T : MobSimple
     /// <summary>
     /// Empty detached groups may be deleted; main and wait groups never.
     /// </summary>
-    public bool CanDelete { get { return Count == 0 && !isMain && _id != 0; } }
-    public bool isMain { get { return _id == 1; } }
+    public bool CanDelete { get { return Count == 0 && !isMain && _id != WAIT_GROUP_ID; } }
+    public bool isMain { get { return _id == MAIN_GROUP_ID; } }
 
     public bool HasMobWithType(MobsInfo.MobColor color)
     {

@@ -71,8 +71,8 @@ public class PathController : IResetable, ITickable
     public PathController()
     {
         Groups = new GroupsList<MobsGroup<MobSimple>> { new MobsGroup<MobSimple>(), new MobsGroup<MobSimple>() };
-        Groups[0].Id = 0;
-        Groups[1].Id = 1;
+        Groups[0].Id = MobsGroup<MobSimple>.WAIT_GROUP_ID;
+        Groups[1].Id = MobsGroup<MobSimple>.MAIN_GROUP_ID;
 
         _collapseController = new CollapseController();
         _lines = new List<LineSimple>();
@@ -624,7 +624,7 @@ public class PathController : IResetable, ITickable
 
         Debug.Log(gameLogicManager.LevelController.StepCount + "  StepCount ");
 
-        if (lvSetting.generSchema == 4)
+        if (lvSetting.generSchema == (int)GeneralSchema.general_ball)
         {
             if (gameLogicManager.LevelController.StepCount == lvSetting.GeneralSchemaValue && !gameLogicManager.LevelController.LevelBall)
             {
@@ -653,7 +653,7 @@ public class PathController : IResetable, ITickable
         GameLogicManager gameLogicManager = Singleton<GameLogicManager>.Instance;
         LevelSettings lvSetting = SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel.LevelSettings;
 
-        if (lvSetting.generSchema == 4)
+        if (lvSetting.generSchema == (int)GeneralSchema.general_ball)
         {
             // Once the step limit is reached without LevelBall, LevelBallFlag is set, which blocks
             // the win call below. While the flag is set, levelWinOrFail(true) runs at most once.
@@ -788,7 +788,7 @@ public class PathController : IResetable, ITickable
                 LevelSettings lvSetting = SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel
                                                                       .LevelSettings;
 
-                if (lvSetting.GameSchema == 1 && lvSetting.generSchema == 2)
+                if (lvSetting.GameSchema == 1 && lvSetting.generSchema == (int)GeneralSchema.general_time)
                 {
                     gameManager.LevelController.timeOver = true;
                 }
@@ -838,7 +838,7 @@ public class PathController : IResetable, ITickable
 
         // Only mobs not in group id 1 add a spacing back, and during a reverse bonus they also
         // move its end point.
-        if (mob.ParentGroupId != 1)
+        if (mob.ParentGroupId != MobsGroup<MobSimple>.MAIN_GROUP_ID)
         {
             LengthRespawn += SingletonGameObject<PathConfig>.Instance.DistanceRespawn;
 
@@ -864,7 +864,7 @@ public class PathController : IResetable, ITickable
         // distance is how far LengthRespawn has passed one spacing, so the new mob starts that far
         // along instead of at the exact start.
         TranslateMob(mob, distance - SingletonGameObject<PathConfig>.Instance.DistanceRespawn);
-        mob.ParentGroupId = 1;
+        mob.ParentGroupId = MobsGroup<MobSimple>.MAIN_GROUP_ID;
         Groups.Main.Add(mob);
         mob.View(true);
 
