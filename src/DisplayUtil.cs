@@ -10,12 +10,10 @@ internal class DisplayUtil
     {
         Transform parentTransform = parentGameObject.transform;
         int childCount = parentTransform.childCount;
-        GameObject childGameObject;
 
         for (int i = 0; i < childCount; ++i)
         {
-            childGameObject = parentTransform.GetChild(i).gameObject;
-            UnityEngine.Object.Destroy(childGameObject);
+            UnityEngine.Object.Destroy(parentTransform.GetChild(i).gameObject);
         }
     }
 

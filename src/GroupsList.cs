@@ -82,14 +82,12 @@ public class GroupsList<T> : List<T>, IResetable where T : MobsGroup<MobSimple>,
 
 	public int CountInWave()
 	{
-		int count = Wait.Count + CountMobsOnScreen();
-		return count;
+		return Wait.Count + CountMobsOnScreen();
 	}
 
 	public int CountMobsOnScreen()
 	{
-		int count   = Main.Count + CountMobsInGroups();
-		return count;
+		return Main.Count + CountMobsInGroups();
 	}
 
 	public int CountMobsInGroups()
@@ -210,12 +208,10 @@ public class GroupsList<T> : List<T>, IResetable where T : MobsGroup<MobSimple>,
 	public int CountColorsOnScreen()
 	{
 		int           result   = 0;
-		MobsInfo.MobColor color;
 
 		foreach (MobSimple mob in AllMobsOnScreen())
 		{
-			color = mob.Color;
-			result = result | (int)color;
+			result = result | (int)mob.Color;
 		}
 
 		int retVal = 0;

@@ -50,7 +50,7 @@ public class LevelController : IResetable, ITickable
     public void Init(Level level)
     {
         _level = level;
-        _levelLogic.OnEndBonus += new System.Action(EndBonusEffect);
+        _levelLogic.OnEndBonus += EndBonusEffect;
         _levelLogic.OnAddScoreCombo += OnAddScoreCombo;
         StepCount = 0;
         StepCountOut = 0;

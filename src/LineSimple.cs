@@ -132,7 +132,7 @@ public class LineSimple
 		currTime /= duration;
 		if(periud == 1) 
 		{
-			periud = (float)duration * 0.3f;
+			periud = duration * 0.3f;
 		}
 		float s;
 		// When the amplitude is smaller than the change, it is raised to the change and the phase

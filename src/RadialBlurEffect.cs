@@ -105,7 +105,7 @@ public class RadialBlurEffect : MonoBehaviour
 	void Start()
 	{
 		// Screen size is read only here, so later resolution changes keep the old texture size.
-		RenderTexture = new RenderTexture(Screen.width / (int)m_renderQuality, (int)Screen.height / (int)m_renderQuality, 0, RenderTextureFormat.ARGB32);
+		RenderTexture = new RenderTexture(Screen.width / (int)m_renderQuality, Screen.height / (int)m_renderQuality, 0, RenderTextureFormat.ARGB32);
 		RenderTexture.Create();
 
 		BackgroundRenderer.GetComponent<BackgroundRenderer>().RenderTexture = RenderTexture;

@@ -61,8 +61,7 @@ namespace Assets.Scripts.GameLogic
 
         public void Restart()
         {
-            var curScore = _levelController.ScoreController;
-            Singleton<EventsTrackersManager>.Instance.CallLevelRestartedEvent(_levelController.LevelNumber, (int)curScore.Score);
+            Singleton<EventsTrackersManager>.Instance.CallLevelRestartedEvent(_levelController.LevelNumber, (int)_levelController.ScoreController.Score);
             _levelController.Reset();
         }
 

@@ -123,8 +123,7 @@ namespace Assets.Scripts.GameLogic.Utils
         public int GetCurrentStarsCount()
         {
             // Three stars are reached only at Progress 0.99, which is 3 × 0.33.
-            float result = Progress / 0.33f;
-            return (int)(result);
+            return (int)(Progress / 0.33f);
         }
 
         public float GetCurrentProgress()
