@@ -75,7 +75,7 @@ public class AboutPopup : MonoBehaviour
 
     public void OnBackButtonPressed()
     {
-       SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+       SKGamehelp.backUIType = SKGamehelp.BackType.none;
        SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
     }
 

@@ -95,20 +95,20 @@ public class BonusMobsCreator : IResetable, ITickable
 
     private int RandomGenerate(int seed, bool last = false)
     {
-        int rangom;
+        int random;
         if (!last)
         {
             // Integer Random.Range excludes its upper bound, so the offset lies in 0 to seed-2; a
             // seed of 1 yields 0.
-            rangom = Random.Range(0, seed - 1);
+            random = Random.Range(0, seed - 1);
         }
         else
         {
             // The last bonus is kept back by at least twice the kill count plus one; if that
             // exceeds seed-1, Range returns the minimum.
-            rangom = Random.Range(SingletonGameObject<PathConfig>.Instance.HowManyLastOnWayMobsNeedToKill*2+1, seed - 1);
+            random = Random.Range(SingletonGameObject<PathConfig>.Instance.HowManyLastOnWayMobsNeedToKill*2+1, seed - 1);
         }
-        return rangom;
+        return random;
     }
 
     /// <summary>

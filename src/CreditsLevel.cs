@@ -136,13 +136,13 @@ public class CreditsLevel
 
                 // Picks the overlapping collider whose object centre is nearest the tap, so only
                 // one mob is taken per tap.
-                float maxDistC = float.MaxValue;
+                float minDist = float.MaxValue;
 
                 Collider2D nearColl = null;
                 foreach (Collider2D col in clicks) {
                     float thisDist = Vector2.Distance(col.collider2D.gameObject.transform.position, clickPos);
-                    if (thisDist < maxDistC) {
-                        maxDistC = thisDist;
+                    if (thisDist < minDist) {
+                        minDist = thisDist;
                         nearColl = col;
                     }
                 }
@@ -300,16 +300,16 @@ public class CreditsLevel
     void FlyScore(GameObject mob) {
         // Localisation key is "auth" followed by the sprite name, so each author sprite needs a
         // matching entry.
-        string type = ("auth" + mob.GetComponent<SpriteRenderer>().sprite.name).Translate();
-        StartFltyScore(_prefabCreditsFlyShadow, mob.transform.localPosition, type, false);
-        StartFltyScore(_prefabCreditsFly, mob.transform.localPosition, type, true);
+        string text = ("auth" + mob.GetComponent<SpriteRenderer>().sprite.name).Translate();
+        StartFlyScore(_prefabCreditsFlyShadow, mob.transform.localPosition, text, false);
+        StartFlyScore(_prefabCreditsFly, mob.transform.localPosition, text, true);
     }
     
     /// <summary>
     /// Called twice per tap, once for the shadow and once for the text; both share the same
     /// position and string.
     /// </summary>
-    void StartFltyScore(GameObject prefab, Vector2 pos, string text, bool isShadow = false) {
+    void StartFlyScore(GameObject prefab, Vector2 pos, string text, bool isShadow = false) {
         GameObject scoreGameObj = Object.Instantiate(prefab) as GameObject;
         scoreGameObj.transform.SetParent(_creditsCanvas.transform);
 

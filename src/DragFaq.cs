@@ -185,7 +185,7 @@ public class DragFaq : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
 
   public void OnBackToMain()
   {
-    SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+    SKGamehelp.backUIType = SKGamehelp.BackType.none;
     SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
   }
 

@@ -75,16 +75,16 @@ public class EraserSamBonus : TutorialSamBonus
     {
         EnabledAllMobsExcept(mob);
         mob.ChangeLayer("Tutorial", 1);
-        var deathPrefab = mob.MobView.AddEffect("StartSwipe");
-        var deathPrefab2 = new GameObject();
+        var swipeEffect = mob.MobView.AddEffect("StartSwipe");
+        var swipeEffectParent = new GameObject();
 
-        deathPrefab2.transform.position = deathPrefab.transform.position;
-        deathPrefab2.transform.SetParent(deathPrefab.transform.parent.transform);
-        deathPrefab.transform.SetParent(deathPrefab2.transform);
-        deathPrefab2.transform.localEulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 90));
-        deathPrefab2.transform.localScale = new Vector3(1, 1, 0);
-        deathPrefab.GetComponent<SpriteRenderer>().sortingLayerName = "Tutorial";
-        deathPrefab.GetComponent<SpriteRenderer>().sortingOrder = 5;
+        swipeEffectParent.transform.position = swipeEffect.transform.position;
+        swipeEffectParent.transform.SetParent(swipeEffect.transform.parent.transform);
+        swipeEffect.transform.SetParent(swipeEffectParent.transform);
+        swipeEffectParent.transform.localEulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 90));
+        swipeEffectParent.transform.localScale = new Vector3(1, 1, 0);
+        swipeEffect.GetComponent<SpriteRenderer>().sortingLayerName = "Tutorial";
+        swipeEffect.GetComponent<SpriteRenderer>().sortingOrder = 5;
 
         _mob = mob;
         _startEraserTutor = true;

@@ -17,9 +17,9 @@ public class FootStepsController : IResetable
     /// </summary>
     public void Reset()
     {
-        foreach (var bannerBehavior in _footStepsAnims)
+        foreach (var footStepsAnim in _footStepsAnims)
         {
-            bannerBehavior.gameObject.SetActive(false);
+            footStepsAnim.gameObject.SetActive(false);
         }
     }
     #endregion IResetable
@@ -75,9 +75,9 @@ public class FootStepsController : IResetable
     {
         // Entries can be null here if their objects were already destroyed, unlike in Reset, which
         // assumes all are alive.
-        foreach (var bannerBehavior in _footStepsAnims) {
-            if (bannerBehavior != null) {
-                bannerBehavior.gameObject.SetActive(false);
+        foreach (var footStepsAnim in _footStepsAnims) {
+            if (footStepsAnim != null) {
+                footStepsAnim.gameObject.SetActive(false);
             }
         }
 

@@ -20,7 +20,7 @@ public class HeroController : IResetable
     public Action<MobSimple> EventOnShot;
     private bool _indicatorAlreadyShown;
 
-    int _lastGeneratedMob = 0;
+    int _lastGeneratedColor = 0;
     int _countOfSameGenerate = 0;
 
     private UIHUDManager _hudManager;
@@ -40,13 +40,13 @@ public class HeroController : IResetable
         _heroHalfWidht = _dalrivioView.gameObject.renderer.bounds.size.x/2;
 
         _hudManager = SingletonGameObject<UIHUDManager>.Instance;
-        _hudManager.HUD.OnChangeColor += ChangeColorsNetxtToCurrent;
+        _hudManager.HUD.OnChangeColor += ChangeColorsNextToCurrent;
     }
 
     public void DeInit()
     {
         _dalrivioView.EventOnShot -= ShotComplete;
-        _hudManager.HUD.OnChangeColor -= ChangeColorsNetxtToCurrent;
+        _hudManager.HUD.OnChangeColor -= ChangeColorsNextToCurrent;
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class HeroController : IResetable
         _hudManager.HUD.ChangeIndicator();
     }
 
-    private void ChangeColorsNetxtToCurrent()
+    private void ChangeColorsNextToCurrent()
     {
         // Swapping is blocked while CantChangeColor is set.
         if (CantChangeColor)
@@ -274,7 +274,7 @@ public class HeroController : IResetable
             return MobsInfo.MobColor.Red;
         }
 
-        int num;
+        int colorBit;
         do 
         {
             do
@@ -282,12 +282,12 @@ public class HeroController : IResetable
                 // Picks a bit in range 0.._countOfColors-1 and retries until it is in the wave
                 // mask; if no such bit is set this loop never ends, and a zero color count divides
                 // by zero.
-                num = 1 << (int) (UnityEngine.Random.value*10%_countOfColors);
-            } while ((num & _colorBaseOfWave) == 0);
+                colorBit = 1 << (int) (UnityEngine.Random.value*10%_countOfColors);
+            } while ((colorBit & _colorBaseOfWave) == 0);
         }
-        while (_colorsLeft > 1 && (_countOfSameGenerate >= SingletonGameObject<PathConfig>.Instance.DalrivioMaxSameColors && num == _lastGeneratedMob));
+        while (_colorsLeft > 1 && (_countOfSameGenerate >= SingletonGameObject<PathConfig>.Instance.DalrivioMaxSameColors && colorBit == _lastGeneratedColor));
 
-        if (num == _lastGeneratedMob)
+        if (colorBit == _lastGeneratedColor)
         {
             _countOfSameGenerate++;
         }
@@ -295,9 +295,9 @@ public class HeroController : IResetable
         {
             _countOfSameGenerate = 1;
         }
-        _lastGeneratedMob = num;
+        _lastGeneratedColor = colorBit;
 
-        return (MobsInfo.MobColor)num;
+        return (MobsInfo.MobColor)colorBit;
     }
 
 

@@ -10,7 +10,7 @@ public class LevelController : IResetable, ITickable
 {
     public System.Action<bool> EventEndGame;
 	GameObject Ticked;
-	GameObject _gameObject;
+	GameObject _backgroundObject;
     public static bool isGenerateSchema = false;
     public int StepCount;
     public int StepCountOut;
@@ -89,7 +89,7 @@ public class LevelController : IResetable, ITickable
             }
         }
 
-        SKGamehelp.backUITpye = SKGamehelp.BackType.levelIn;
+        SKGamehelp.backUIType = SKGamehelp.BackType.levelIn;
         SKGamehelp.isbattle = true;
 
 
@@ -123,7 +123,7 @@ public class LevelController : IResetable, ITickable
 
         Singleton<PauseManager>.Instance.UnPauseGame();
         _activePathes = null;
-        SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+        SKGamehelp.backUIType = SKGamehelp.BackType.none;
         SKGamehelp.isbattle = false;
     }
 
@@ -138,7 +138,7 @@ public class LevelController : IResetable, ITickable
 
     public void Reset()
     {
-        SKGamehelp.backUITpye = SKGamehelp.BackType.levelIn;
+        SKGamehelp.backUIType = SKGamehelp.BackType.levelIn;
         SKGamehelp.isbattle = true;
         Singleton<LifeController>.Instance.SpendLife();
         _dalrivio.HideIndicator();
@@ -620,7 +620,7 @@ public class LevelController : IResetable, ITickable
         background.isStatic = true;
 
         _backgroundName = _level.LevelSettings.BackgroundName;
-        _gameObject = background;
+        _backgroundObject = background;
 
         // Start background load
         GameManager.Instance.StartCoroutine(ResourceManager.GetTextureFromBinaryCorotine(_backgroundName, OnTextureGetedFromBinary));
@@ -631,7 +631,7 @@ public class LevelController : IResetable, ITickable
 
     private void OnTextureGetedFromBinary(Texture2D texture)
     {
-		_gameObject.GetComponent<MeshRenderer>().material.mainTexture = texture;
+		_backgroundObject.GetComponent<MeshRenderer>().material.mainTexture = texture;
 
         WaitingScreenController.Instance.ItemLoaded();
 
@@ -691,7 +691,7 @@ public class LevelController : IResetable, ITickable
     public void EndGame()
     {
         _levelLogic.StopGame();
-        SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+        SKGamehelp.backUIType = SKGamehelp.BackType.none;
         SKGamehelp.isbattle = false;
     }
 
@@ -721,7 +721,7 @@ public class LevelController : IResetable, ITickable
     {
         _looseShopPanelIOS = null;
         _looseShopPanel = null;
-        SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+        SKGamehelp.backUIType = SKGamehelp.BackType.none;
         SKGamehelp.isbattle = false;
         EventEndGame.SafeInvoke(win);
     }
@@ -815,15 +815,15 @@ public class LevelController : IResetable, ITickable
 
     public bool checkPathAll()
     {
-        bool b = true;
+        bool allFinished = true;
         foreach (var path in _activePathes)
         {
             if (!path.isFinishAll)
             {
-                b = false;
+                allFinished = false;
             }
         }
-        return b;
+        return allFinished;
     }
 
     private Level _level;

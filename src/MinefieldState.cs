@@ -159,19 +159,19 @@ internal class MinefieldState : PathState
         float strait = _pathController.PathLength - SingletonGameObject<PathConfig>.Instance.MineFieldActivationZone;
         LineSimple line = _pathController.GetLineByPathPoint(strait);
         string path = "p-MineWall";
-        Vector2 pos = Vector2.zero;
+        Vector2 angles = Vector2.zero;
         switch (line.ShadowType)
         {
             case Line.ShadowType.Down:
                 path = "p-MineFloor";
                 break;
             case Line.ShadowType.Right:
-                pos.y = 180;
+                angles.y = 180;
                 break;
         }
         GameObject prefab = ResourceManager.GetResource<GameObject>(path);
         _mineSprite = Object.Instantiate(prefab) as GameObject;
-        _mineSprite.transform.localEulerAngles = pos;
+        _mineSprite.transform.localEulerAngles = angles;
         Vector2 coor = Vector2.zero;
         line.GetCoorFoot(strait, ref coor);
         _mineSprite.transform.position = coor;

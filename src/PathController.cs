@@ -137,11 +137,11 @@ public class PathController : IResetable, ITickable
         // The path must hold at least one node and one line, since the first and last of each
         // place the portals.
         Node node = path.Nodes[0];
-        Line line2 = path.Lines[0];
-        _startPortal = PortalsController.CreatePortal(portalsLayer, node.X, node.Y, true, PortalsController.PortalColor.Blue, line2.Shadow);
+        Line portalLine = path.Lines[0];
+        _startPortal = PortalsController.CreatePortal(portalsLayer, node.X, node.Y, true, PortalsController.PortalColor.Blue, portalLine.Shadow);
         node = path.Nodes[path.Nodes.Count - 1];
-        line2 = path.Lines[path.Lines.Count - 1];
-        _finishPortal = PortalsController.CreatePortal(portalsLayer, node.X, node.Y, false, PortalsController.PortalColor.Green, line2.Shadow);
+        portalLine = path.Lines[path.Lines.Count - 1];
+        _finishPortal = PortalsController.CreatePortal(portalsLayer, node.X, node.Y, false, PortalsController.PortalColor.Green, portalLine.Shadow);
         // Unlike the two thresholds below, this one is not clamped. On a path shorter than 580 any
         // leader position passes it. Example: length 1000 gives 420, a danger point of 730 and
         // 550.
@@ -759,11 +759,11 @@ public class PathController : IResetable, ITickable
         {
             List<LevelInfo.Path> _pathLst = gameManager._levelController.level.Paths;//当前关卡的所有路线
 
-            int ithPath = gameManager._levelController.level.Paths.Count;
+            int pathCount = gameManager._levelController.level.Paths.Count;
             bool lastWaveFlg = false;
 
             //判断是不是最后一组怪物，true：是，false ：不是
-            for (int i = 0; i < ithPath; i++)
+            for (int i = 0; i < pathCount; i++)
             {
                 if (_pathLst[i] != null)
                 {

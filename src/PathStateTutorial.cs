@@ -61,11 +61,11 @@ public abstract class PathStateTutorial : PathState
         if (_alreadyInit) return;
         _alreadyInit = true;
 
-        var _prefabT = ResourceManager.GetResource<GameObject>("p-tutor-shadow");
-        _shadow = UnityEngine.Object.Instantiate(_prefabT) as GameObject;
+        var shadowPrefab = ResourceManager.GetResource<GameObject>("p-tutor-shadow");
+        _shadow = UnityEngine.Object.Instantiate(shadowPrefab) as GameObject;
 
-        var _prefabS = ResourceManager.GetResource<GameObject>("p-tutor-sam");
-        _sam = UnityEngine.Object.Instantiate(_prefabS) as GameObject;
+        var samPrefab = ResourceManager.GetResource<GameObject>("p-tutor-sam");
+        _sam = UnityEngine.Object.Instantiate(samPrefab) as GameObject;
         _samView = _sam.GetComponent<UITutorialSam>();
     }
 
@@ -304,10 +304,10 @@ public abstract class PathStateTutorial : PathState
         spriteEffR.sortingLayerName = "HUD";
         spriteEffR.sortingOrder = 1;
 
-        Vector2 temp = trans.position;
+        Vector2 targetPosition = trans.position;
         _specialEffectParent.transform.Rotate(new Vector3(0f, 0f, rotation));
         _specialEffectParent.transform.localScale = new Vector2(0.8f, 0.8f);
-        _specialEffectParent.transform.position = temp;
+        _specialEffectParent.transform.position = targetPosition;
     }
 
     protected void DelHandEffect()

@@ -32,7 +32,7 @@ public static class SKGamehelp {
 	
 	public static string UmengLock="50";
 	//微信或者qq返回后 返回到 跟随的界面
-	public static BackType backUITpye=BackType.none;	
+	public static BackType backUIType=BackType.none;	
 
 
 	
@@ -438,12 +438,12 @@ public static class SKGamehelp {
 	/// </summary>
 	public static int getLessthanIndexNumber(List<int> items,int index)
 	{
-		int num=0;
+		int sum=0;
 
 		for(int i=0;i<=index;i++)
 		{
-			num+=items[i];
+			sum+=items[i];
 		}
-		return num;
+		return sum;
 	}
 }

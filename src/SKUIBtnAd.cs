@@ -69,7 +69,7 @@ public class SKUIBtnAd : MonoBehaviour {
 
 	public void BtnPresent_Onclick()
 	{
-		SKGamehelp.backUITpye = SKGamehelp.BackType.NewPresent;
+		SKGamehelp.backUIType = SKGamehelp.BackType.NewPresent;
 		
 		Debug.Log ("BtnPresent_Onclick");
 		
@@ -83,7 +83,7 @@ public class SKUIBtnAd : MonoBehaviour {
 		
 		print ("btnClosePresent_Onclick()......................");
 		
-		SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+		SKGamehelp.backUIType = SKGamehelp.BackType.none;
 		
 		var popUpManager = SingletonGameObject<PopUpManager>.Instance;
 		popUpManager.LastActiveUIPannelRenderer = SingletonGameObject<UIFrontendManager>.Instance.GetPanelByType(UIFrontendManager.FrontendPanelType.Company);

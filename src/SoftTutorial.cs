@@ -89,12 +89,12 @@ internal class SoftTutorial : PathStateTutorial
             // does not start again as a separate step.
             _alreadyInit = true;
             _pathController.OnClickedToMob += OnShotComplete;
-            SingletonGameObject<UIHUDManager>.Instance.HUD.OnChangeColor += ChangeColorsNetxtToCurrent;
+            SingletonGameObject<UIHUDManager>.Instance.HUD.OnChangeColor += ChangeColorsNextToCurrent;
         }
         else
         {
             _pathController.OnClickedToMob -= OnShotComplete;
-            SingletonGameObject<UIHUDManager>.Instance.HUD.OnChangeColor -= ChangeColorsNetxtToCurrent;
+            SingletonGameObject<UIHUDManager>.Instance.HUD.OnChangeColor -= ChangeColorsNextToCurrent;
         }
         _isWaitSoftTutorial = isNeed;
     }
@@ -125,7 +125,7 @@ internal class SoftTutorial : PathStateTutorial
     /// <summary>
     /// Colour changes redraw the hint only while one is showing.
     /// </summary>
-    private void ChangeColorsNetxtToCurrent()
+    private void ChangeColorsNextToCurrent()
     {
         if (!_isWaitSoftTutorial)
         {
@@ -140,7 +140,7 @@ internal class SoftTutorial : PathStateTutorial
     public override void Destroy()
     {
         _pathController.OnClickedToMob -= OnShotComplete;
-        SingletonGameObject<UIHUDManager>.Instance.HUD.OnChangeColor -= ChangeColorsNetxtToCurrent;
+        SingletonGameObject<UIHUDManager>.Instance.HUD.OnChangeColor -= ChangeColorsNextToCurrent;
         base.Destroy();
     }
 }

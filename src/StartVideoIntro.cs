@@ -46,8 +46,8 @@ public class StartVideoIntro : MonoBehaviour
     {
         float screenWidth = Screen.width;
 
-        float propride = screenWidth / widthVideo;
-        float newheight = heightVideo * propride;
+        float proportion = screenWidth / widthVideo;
+        float newheight = heightVideo * proportion;
 
         rectVideo.SetWidth(screenWidth);
         rectVideo.SetHeight(newheight);

@@ -7,7 +7,7 @@ public class SuperEffectManager
 {
 	private static RadialBlurEffect _radialBlurEffect;
 
-	private static GameObject _ocolluder;
+	private static GameObject _occluder;
 	private static GameObject _particles;
 
 	/// <summary>
@@ -63,19 +63,19 @@ public class SuperEffectManager
 		Transform finishTransform = finishPortal.gameObject.transform;
 
 		GameObject prefab = ResourceManager.GetResource<GameObject>("p-game-occluder");
-		_ocolluder = Object.Instantiate(prefab) as GameObject;
-		_ocolluder.transform.parent = finishTransform.parent;
-		_ocolluder.transform.localPosition = finishTransform.localPosition;
+		_occluder = Object.Instantiate(prefab) as GameObject;
+		_occluder.transform.parent = finishTransform.parent;
+		_occluder.transform.localPosition = finishTransform.localPosition;
 
 		// The occluder takes the background's mesh, so BackgroundRenderer must be set before
 		// Start.
-		_ocolluder.GetComponent<MeshFilter>().sharedMesh = BackgroundRenderer.gameObject.GetComponent<MeshFilter>().sharedMesh;
+		_occluder.GetComponent<MeshFilter>().sharedMesh = BackgroundRenderer.gameObject.GetComponent<MeshFilter>().sharedMesh;
 
-		EndEventOccluder endEvent = _ocolluder.GetComponent<EndEventOccluder>();
+		EndEventOccluder endEvent = _occluder.GetComponent<EndEventOccluder>();
 		endEvent.OnStart += OnStartAnimation;
 		endEvent.OnEnd += OnEndAnimation;
 
-		Animation animation = _ocolluder.GetComponent<Animation>();
+		Animation animation = _occluder.GetComponent<Animation>();
 		// The animation events drive OnStartAnimation, which turns the blur on.
 		animation.Play(animation.clip.name);
 
@@ -92,7 +92,7 @@ public class SuperEffectManager
 		// The renderer and occluder are assigned before enabling, because EffectEnabled pushes the
 		// mask mode to BackgroundRenderer.
 		RRadialBlurEffect.BackgroundRenderer = BackgroundRenderer;
-		RRadialBlurEffect.Occluder = _ocolluder.GetComponent<PseudoSpriteRenderer>();
+		RRadialBlurEffect.Occluder = _occluder.GetComponent<PseudoSpriteRenderer>();
 		RRadialBlurEffect.EffectEnabled = true;
 
 		AudioControllerDalrivio.Instance.PlaySfx(AudioControllerDalrivio.color_left, true, false);
@@ -112,15 +112,15 @@ public class SuperEffectManager
 			_particles = null;
 		}
 
-		if (_ocolluder != null)
+		if (_occluder != null)
 		{
-			EndEventOccluder endEvent = _ocolluder.GetComponent<EndEventOccluder>();
+			EndEventOccluder endEvent = _occluder.GetComponent<EndEventOccluder>();
 			// Handlers are cleared so the static callbacks cannot fire from a destroyed object.
 			endEvent.OnStart = null;
 			endEvent.OnEnd = null;
 
-			// _ocolluder is not set to null, so the field still holds the destroyed object.
-			Object.Destroy(_ocolluder);
+			// _occluder is not set to null, so the field still holds the destroyed object.
+			Object.Destroy(_occluder);
 		}
 	}
 }

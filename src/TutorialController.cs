@@ -276,11 +276,11 @@ public class TutorialController : IResetable, ITickable
         }
     }
 
-    private void OnPauseEraser(bool obj)
+    private void OnPauseEraser(bool isPausing)
     {
-        PauseEraserEvent.SafeInvoke(obj);
+        PauseEraserEvent.SafeInvoke(isPausing);
         // The subscription is dropped once the eraser unpauses.
-        if(!obj)
+        if(!isPausing)
             (_currentState as EraserSamBonus).OnPauseEraser -= OnPauseEraser;
     }
 

@@ -244,7 +244,7 @@ public class UICompany : MonoBehaviour
 
     public void OnSettingsButtonClicked()
     {
-        SKGamehelp.backUITpye = SKGamehelp.BackType.MainUI;
+        SKGamehelp.backUIType = SKGamehelp.BackType.MainUI;
         SKGamehelp.showInstlAD(true);
         SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.SettingsMap, true);
     }

@@ -32,7 +32,7 @@ public class UICubeSet : MonoBehaviour
     {
         // Sets the back type before the event fires, so the event's listeners already see
         // CreatePer.
-        SKGamehelp.backUITpye = SKGamehelp.BackType.CreatePer;
+        SKGamehelp.backUIType = SKGamehelp.BackType.CreatePer;
         _eventLeft.Invoke();
     }
 
@@ -40,7 +40,7 @@ public class UICubeSet : MonoBehaviour
     {
         // Sets the back type before the event fires, so the event's listeners already see
         // helpContent.
-        SKGamehelp.backUITpye = SKGamehelp.BackType.helpContent;
+        SKGamehelp.backUIType = SKGamehelp.BackType.helpContent;
         _eventRight.Invoke();
     }
 

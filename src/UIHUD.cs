@@ -98,14 +98,14 @@ public class UIHUD : MonoBehaviour
     {
         if(!Singleton<PauseManager>.Instance.IsPausing)
         {
-            SKGamehelp.backUITpye = SKGamehelp.BackType.levelIn;
+            SKGamehelp.backUIType = SKGamehelp.BackType.levelIn;
             Singleton<PauseManager>.Instance.PauseGame();
             InteractionEnabled(false);
             SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.Pause, true);
         }
         else
         {
-            SKGamehelp.backUITpye = SKGamehelp.BackType.levelIn;
+            SKGamehelp.backUIType = SKGamehelp.BackType.levelIn;
 			Singleton<PauseManager>.Instance.UnPauseGame();
             InteractionEnabled(true);
             SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);

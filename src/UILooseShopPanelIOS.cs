@@ -139,7 +139,7 @@ public class UILooseShopPanelIOS  : MonoBehaviour, ITickable
 
 	public static void Open(Action callback, int openTab = 1)
 	{
-		SKGamehelp.backUITpye = SKGamehelp.BackType.Shop;
+		SKGamehelp.backUIType = SKGamehelp.BackType.Shop;
 		SetDefaultTab(openTab);
 		SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.Shop);
 		_callback = callback;
@@ -158,9 +158,9 @@ public class UILooseShopPanelIOS  : MonoBehaviour, ITickable
 	{
         if (SKGamehelp.isbattle)
         {
-            SKGamehelp.backUITpye = SKGamehelp.BackType.levelIn;
+            SKGamehelp.backUIType = SKGamehelp.BackType.levelIn;
         }
-        else { SKGamehelp.backUITpye = SKGamehelp.BackType.none; }
+        else { SKGamehelp.backUIType = SKGamehelp.BackType.none; }
 		SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive();
 		
 		_callback.SafeInvoke();

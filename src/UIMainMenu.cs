@@ -131,7 +131,7 @@ public class UIMainMenu : MonoBehaviour
 
     public void OnSettingsButtonClicked()
     {
-        SKGamehelp.backUITpye = SKGamehelp.BackType.Logo;
+        SKGamehelp.backUIType = SKGamehelp.BackType.Logo;
         SKGamehelp.showInstlAD(true);
         SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.Settings);
     }

@@ -155,7 +155,7 @@ public class UIMapLevelButton : MonoBehaviour {
             SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.OpenLocation, true);
             return;
         }
-        SKGamehelp.backUITpye = SKGamehelp.BackType.levelGoal;
+        SKGamehelp.backUIType = SKGamehelp.BackType.levelGoal;
         if (Current || (IsOpen && IsAvailable))
         {
             var prePlayPopUpUI = SingletonGameObject<PopUpManager>.Instance.GetComponentByPopUpType<UIPrePlay>(PopUpManager.PopUpType.PrePlay);

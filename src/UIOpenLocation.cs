@@ -29,10 +29,10 @@
 
 			Debug.Log("当前位置：" + SKGamehelp.CurentLevel);
 			// UmengLock must parse as an int, or OnEnable throws. At or past that threshold the
-			// popup only shows a coming-soon title, and backUITpye records it.
+			// popup only shows a coming-soon title, and backUIType records it.
 			if (SKGamehelp.LevelLock >= int.Parse(SKGamehelp.UmengLock))
 			{
-				SKGamehelp.backUITpye = SKGamehelp.BackType.levelLock;
+				SKGamehelp.backUIType = SKGamehelp.BackType.levelLock;
 				_title.text = "精彩内容，敬请期待！";
 				_description.text = string.Empty;
 			}
@@ -58,7 +58,7 @@
 
 		public void OnBuyButtonPressed()
 		{
-			SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+			SKGamehelp.backUIType = SKGamehelp.BackType.none;
 			GameSessionDataContainer gameSessionContainer = SingletonGameObject<Profile>.Instance.GameSessionContainer;
 
 			// Hidden before the gold check, so both outcomes close this popup.

@@ -97,7 +97,7 @@ public class UIPrePlay : MonoBehaviour
 
 	public void CloseButtonClicked()
 	{
-	    SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+	    SKGamehelp.backUIType = SKGamehelp.BackType.none;
 		SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
 		SingletonGameObject<UIFrontendManager>.Instance.SetActiveByType(UIFrontendManager.FrontendPanelType.Company);
 	}

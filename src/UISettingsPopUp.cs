@@ -133,7 +133,7 @@ public class UISettingsPopUp : MonoBehaviour
     {
         // Clear the pending back-navigation type so a later back action does not jump to a stale
         // screen.
-        SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+        SKGamehelp.backUIType = SKGamehelp.BackType.none;
 
         SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
 
@@ -144,7 +144,7 @@ public class UISettingsPopUp : MonoBehaviour
 
     public void OnBackToMapClicked()
     {
-        SKGamehelp.backUITpye = SKGamehelp.BackType.none;
+        SKGamehelp.backUIType = SKGamehelp.BackType.none;
 
         var manager = SingletonGameObject<PopUpManager>.Instance;
 

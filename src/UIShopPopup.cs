@@ -125,7 +125,7 @@ public class UIShopPopup : MonoBehaviour
 
     public static void Open(Action callback, int openTab = 1)
     {
-        SKGamehelp.backUITpye = SKGamehelp.BackType.Shop;
+        SKGamehelp.backUIType = SKGamehelp.BackType.Shop;
         SetDefaultTab(openTab);
         SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.Shop);
         _callback = callback;
@@ -143,7 +143,7 @@ public class UIShopPopup : MonoBehaviour
 
     public void Close()
     {
-        SKGamehelp.backUITpye = SKGamehelp.isbattle ? SKGamehelp.BackType.levelIn : SKGamehelp.BackType.none; 
+        SKGamehelp.backUIType = SKGamehelp.isbattle ? SKGamehelp.BackType.levelIn : SKGamehelp.BackType.none; 
         SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive();
         SystemActionExtensions.SafeInvoke(_callback);
         _callback = null;

@@ -37,19 +37,19 @@ public class backKeyCode : MonoBehaviour {
 
 			// Each case looks up its popup by object name; if that object is not in the scene,
 			// Find returns null and the call throws.
-			switch(SKGamehelp.backUITpye)
+			switch(SKGamehelp.backUIType)
 			{
 			case SKGamehelp.BackType.Shop:
 
 				if (SKGamehelp.isbattle)
 				{
 					GameObject.Find ("Shop").gameObject.GetComponent<UIShopPopup>().Close();
-					SKGamehelp.backUITpye=SKGamehelp.BackType.levelIn;
+					SKGamehelp.backUIType=SKGamehelp.BackType.levelIn;
 				}
 				else
 				{
 					GameObject.Find ("Shop").gameObject.GetComponent<UIShopPopup>().Close();
-					SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+					SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				}
 				_canPress=false;
 				_count=0;
@@ -62,7 +62,7 @@ public class backKeyCode : MonoBehaviour {
 				
 				
 				GameObject.Find ("BtnClose").gameObject.GetComponent<SKUIBtnAd>().btnClosePresent_Onclick();
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+				SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				break;
 				
 			case SKGamehelp.BackType.Logo:
@@ -72,7 +72,7 @@ public class backKeyCode : MonoBehaviour {
 				
 				
 				GameObject.Find ("Settings").gameObject.GetComponent<UISettingsPopUp>().OnBackToMainMenuClicked();
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+				SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				break;
 				
 				
@@ -84,7 +84,7 @@ public class backKeyCode : MonoBehaviour {
 				
 				GameObject.Find ("SettingsMap").gameObject.GetComponent<UISettingsPopUp>().OnBackToMapClicked();
 				
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+				SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				break;
 				
 				
@@ -95,7 +95,7 @@ public class backKeyCode : MonoBehaviour {
 				
 				
 				GameObject.Find ("About").gameObject.GetComponent<AboutPopup>().OnBackButtonPressed();
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+				SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				break;
 				
 			case SKGamehelp.BackType.helpContent:
@@ -106,7 +106,7 @@ public class backKeyCode : MonoBehaviour {
 				
 				GameObject.Find ("FAQ").gameObject.GetComponent<DragFaq>().OnBackToMain();
 				
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+				SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				break;
 			
 
@@ -116,7 +116,7 @@ public class backKeyCode : MonoBehaviour {
 				
 				
 				GameObject.Find ("CubeSet").gameObject.GetComponent<UICubeSet>().BtClickLeft();
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+				SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				break;
 				
 				
@@ -143,7 +143,7 @@ public class backKeyCode : MonoBehaviour {
 				
 				
 				GameObject.Find ("OpenLocation").GetComponent<UIOpenLocation>().OnBuyButtonPressed();
-				SKGamehelp.backUITpye=SKGamehelp.BackType.none;
+				SKGamehelp.backUIType=SKGamehelp.BackType.none;
 				break;
 				
 				

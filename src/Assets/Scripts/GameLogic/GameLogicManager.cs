@@ -134,7 +134,7 @@ namespace Assets.Scripts.GameLogic
 
         private void OnLooseGame()
         {
-            var curScore = _levelController.ScoreController;
+            var scoreController = _levelController.ScoreController;
             // EndGame is called only on loss; the win path does not call it here.
             _levelController.EndGame();
             SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.Loose);
@@ -144,7 +144,7 @@ namespace Assets.Scripts.GameLogic
             var gameSession = SingletonGameObject<Profile>.Instance.GameSessionContainer;
             uiLoosePopUp.CurrentLevel = gameSession.CurrentLevel.LevelSettings.Number;
             
-			Singleton<EventsTrackersManager>.Instance.CallLevelFailedEvent(_levelController.LevelNumber,  (int)curScore.Score);
+			Singleton<EventsTrackersManager>.Instance.CallLevelFailedEvent(_levelController.LevelNumber,  (int)scoreController.Score);
 			Umeng.Analytics.EventEnd("che-" + _levelController.LevelNumber);
         }
 
