@@ -109,14 +109,12 @@ public class Balance : StorageHandler<Balance>
 
     private string GetCurrentLocationsXMLFilePath()
     {
-        string path = "Binary";
-        return path;
+        return "Binary";
     }
 
     private string GetCurrentBalanceFilePath()
     {
-        string path = Application.dataPath + "/Resources/Binary";
-        return path;
+        return Application.dataPath + "/Resources/Binary";
     }
 
     /// <summary>
@@ -292,7 +290,7 @@ public class Balance : StorageHandler<Balance>
 			// When the source XML is the one that failed the check, the same document is parsed
 			// again and kept, whatever its version is.
 			xmlDataStr = GetLocationsXMLText();
-            locContainer = MainSerializator.Deserialize<LocationsDataContainer>(xmlDataStr) as LocationsDataContainer;
+            locContainer = MainSerializator.Deserialize<LocationsDataContainer>(xmlDataStr);
             _locationsDataContainer.version = locContainer.version;
             _locationsDataContainer.Locations = locContainer.Locations;
         }

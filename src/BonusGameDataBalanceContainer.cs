@@ -83,7 +83,7 @@ public class BonusGameDataBalanceContainer : IStorageDataContainer
 		for (int i = 0; i < optionsCount; ++i)
 		{
 			prizeOptions[i] = new BonusGamePrizeOption();
-			prizeOptions[i].Type = (BonusGamePrizeOption.PrizeType)storage.LoadValue(PrizeOptionKey + i + PrizeOptionTypeKey, (int)0);
+			prizeOptions[i].Type = (BonusGamePrizeOption.PrizeType)storage.LoadValue(PrizeOptionKey + i + PrizeOptionTypeKey, 0);
 			prizeOptions[i].Chance = storage.LoadValue(PrizeOptionKey + i + PrizeOptionPercentKey, 0f);
 			prizeOptions[i].Count = storage.LoadValue(PrizeOptionKey + i + PrizeOptionCountKey, 0);
 		}

@@ -16,7 +16,7 @@ public class LifeSettingsEditorDataContainer : IStorageDataContainer
 	{
 		Reset();
 		RegenerationTime = storage.LoadValue(prefix + "RegenerationTime", (int)(8.0f * 60.0f));
-		MaxLivesCount = storage.LoadValue(prefix + "MaxLivesCount", (int)0);
+		MaxLivesCount = storage.LoadValue(prefix + "MaxLivesCount", 0);
 	}
 
 	public void Reset ()

@@ -117,9 +117,7 @@ public class ZumaLoadManager : MonoBehaviour
 		}
 		if (www.error == null)
 		{
-			string strGlobalFile = item.localUrl;
-			byte[] model = www.bytes;
-			File.WriteAllBytes(strGlobalFile, model);
+			File.WriteAllBytes(item.localUrl, www.bytes);
 			_loadList.RemoveAt(0);
 			currentLoadFileNum ++;
 			if (_loadList.Count == 0)
@@ -205,9 +203,7 @@ public class ZumaLoadManager : MonoBehaviour
 		}
 		if (www.error == null)
 		{
-			string strGlobalFile = GetVersionPath();
-			byte[] model = www.bytes;
-			File.WriteAllBytes(strGlobalFile, model);
+			File.WriteAllBytes(GetVersionPath(), www.bytes);
 			processVersion(www.text);
 		}
 		else

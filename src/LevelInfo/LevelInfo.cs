@@ -131,7 +131,7 @@ public class LevelSettings
     /// </summary>
     public LevelSettings Clone()
     {
-        var cloneC = new LevelSettings
+        return new LevelSettings
         {
             Number = Number, 
             GameSchema = GameSchema,
@@ -146,8 +146,6 @@ public class LevelSettings
             IsComics = IsComics,
             IdComics = IdComics
         };
-
-        return cloneC;
     }
 }
 
@@ -228,14 +226,13 @@ public class WaveRules
 
     public WaveRules Clone()
     {
-        var cloneW = new WaveRules()
+        return new WaveRules()
         {
             Speed = Speed,
             DraftPosition = DraftPosition,
             BonusDelay = BonusDelay,
             MobsInfo = MobsInfo.Clone()
         };
-        return cloneW;
     }
 }
 
@@ -356,7 +353,7 @@ public class MobsInfo
     /// </summary>
     public MobsInfo Clone()
     {
-        var cloneM = new MobsInfo
+        return new MobsInfo
         {
             BonusRatio = BonusRatio,
             Sequences = Sequences.Clone() as int[],
@@ -364,8 +361,6 @@ public class MobsInfo
             CountColor = CountColor,
             CountMobs = CountMobs
         };
-
-        return cloneM;
     }
 }
 
@@ -384,7 +379,7 @@ public class Node
         ScaleMob = scaleMob;
     }
 
-    public Node() : this(0f, 0f, 0.5625f)
+    public Node() : this(0f, 0f, MAX_SCALE_MOB)
     {}
    
     [XmlAttribute("X")]
