@@ -41,17 +41,17 @@ public static class GlobalSetting {
 
 	public static ArrayList getConent(string name){
 		//定义流
-		string path2= "";
+		string path= "";
 		StreamReader sr;
 		string line = string.Empty;
 		ArrayList arr=new ArrayList(); ;
 		//读取路径
-		path2 = Application.persistentDataPath;
+		path = Application.persistentDataPath;
 		
 		//路径
-		path2 = path2+"/"+name;
+		path = path+"/"+name;
 		//读取
-		sr=new StreamReader(path2);
+		sr=new StreamReader(path);
 		while (line != null)
 		{
 			line = sr.ReadLine();

@@ -7,7 +7,7 @@ using System.Globalization;
 /// </summary>
 public class LifeController : Singleton<LifeController>
 {
-    private CurrentLifesCountDataContainer _count;
+    private CurrentLifesCountDataContainer _lifeDataContainer;
 	private LifeSettingsEditorDataContainer _lifeSettingsContainer;
     private ProfileSecondVersionContainer _profileSeconedDataContainer;
 
@@ -17,18 +17,18 @@ public class LifeController : Singleton<LifeController>
 	public LifeController()
 	{
 		_lifeSettingsContainer = Balance.Instance.GetContainer<LifeSettingsEditorDataContainer>();
-		_count = Profile.Instance.GameSessionContainer.CurrentLifesCountDataContainer;
+		_lifeDataContainer = Profile.Instance.GameSessionContainer.CurrentLifesCountDataContainer;
         RegenarateLife();
 
         isStartLifeTick = false;
-        _count.startDateTime = DateTime.MinValue;
+        _lifeDataContainer.startDateTime = DateTime.MinValue;
         
 	}
 
 	public void SpendLife()
 	{
 		RegenarateLife();
-		if (_count.CurrentLifesCount == 0)
+		if (_lifeDataContainer.CurrentLifesCount == 0)
 		{
 			return;
 		}
@@ -44,14 +44,14 @@ public class LifeController : Singleton<LifeController>
 			    RespawnTime += _lifeSettingsContainer.RegenerationTime;				
 		}
 	    // Above the limit, spending starts no timer, as lives remain over the maximum.
-	    if (_count.CurrentLifesCount > MaxLifesCount)
+	    if (_lifeDataContainer.CurrentLifesCount > MaxLifesCount)
         {
-            _count.CurrentLifesCount--;
+            _lifeDataContainer.CurrentLifesCount--;
             RespawnTime = -1;
             return;
         }
 		SetTimer();
-		_count.CurrentLifesCount--;
+		_lifeDataContainer.CurrentLifesCount--;
         Umeng.GA.Use("items-4", 1, 4d);
 	}
 
@@ -86,7 +86,7 @@ public class LifeController : Singleton<LifeController>
 	/// </summary>
 	private void RegenarateLife()
 	{
-		if (_count.CurrentLifesCount >= MaxLifesCount)
+		if (_lifeDataContainer.CurrentLifesCount >= MaxLifesCount)
 		{
 			RespawnTime = -1;
 		}
@@ -98,23 +98,23 @@ public class LifeController : Singleton<LifeController>
             string savedStartPoint = PlayerPrefs.GetString("lifestartpoint", "1/1/2014 0:0:0");
             if (!savedStartPoint.Equals("-1"))
             {
-                _count.startDateTime = System.DateTime.Parse(savedStartPoint, CultureInfo.InvariantCulture);
+                _lifeDataContainer.startDateTime = System.DateTime.Parse(savedStartPoint, CultureInfo.InvariantCulture);
             }
             else
             {
-                _count.startDateTime = DateTime.Now;
-                string startPoint = _count.startDateTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                _lifeDataContainer.startDateTime = DateTime.Now;
+                string startPoint = _lifeDataContainer.startDateTime.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString("lifestartpoint", startPoint);
                 PlayerPrefs.Save();
             }
             isStartLifeTick = true;
         }
-        double secoundPas = (DateTime.Now - _count.startDateTime).TotalSeconds;
+        double secoundPas = (DateTime.Now - _lifeDataContainer.startDateTime).TotalSeconds;
 
         while (RespawnTime != -1 && RespawnTime < secoundPas)
         {
-            _count.CurrentLifesCount++;
-            if (_count.CurrentLifesCount < MaxLifesCount)
+            _lifeDataContainer.CurrentLifesCount++;
+            if (_lifeDataContainer.CurrentLifesCount < MaxLifesCount)
             {
                 RespawnTime += _lifeSettingsContainer.RegenerationTime;
             }
@@ -145,12 +145,12 @@ public class LifeController : Singleton<LifeController>
 		get
 		{
 			RegenarateLife();
-			return _count.CurrentLifesCount;
+			return _lifeDataContainer.CurrentLifesCount;
 		}
 		// Each change saves the whole profile before regenerating.
 		private set
 		{
-			_count.CurrentLifesCount = value;
+			_lifeDataContainer.CurrentLifesCount = value;
 	       
 			Profile.Instance.Save();
 			RegenarateLife();
@@ -165,11 +165,11 @@ public class LifeController : Singleton<LifeController>
             // RespawnTime.
             if (isStartLifeTick)
             {
-                if (_count.startDateTime > DateTime.Now)
+                if (_lifeDataContainer.startDateTime > DateTime.Now)
                 {
-                    _count.startDateTime = DateTime.Now;
+                    _lifeDataContainer.startDateTime = DateTime.Now;
                 }
-                return (int)(RespawnTime - (DateTime.Now - _count.startDateTime).TotalSeconds);
+                return (int)(RespawnTime - (DateTime.Now - _lifeDataContainer.startDateTime).TotalSeconds);
             }
             return -1;
 		}
@@ -179,11 +179,11 @@ public class LifeController : Singleton<LifeController>
 	{
         get
         {
-            return _count.RespawnTime;
+            return _lifeDataContainer.RespawnTime;
         }
         set
         {
-            _count.RespawnTime = value;
+            _lifeDataContainer.RespawnTime = value;
         }
 	}
 

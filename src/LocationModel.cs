@@ -12,25 +12,25 @@ using Assets.EditorGame.src.UIscript.locationManager;
 public class LocationModel {
 	private static LocationModel m_Instance;
 	private LocationsDataContainer m_LocationsData;
-	private readonly string m_GamePreferenceFilePath;
+	private readonly string m_LocationsBalanceFilePath;
 
 
 	private LocationModel() {
-		m_GamePreferenceFilePath = string.Format("{0}/LocationsBalance.xml", UnityEngine.Application.persistentDataPath);
+		m_LocationsBalanceFilePath = string.Format("{0}/LocationsBalance.xml", UnityEngine.Application.persistentDataPath);
 
-		if (!File.Exists(m_GamePreferenceFilePath)) {
+		if (!File.Exists(m_LocationsBalanceFilePath)) {
 			m_LocationsData = new LocationsDataContainer();
 
 			string xml = MainSerializator.Serialize(m_LocationsData);
-			StreamWriter writer = File.CreateText(m_GamePreferenceFilePath);
+			StreamWriter writer = File.CreateText(m_LocationsBalanceFilePath);
 			writer.Write(xml);
 			writer.Close();
 		} else {
-			StreamReader reader = File.OpenText(m_GamePreferenceFilePath);
-			string xml1 = reader.ReadToEnd();
+			StreamReader reader = File.OpenText(m_LocationsBalanceFilePath);
+			string xml = reader.ReadToEnd();
 			reader.Close();
 
-			m_LocationsData = MainSerializator.Deserialize<LocationsDataContainer>(xml1);
+			m_LocationsData = MainSerializator.Deserialize<LocationsDataContainer>(xml);
 		}
 	}
 
@@ -64,7 +64,7 @@ public class LocationModel {
 		lc.Locations.Add(location);
 
 		string xml = MainSerializator.Serialize(lc);
-		StreamWriter writer = File.CreateText(m_GamePreferenceFilePath);
+		StreamWriter writer = File.CreateText(m_LocationsBalanceFilePath);
 		writer.Write(xml);
 		writer.Close();
 	}
@@ -77,7 +77,7 @@ public class LocationModel {
 			return;
 		}
 		string xml = MainSerializator.Serialize(m_LocationsData);
-		StreamWriter writer = File.CreateText(m_GamePreferenceFilePath);
+		StreamWriter writer = File.CreateText(m_LocationsBalanceFilePath);
 		writer.Write(xml);
 		writer.Close();
 	}

@@ -203,7 +203,7 @@ public class Profile : StorageHandler<Profile>
         {
             if (!(item is ProfileSecondVersionContainer))
             {
-                newContainersList.Add(CreatePorifleContainerByContainerType(item));
+                newContainersList.Add(CreateProfileContainerByContainerType(item));
             }
         });
 
@@ -236,7 +236,7 @@ public class Profile : StorageHandler<Profile>
 
     }
 
-    private IStorageDataContainer CreatePorifleContainerByContainerType(IStorageDataContainer container)
+    private IStorageDataContainer CreateProfileContainerByContainerType(IStorageDataContainer container)
     {
         if (container is GameSessionDataContainer)
         {

@@ -60,8 +60,8 @@ public static class ResourceManager {
 		// A failed load still caches null, so a missing asset is not retried until
 		// DeleteCachedResource.
 		if ( !Resources.ContainsKey( key ) ) {
-            ResourceInfo resourceType = (ResourceInfo) _resourcesHashtable[key];
-            Resources.Add( key, UnityEngine.Resources.Load<T>( resourceType.Path ) );
+            ResourceInfo resourceInfo = (ResourceInfo) _resourcesHashtable[key];
+            Resources.Add( key, UnityEngine.Resources.Load<T>( resourceInfo.Path ) );
         }
 
 		return (T)Resources[key];
@@ -80,9 +80,9 @@ public static class ResourceManager {
             yield break;
         }
 
-        ResourceInfo resourceType = (ResourceInfo)_resourcesHashtable[key];
+        ResourceInfo resourceInfo = (ResourceInfo)_resourcesHashtable[key];
 
-        ResourceRequest request = UnityEngine.Resources.LoadAsync<T>(resourceType.Path);
+        ResourceRequest request = UnityEngine.Resources.LoadAsync<T>(resourceInfo.Path);
         while ( !request.isDone ) {
             yield return request;
         }
@@ -97,14 +97,14 @@ public static class ResourceManager {
             return (Sprite)Resources[key];
         }
         
-        TextAsset temp = GetResource<TextAsset>(key);
-        if (temp == null) {
+        TextAsset textAsset = GetResource<TextAsset>(key);
+        if (textAsset == null) {
             return null;
         }
         
         // The 16x16 size is temporary; LoadImage resizes the texture to the image.
         Texture2D texture2D = new Texture2D(16, 16, TextureFormat.RGB24, false);
-        texture2D.LoadImage(temp.bytes);
+        texture2D.LoadImage(textAsset.bytes);
 
         Sprite result = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f), pixelPerUnit);
         Resources[key] = result;
@@ -128,8 +128,8 @@ public static class ResourceManager {
         }
         // The flag is reset so that the next binary load waits for its own coroutine.
         _isResourceEndedAsyncLoad = false;
-        TextAsset temp = GetResource<TextAsset>(key);
-        if (temp == null) {
+        TextAsset textAsset = GetResource<TextAsset>(key);
+        if (textAsset == null) {
             callback.SafeInvoke(null);
             yield break;
         }
@@ -137,7 +137,7 @@ public static class ResourceManager {
         yield return 0;
         Texture2D texture2D = new Texture2D(16, 16, TextureFormat.RGB24, false);
 
-        texture2D.LoadImage(temp.bytes);
+        texture2D.LoadImage(textAsset.bytes);
         yield return 0;
         Sprite result = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f), pixelPerUnit);
         Resources[key] = result;
@@ -162,15 +162,15 @@ public static class ResourceManager {
 			yield return SingletonGameObject<GameManager>.Instance.StartCoroutine(GetResourceCorotine<TextAsset>(key));
 		}
 		_isResourceEndedAsyncLoad = false;
-		TextAsset temp = GetResource<TextAsset>(key);
-		if (temp == null) {
+		TextAsset textAsset = GetResource<TextAsset>(key);
+		if (textAsset == null) {
 			callback.SafeInvoke(null);
 			yield break;
 		}
 		yield return 0;
 		Texture2D texture2D = new Texture2D(16, 16, TextureFormat.RGB24, false);
 
-		texture2D.LoadImage(temp.bytes);
+		texture2D.LoadImage(textAsset.bytes);
         yield return 0;
         Resources[key] = texture2D;
 		callback.SafeInvoke(texture2D);
@@ -182,7 +182,7 @@ public static class ResourceManager {
         XDocument xmlResources = XDocument.Parse(UnityEngine.Resources.Load("Binary/Resources").ToString());
 
         // The check returns true when the root is missing, so parsing stops there.
-        if (CheckIsXmlDataCorrect(xmlResources)) {
+        if (CheckIsXmlDataIncorrect(xmlResources)) {
             return;
         }
 
@@ -193,7 +193,7 @@ public static class ResourceManager {
         }
     }
         
-    private static bool CheckIsXmlDataCorrect(XDocument xmlResources) {
+    private static bool CheckIsXmlDataIncorrect(XDocument xmlResources) {
         return xmlResources.Root == null;
     }
 
