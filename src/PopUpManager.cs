@@ -290,8 +290,7 @@ public class PopUpManager : UIPanel<PopUpManager>
     /// </summary>
     PopUpType? GetPopUpTypeByName( string name ) {
         try{
-            var type = (PopUpType)Enum.Parse( typeof( PopUpType ), name);
-            return type;
+            return (PopUpType)Enum.Parse( typeof( PopUpType ), name);
         }
         catch( Exception ) {
             Assert.Log("Undefined pop up type!");

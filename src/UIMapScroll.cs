@@ -342,11 +342,10 @@ public class UIMapScroll : UIScrollListController
     /// </summary>
     protected void LateUpdate()
     {
-        var contentRect = _contentTr;
-        var tmtBase = contentRect.anchoredPosition;
+        var contentPosition = _contentTr.anchoredPosition;
         for (int i = 0; i < _parallaxLayers.Length; ++i)
         {
-            _parallaxLayers[i].anchoredPosition = tmtBase * _parallaxCoefs[i];
+            _parallaxLayers[i].anchoredPosition = contentPosition * _parallaxCoefs[i];
         }
     }
 

@@ -166,31 +166,31 @@ public class UIPrePlay : MonoBehaviour
 
 		
         // Pairs not listed here leave the previous goal text unchanged.
-        if (curLS.GameSchema == 1 && curLS.generSchema == 1)
+        if (curLS.GameSchema == 1 && curLS.generSchema == (int)GeneralSchema.general_none)
 		{
 			this._levelGoalText.text = "general_none".Translate();
 		}
-        else if (curLS.GameSchema == 2 && curLS.generSchema == 2)
+        else if (curLS.GameSchema == 2 && curLS.generSchema == (int)GeneralSchema.general_time)
 		{
 			this._levelGoalText.text = "general_wujin".Translate() + " " +  curLS.GeneralSchemaValue.ToString() + " 秒 ";
 		}
-        else if (curLS.GameSchema == 1 && curLS.generSchema == 2)
+        else if (curLS.GameSchema == 1 && curLS.generSchema == (int)GeneralSchema.general_time)
         {
             this._levelGoalText.text = curLS.GeneralSchemaValue.ToString() + " 秒 内" + "general_time".Translate();
         }
-        else if (curLS.GameSchema == 1 && curLS.generSchema == 3)
+        else if (curLS.GameSchema == 1 && curLS.generSchema == (int)GeneralSchema.general_combo)
         {
             this._levelGoalText.text = "general_combo".Translate() + "  combo x " + curLS.GeneralSchemaValue.ToString();
         }
-        else if (curLS.GameSchema == 1 && curLS.generSchema == 4)
+        else if (curLS.GameSchema == 1 && curLS.generSchema == (int)GeneralSchema.general_ball)
         {
             this._levelGoalText.text = curLS.GeneralSchemaValue.ToString() + " 发 内" + "general_ball".Translate();
         }
-        else if (curLS.GameSchema == 1 && curLS.generSchema == 5)
+        else if (curLS.GameSchema == 1 && curLS.generSchema == (int)GeneralSchema.general_scores)
         {
             this._levelGoalText.text = "达成 " + curLS.GeneralSchemaValue.ToString() + " 分"; 
         }
-        else if (curLS.GameSchema == 1 && curLS.generSchema == 6)
+        else if (curLS.GameSchema == 1 && curLS.generSchema == (int)GeneralSchema.general_combSum)
         {
             this._levelGoalText.text = "Combo总和达到 " + curLS.GeneralSchemaValue.ToString();
         }  

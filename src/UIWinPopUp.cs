@@ -200,7 +200,7 @@ public class UIWinPopUp : MonoBehaviour
         if (isSuccess)
         {
             var currentLevelNumber = SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel.LevelSettings.Number;
-            Singleton<EventsTrackersManager>.Instance.CallProgressSharingFacebookEvent(System.Convert.ToInt32(currentLevelNumber), System.Convert.ToInt32(_scoreLabel.text));
+            Singleton<EventsTrackersManager>.Instance.CallProgressSharingFacebookEvent(currentLevelNumber, System.Convert.ToInt32(_scoreLabel.text));
         }
 
         DisplayMain();
