@@ -83,14 +83,14 @@ public class DragFaq : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragH
     float dist = endY - this._startDragY;
     int firstPage = (int) Mathf.Round(this._startDragY/this._pageHeight);
     // Entries covered by the drag, e.g. 800 pixels rounds to 2, allowing multi-step jumps.
-    int steps2 = (int) Math.Round(Mathf.Abs(dist)/DELTA_IMAGES);
+    int stepCount = (int) Math.Round(Mathf.Abs(dist)/DELTA_IMAGES);
     int nextPage;
     if (Mathf.Abs(dist) > (int) DRAG_MINIMUM)
     {
       int steps = (int) (dist/Mathf.Abs(dist));
       // A drag above the minimum yet under 180 pixels rounds to 0 steps and returns to the start
       // page.
-      nextPage = firstPage + 1*steps*steps2;
+      nextPage = firstPage + 1*steps*stepCount;
       if (nextPage < 0)
         nextPage = 0;
       else if (nextPage > this._finishPage)

@@ -50,11 +50,11 @@ public class ExtraRewardManager : Singleton<ExtraRewardManager>
     /// Falls back to the first chapter name for any index outside COMIC_NAME, including -1 when no
     /// chapter is open.
     /// </summary>
-    private string getName(int lvl)
+    private string getName(int comicIndex)
     {
-        if (lvl >= 0 && lvl < COMIC_NAME.Count && COMIC_NAME[lvl] != null)
+        if (comicIndex >= 0 && comicIndex < COMIC_NAME.Count && COMIC_NAME[comicIndex] != null)
         {
-            return COMIC_NAME[lvl];
+            return COMIC_NAME[comicIndex];
         }
         else
         {

@@ -24,7 +24,7 @@ public class GoalContent : MonoBehaviour
     /// Counted in frames, not seconds: Update lowers it by one per frame, so at 60 fps the panel
     /// lives for about 3 seconds.
     /// </summary>
-    private int startTime = 180;
+    private int framesLeft = 180;
 
 	void Start () 
     {
@@ -39,8 +39,8 @@ public class GoalContent : MonoBehaviour
 	
 	void Update () 
     {
-        startTime -= 1;
-        if (startTime <= 0)
+        framesLeft -= 1;
+        if (framesLeft <= 0)
         {
             Destroy(gameObject);
         }

@@ -70,10 +70,10 @@ public class UICompany : MonoBehaviour
 
     void Start()
     {
-        Transform u_go = this.gameObject.transform.FindChild("BonucesMain");
-        if (u_go != null)
+        Transform bonusesMain = this.gameObject.transform.FindChild("BonucesMain");
+        if (bonusesMain != null)
         {
-            u_go.GetComponent<SKUIBtnAd>().updateText();
+            bonusesMain.GetComponent<SKUIBtnAd>().updateText();
         }
         HiddleButton();
         HiddleButtonAndroid();

@@ -209,10 +209,10 @@ public class UIHUD : MonoBehaviour
             SpriteRenderer renderer = _specialEffect.GetComponent<SpriteRenderer>();
             renderer.sortingLayerName = "HUD";
             renderer.sortingOrder = 1;
-            Vector2 tmp = _currentColor.transform.position;
-            tmp.y -= 5;
+            Vector2 effectPosition = _currentColor.transform.position;
+            effectPosition.y -= 5;
             _specialEffect.transform.localScale = new Vector2(0.8f, 0.8f);
-            _specialEffect.transform.position = tmp;
+            _specialEffect.transform.position = effectPosition;
             _currentColorAnimator = _currentColor.gameObject.GetComponent<Animator>();
         }
         if(show)

@@ -45,16 +45,16 @@ public class UIHUDIndicator : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Dictionary<MobsInfo.MobColor, Color32> tmp = new Dictionary<MobsInfo.MobColor, Color32>();
+        Dictionary<MobsInfo.MobColor, Color32> colors = new Dictionary<MobsInfo.MobColor, Color32>();
          
-        tmp.Add(MobsInfo.MobColor.Red, new Color32(222, 14, 0, 255));
-        tmp.Add(MobsInfo.MobColor.Orange, new Color32(255, 195, 25, 255));
-        tmp.Add(MobsInfo.MobColor.Blue, new Color32(0, 227, 210, 255));
-        tmp.Add(MobsInfo.MobColor.Violet, new Color32(110, 42, 255, 255));
-        tmp.Add(MobsInfo.MobColor.Green, new Color32(40, 199, 0, 255));
-        tmp.Add(MobsInfo.MobColor.Pink, new Color32(255, 73, 194, 255));
+        colors.Add(MobsInfo.MobColor.Red, new Color32(222, 14, 0, 255));
+        colors.Add(MobsInfo.MobColor.Orange, new Color32(255, 195, 25, 255));
+        colors.Add(MobsInfo.MobColor.Blue, new Color32(0, 227, 210, 255));
+        colors.Add(MobsInfo.MobColor.Violet, new Color32(110, 42, 255, 255));
+        colors.Add(MobsInfo.MobColor.Green, new Color32(40, 199, 0, 255));
+        colors.Add(MobsInfo.MobColor.Pink, new Color32(255, 73, 194, 255));
 
-        Colors = tmp;
+        Colors = colors;
     }
 
     public Dictionary<MobsInfo.MobColor, Color32> Colors { get; set; }

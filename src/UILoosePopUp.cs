@@ -42,9 +42,9 @@ public class UILoosePopUp : MonoBehaviour
 
     public void OpenShopHandler()
     {
-        // The shop opens after one second; CallBalc cancels that if the shop callback comes first.
+        // The shop opens after one second; CallBack cancels that if the shop callback comes first.
         SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive(true);
-        UIShopPopup.Open(CallBalc);
+        UIShopPopup.Open(CallBack);
         Invoke("showShop", 1f);
 
     }
@@ -53,7 +53,7 @@ public class UILoosePopUp : MonoBehaviour
         SingletonGameObject<PopUpManager>.Instance.SetActiveByType(PopUpManager.PopUpType.Shop, true);
     }
 
-    void CallBalc()
+    void CallBack()
     {
         CancelInvoke("showShop");
         ScenesHelper.LoadSceneWithWaitingScreenAsync(

@@ -137,17 +137,17 @@ public class UIMainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// isClick guards against a second tap starting doFunction again while it runs.
+    /// isClick guards against a second tap starting StartGame again while it runs.
     /// </summary>
     public void OnGameButtonClicked()
     {
         if (!isClick)
         {
-            doFunction();
+            StartGame();
         }
     }
 
-    private void doFunction()
+    private void StartGame()
     {
         isClick = true;
         var isFirstGameLaunch = SingletonGameObject<Profile>
@@ -300,8 +300,8 @@ public class UIMainMenu : MonoBehaviour
         }
 
         // Every listed item is turned on first, then this button is switched back off.
-        var ficebookInvertButton = _itemsToInitOnLoad.Find(elem => elem.name == "Facebook Invert");
-        if (ficebookInvertButton != null) ficebookInvertButton.SetActive(false);
+        var facebookInvertButton = _itemsToInitOnLoad.Find(elem => elem.name == "Facebook Invert");
+        if (facebookInvertButton != null) facebookInvertButton.SetActive(false);
 
         _enableAnimator.Animate();
         // Tells the waiting screen that the background has finished loading.

@@ -74,12 +74,12 @@ public class UIMapLocations : MonoBehaviour
         }
     }
 
-    public void HighlightNextLevel(int tempLevel)
+    public void HighlightNextLevel(int levelNumber)
 	{
 		int currentLocationIndex = 0;
 		int currentLevelIndex = 0;
 
-		SingletonGameObject<LocationsController>.Instance.ToLocationsAndLevel (tempLevel, 
+		SingletonGameObject<LocationsController>.Instance.ToLocationsAndLevel (levelNumber, 
 		                                                                       out currentLocationIndex, 
 		                                                                       out currentLevelIndex);
 
@@ -247,11 +247,11 @@ public class UIMapLocations : MonoBehaviour
 		}
 
 		UIMovieButton[] mapMovieButtons = transform.GetComponentsInChildren<UIMovieButton>();
-		foreach (UIMovieButton mapLevelButton in mapMovieButtons) {
-			Vector3 position = mapLevelButton.transform.localPosition;
+		foreach (UIMovieButton mapMovieButton in mapMovieButtons) {
+			Vector3 position = mapMovieButton.transform.localPosition;
 			position /= coef;
-			position.z = mapLevelButton.transform.localPosition.z;//Patch not for optimizations cases
-			mapLevelButton.transform.localPosition = position;
+			position.z = mapMovieButton.transform.localPosition.z;//Patch not for optimizations cases
+			mapMovieButton.transform.localPosition = position;
 		}
 	}
 

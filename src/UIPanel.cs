@@ -103,12 +103,12 @@
 		{
 			// Matches by GameObject name. Clones are renamed without "(Clone)", so instance names
 			// equal prefab names.
-			Canvas canvasGameObject = _panelsRenderersList.Find((Canvas canvas) =>
+			Canvas panelCanvas = _panelsRenderersList.Find((Canvas canvas) =>
 			{
 				return canvas.gameObject.name == name;
 			});
 
-			if (canvasGameObject == null)
+			if (panelCanvas == null)
 			{
 				Canvas prefabCanvas = _panelsRenderersPrefabsList.Find((Canvas prefab) =>
 				{
@@ -118,10 +118,10 @@
 				// A prefab with this exact name must be in _panelsRenderersPrefabsList.
 				Assert.Test(prefabCanvas != null, "Cant find canvas prefab with name " + name);
 
-				canvasGameObject = InstantiatePanelByPrefabObject(prefabCanvas.gameObject).GetComponent<Canvas>();
-				_panelsRenderersList.Add(canvasGameObject);
+				panelCanvas = InstantiatePanelByPrefabObject(prefabCanvas.gameObject).GetComponent<Canvas>();
+				_panelsRenderersList.Add(panelCanvas);
 			}
-			return canvasGameObject;
+			return panelCanvas;
 		}
 
 		protected GameObject InstantiatePanelByPrefabObject(GameObject prefabObject)

@@ -156,10 +156,10 @@ public class UIScrollGrid : MonoBehaviour
       childElement.transform.localScale = Vector3.one;
       childElement.transform.localPosition = new Vector3(xPos, yPos);
 
-      var info = childElement.GetComponent<BaseUIPurchaseButton>();
+      var childButton = childElement.GetComponent<BaseUIPurchaseButton>();
 
-      Childrens.Add(info);
-      setUpChildren.SafeInvoke(info, data[i]);
+      Childrens.Add(childButton);
+      setUpChildren.SafeInvoke(childButton, data[i]);
     }
     SetButtonsState();
   }

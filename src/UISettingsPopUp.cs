@@ -17,13 +17,12 @@ public class UISettingsPopUp : MonoBehaviour
 
         if (_soundIco != null && _soundOnOff != null && _soundOnOff.Length > 1)
         {
-            // The name reads inverted: this holds true when sounds are currently audible, which
-            // selects sprite 0.
-            var isMuteSounds = !Singleton<AudioControllerDalrivio>.Instance.IsMuteSounds;
+            // True when sounds are currently audible, which selects sprite 0.
+            var isNotMuteSounds = !Singleton<AudioControllerDalrivio>.Instance.IsMuteSounds;
 
             // Sprite index 0 is the "on" look and 1 the "muted" look; the guard above needs at
             // least two sprites.
-            _soundIco.sprite = _soundOnOff[isMuteSounds? 0 : 1];
+            _soundIco.sprite = _soundOnOff[isNotMuteSounds? 0 : 1];
           
         }
 
