@@ -468,7 +468,7 @@ public class UIShopPopup : MonoBehaviour
     private void FreeCapsTutorialHandler()
     {
         SingletonGameObject<UIHUDManager>.Instance.SetActiveTutorialButton(false);
-        Level level = ((Profile)SingletonGameObject<Profile>.Instance).GameSessionContainer.CurrentLevel;
+        Level level = SingletonGameObject<Profile>.Instance.GameSessionContainer.CurrentLevel;
         if (level == null || level.LevelSettings.Number != SingletonGameObject<TutorialConfig>.Instance.GetLevelByBonusType(BonusType.Minefield))
         {
             SingletonGameObject<PopUpManager>.Instance.HideCurrentIfActive();

@@ -14,9 +14,9 @@ public class UIShopTab : BaseUITabItem
 
     #region Public methods
 
-    public void Init(BaseServerPack bonusPurchases)
+    public void Init(BaseServerPack pack)
     {
-        AssociatedPack = bonusPurchases;
+        AssociatedPack = pack;
         _scrollGrid.Init(AssociatedPack.PurchaseList);
     }
 

@@ -19,11 +19,11 @@ namespace AssemblyCSharp
 			bool increaseLifeLimit,
 			int additionalBonusType, 
 			string additionalBonusParametrs,
-            string androidItems = "") : base(id, imageId, additionalBonusType, additionalBonusParametrs, increaseLifeLimit, androidItems)
+            string androidPurchaseId = "") : base(id, imageId, additionalBonusType, additionalBonusParametrs, increaseLifeLimit, androidPurchaseId)
 		{
             // The base constructor already sets this id to the same value, so this assignment
             // changes nothing.
-            AndroidPurchaseId = androidItems;
+            AndroidPurchaseId = androidPurchaseId;
 			Bonuses = bonuses;
 			Price = price;
 			Description = description;

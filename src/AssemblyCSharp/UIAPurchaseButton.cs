@@ -38,10 +38,10 @@ namespace AssemblyCSharp
             gameObject.GetComponent<UIButtonDecor>()._disableAnimation = false;
             base.Init(purchaseInfo);
 
-            IAPServerPurchase tmp = purchaseInfo as IAPServerPurchase;
-            if (tmp != null)
+            IAPServerPurchase iapPurchase = purchaseInfo as IAPServerPurchase;
+            if (iapPurchase != null)
             {
-                _data = tmp;
+                _data = iapPurchase;
 
                 RewardTitle = _data.CapsReward.ToString();
 

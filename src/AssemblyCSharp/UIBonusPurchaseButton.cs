@@ -65,13 +65,13 @@ namespace AssemblyCSharp
         {
             base.Init(purchaseInfo);
 
-            BonusServerPurchase tmp = purchaseInfo as BonusServerPurchase;
-            if (tmp != null)
+            BonusServerPurchase bonusPurchase = purchaseInfo as BonusServerPurchase;
+            if (bonusPurchase != null)
             {
                 foreach (UIButtonLayer layer in _layers)
                     layer.gameObject.SetActive(false);
 
-                _data = tmp;
+                _data = bonusPurchase;
                 _priceLabel.text = _data.Price.ToString();
 
                 // ImageId 4 shows just the BallGun count; other layouts list up to three positive
