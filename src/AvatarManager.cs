@@ -133,15 +133,14 @@ public class AvatarManager : SingletonGameObject<AvatarManager> {
         get { return _defaultImage; }
     }
 
-    public void AddAvatarInСache(string id, Sprite sprite)
+    public void AddAvatarInCache(string id, Sprite sprite)
     {
         // The first sprite stored for an id is kept and later calls for that id are ignored; the
         // stored copy spans the whole texture with a centred pivot.
         if (!AvatarsCachedDictionary.ContainsKey(id))
         {
             Texture2D texture = sprite.texture;
-            Sprite someSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            AvatarsCachedDictionary[id] = someSprite;
+            AvatarsCachedDictionary[id] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
     }
 

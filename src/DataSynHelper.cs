@@ -60,7 +60,6 @@ public class DataSynHelper
 
     private void OnCheckExistingSavedDataOnServer(bool isSuccessfull, DateTime? lastUpdateDataTime)
     {
-        bool isFind = lastUpdateDataTime.HasValue;
         if (!isSuccessfull)
         {
             OnUpdatingDataComplited(false, false);

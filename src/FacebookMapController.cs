@@ -123,7 +123,7 @@ public class FacebookMapController : Singleton<FacebookMapController>
         // Cheap change check: the sum of level times item hash. Different data can produce the
         // same sum and be skipped. Sharing a slot doubles the hash, so a solo-to-shared change
         // registers.
-        var hashes = data.Sum((friendScoreItem => friendScoreItem.Key * friendScoreItem.Value.GetHashCode()));
+        var hashes = data.Sum((entry => entry.Key * entry.Value.GetHashCode()));
         if (hashes != _latestHash)
         {
             _latestHash = hashes;

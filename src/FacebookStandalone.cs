@@ -259,8 +259,7 @@ public class FacebookStandalone : SingletonGameObject<FacebookStandalone>, IFace
 	/// </summary>
 	private long GetCurrentTimeInSeconds()
 	{
-		var startDate = DateTime.UtcNow;
-		TimeSpan t = startDate.Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+		TimeSpan t = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
 		return Convert.ToInt64(t.TotalSeconds);
 	}
 	#endregion

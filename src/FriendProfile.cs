@@ -29,7 +29,7 @@ public class FriendProfile
 	
 	public DCT GetContainer<DCT>() where DCT : class, IStorageDataContainer
 	{
-		var container = _storageDataContainersList.Find(container2 => container2 is DCT);
+		var container = _storageDataContainersList.Find(item => item is DCT);
 		// Returns the first container of type DCT, or null when the list has none.
 		return container != null ? container as DCT : null;
 	}

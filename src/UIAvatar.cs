@@ -76,7 +76,7 @@ public class UIAvatar : MonoBehaviour
     /// </summary>
     private void OnAvatarLoaded(StreamSprite avatar)
     {
-        SingletonGameObject<AvatarManager>.Instance.AddAvatarInСache(_avatarPath, avatar.Data);
+        SingletonGameObject<AvatarManager>.Instance.AddAvatarInCache(_avatarPath, avatar.Data);
 
         avatar.EventLoaded -= OnAvatarLoaded;
 
