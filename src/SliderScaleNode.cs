@@ -11,8 +11,8 @@ public class SliderScaleNode : MonoBehaviour {
 	void Awake () {
       _instance = this;
 	  _slider = this.GetComponent<Slider>();
-	  _slider.minValue = 0.28125f;
-	  _slider.maxValue = 0.5625f;
+	  _slider.minValue = Node.MIN_SCALE_MOB;
+	  _slider.maxValue = Node.MAX_SCALE_MOB;
 	}
 
 	/// <summary>

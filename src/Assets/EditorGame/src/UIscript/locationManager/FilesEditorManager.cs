@@ -115,22 +115,19 @@ namespace Assets.EditorGame.src.UIscript.locationManager {
 
 		private Level LoadLevel(string path) {
 			StreamReader reader = File.OpenText(path);
-			string json = reader.ReadToEnd();
+			string xml = reader.ReadToEnd();
 			reader.Close();
 
-			// The method is named for JSON, but the file holds whatever MainSerializator produces,
-			// and files are listed by the .xml extension.
-			Level level = MainSerializator.Deserialize<Level>(json);
-			return level;
+			return MainSerializator.Deserialize<Level>(xml);
 		}
 
 
 		public void SaveLevel(Level level, string path) {
             
-			string json = MainSerializator.Serialize(level);
+			string xml = MainSerializator.Serialize(level);
 			// CreateText overwrites any existing file at this path.
 			StreamWriter writer = File.CreateText(path);
-			writer.Write(json);
+			writer.Write(xml);
 			writer.Close();
         }
 

@@ -51,7 +51,7 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Paths.PathData
 
             // Default per-node mob scale. It is saved with the node and overwritten when a level
             // is loaded.
-            ScaleMob = 0.5625f;
+            ScaleMob = Node.MAX_SCALE_MOB;
         }
 
         public PathEditor Path
