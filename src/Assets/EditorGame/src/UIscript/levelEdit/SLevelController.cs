@@ -310,10 +310,10 @@ namespace Assets.EditorGame.src.UIscript.levelEdit
             // 1080 height gives a width of about 1916.7.
             var w = 2726.0f;
             var h = 1536.0f;
-            var screeh = (float)Screen.height;
-            var wProportionate = (screeh/h*w);
+            var screenHeight = (float)Screen.height;
+            var wProportionate = (screenHeight/h*w);
             m_BackgroundRect.SetWidth(wProportionate);
-            m_BackgroundRect.SetHeight(screeh);
+            m_BackgroundRect.SetHeight(screenHeight);
 
             if (isLevelLoaded)
             {

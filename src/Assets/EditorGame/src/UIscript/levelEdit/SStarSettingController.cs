@@ -31,9 +31,9 @@ namespace Assets.EditorGame.src.UIscript.levelEdit
         {
             if (Level != null)
             {
-                Level.LevelSettings.Star1 = SaveString(Star1.text);
-                Level.LevelSettings.Star2 = SaveString(Star2.text);
-                Level.LevelSettings.Star3 = SaveString(Star3.text);
+                Level.LevelSettings.Star1 = StringToInt(Star1.text);
+                Level.LevelSettings.Star2 = StringToInt(Star2.text);
+                Level.LevelSettings.Star3 = StringToInt(Star3.text);
             }
 
             Destroy(gameObject);
@@ -44,17 +44,17 @@ namespace Assets.EditorGame.src.UIscript.levelEdit
         /// <summary>
         /// Empty or non-numeric input becomes 0.
         /// </summary>
-        private int SaveString(string value)
+        private int StringToInt(string value)
         {
             if (string.IsNullOrEmpty(value))
                 return 0;
 
-            int s;
-            if (!Int32.TryParse(value, out s))
+            int result;
+            if (!Int32.TryParse(value, out result))
             {
-                s = 0;
+                result = 0;
             }
-            return s;
+            return result;
         }
 
         // Use this for initialization

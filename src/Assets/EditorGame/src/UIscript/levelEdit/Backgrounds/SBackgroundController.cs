@@ -49,7 +49,7 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Backgrounds
             GameObject icon = GameObject.Instantiate(this.Element) as GameObject;
             icon.transform.SetParent(this.Content.transform);
             var backgroundIcon = icon.GetComponent<SBackgroundIcon>();
-            backgroundIcon.MBackgroundController = this;
+            backgroundIcon.BackgroundController = this;
             backgroundIcon.Setup(sprite, key);
             return backgroundIcon;
         }

@@ -10,7 +10,7 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Backgrounds
     public class SBackgroundIcon : MonoBehaviour, IPointerClickHandler
     {
         private SBackgroundController m_BackgroundController;
-        public SBackgroundController MBackgroundController
+        public SBackgroundController BackgroundController
         {
             set { this.m_BackgroundController = value; }
             get { return this.m_BackgroundController; }

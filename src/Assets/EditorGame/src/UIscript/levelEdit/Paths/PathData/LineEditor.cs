@@ -41,8 +41,8 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Paths.PathData
 			m_Color = m_ImgLine.color;
 
 			// Back-link so the clicked UI object can route pointer events to this editor.
-			var line1 = m_Line.GetComponent<SLineEdit>();
-			line1.Line = this;
+			var lineEdit = m_Line.GetComponent<SLineEdit>();
+			lineEdit.Line = this;
 
 			m_Node1.AddLine(this);
 			m_Node2.AddLine(this);

@@ -41,8 +41,8 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Paths.PathData
 
 			m_Txt = m_Img.GetComponentInChildren<Text>();
 
-            var node = m_Img.GetComponent<SDragNode>();
-            node.Node = this;
+            var dragNode = m_Img.GetComponent<SDragNode>();
+            dragNode.Node = this;
 
             m_RectTrans = m_Img.GetComponent<RectTransform>();
 

@@ -80,13 +80,13 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Paths.PathData
         {
             _allPathsEditor = new List<PathEditor>();
 
-            foreach (LevelInfo.Path path1 in paths)
+            foreach (LevelInfo.Path pathInfo in paths)
             {
                 var path = new PathEditor(this);
-                path.Waves = path1.WaveRules;
+                path.Waves = pathInfo.WaveRules;
                 path.Color = ColorPath.GetFreeColor(_allPathsEditor);
 
-                List<Node> nodes = path1.Nodes;
+                List<Node> nodes = pathInfo.Nodes;
 
                 int i = 0;
                 int count = nodes.Count;
@@ -98,7 +98,7 @@ namespace Assets.EditorGame.src.UIscript.levelEdit.Paths.PathData
                 path.addNode(nodeEditor1);
                 i++;
 
-                var linesInfo = path1.Lines;
+                var linesInfo = pathInfo.Lines;
                 int j = 0;
 
                 do
