@@ -7,7 +7,7 @@ namespace Game.Tests
     using Xunit;
     using static Game.Tests.TestGame;
 
-    /// <summary>Issue 22: the analytics events reach the Localytics and Umeng stand-ins.</summary>
+    /// <summary>The analytics events reach the Localytics and Umeng stand-ins.</summary>
     public class AnalyticsTests
     {
         /// <summary>Level 3's pre-play popup, opened as the map's level button opens it, then Play until the wave rolls in.</summary>

@@ -11,7 +11,7 @@ namespace Game.Tests
     using Xunit;
 
     /// <summary>
-    /// Issue 23: the level editor (host `--editor`) and its test run, as a user types it.
+    /// The level editor (host `--editor`) and its test run, as a user types it.
     /// </summary>
     public class EditorTests
     {

@@ -10,8 +10,8 @@ namespace Game.Tests
     using static Game.Tests.TestGame;
 
     /// <summary>
-    /// A level from the map's PrePlay popup to its end (issue 11), and the level's mechanics played
-    /// by touches (issue 12).
+    /// A level from the map's PrePlay popup to its end, and the level's mechanics played
+    /// by touches.
     /// </summary>
     public class GameTests
     {
@@ -116,7 +116,7 @@ namespace Game.Tests
             Level._levelLogic.SetStateForAllPaths(PathController.PathStates.Stop);
         }
 
-        // Issue 11: the level's life cycle.
+        // The level's life cycle.
 
         /// <summary>A wave of one colour plays: its chain and the hero's ball take that colour.</summary>
         [Fact]
@@ -339,7 +339,7 @@ namespace Game.Tests
             }
         }
 
-        // Issue 12: the mechanics.
+        // The mechanics.
 
         [Fact]
         public void TheFirstWaveRollsInAlongThePathAndWalksToItsEnd()

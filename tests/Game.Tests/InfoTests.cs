@@ -10,7 +10,7 @@ namespace Game.Tests
     using Xunit;
 
     /// <summary>
-    /// Issues 16, 18 and 25: the settings, about and help popups; comics and credits; the back key
+    /// The settings, about and help popups; comics and credits; the back key
     /// and the music.
     /// </summary>
     public class InfoTests

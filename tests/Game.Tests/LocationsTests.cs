@@ -5,7 +5,7 @@ namespace Game.Tests
     using Xunit;
 
     /// <summary>
-    /// Issue 6: the map's progress rules that the map's own tests (MenuTests) do not reach.
+    /// The map's progress rules that the map's own tests (MenuTests) do not reach.
     /// </summary>
     public class LocationsTests
     {

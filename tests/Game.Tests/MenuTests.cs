@@ -10,7 +10,7 @@ namespace Game.Tests
     using Xunit;
 
     /// <summary>
-    /// Issues 9 and 10: the main menu's Play branches; the world map (Company panel) with its level
+    /// The main menu's Play branches; the world map (Company panel) with its level
     /// and comics buttons, and buying a location.
     /// </summary>
     public class MenuTests

@@ -12,8 +12,8 @@ namespace Game.Tests
     using static Game.Tests.TestGame;
 
     /// <summary>
-    /// Issue 13: the level's power-ups, used from the stash or bought with caps, and their effects;
-    /// issue 17: the tutorials, their choice per level and wave and their completion.
+    /// The level's power-ups, used from the stash or bought with caps, and their effects;
+    /// the tutorials, their choice per level and wave and their completion.
     /// </summary>
     public class PlayTests
     {
@@ -107,7 +107,7 @@ namespace Game.Tests
             get { return TestGame.Screen().Contains("text sam: Sam"); }
         }
 
-        // Issue 13: the power-ups.
+        // The power-ups.
 
         [Theory]
         [InlineData(16, 200, 0, 160, 0, "text sam: Sam")]
@@ -188,7 +188,7 @@ namespace Game.Tests
             TestGame.Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0} {1} {2} {3}", point.x, point.y, by.x, by.y));
         }
 
-        // Issue 17: the tutorials.
+        // The tutorials.
 
         /// <summary>
         /// The tutorial of level 1 comes on its first wave; none on a later wave, nor in the

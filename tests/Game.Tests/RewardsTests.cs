@@ -6,7 +6,7 @@ namespace Game.Tests
     using UnityEngine;
     using Xunit;
 
-    /// <summary>Issue 19: the daily bonus game, the star bonus and the level rewards.</summary>
+    /// <summary>The daily bonus game, the star bonus and the level rewards.</summary>
     public class RewardsTests
     {
         /// <summary>Seeds the engine's random numbers so that the next Random.Range(0, 100f) falls in [low, high).</summary>

@@ -10,7 +10,7 @@ namespace Game.Tests
     using Xunit;
     using static Game.Tests.TestGame;
 
-    /// <summary>Issues 14, 15 and 20: lives and their timer, the shop, the rewarded video.</summary>
+    /// <summary>Lives and their timer, the shop, the rewarded video.</summary>
     public class ShopTests
     {
         const string StartPointFormat = "MM/dd/yyyy HH:mm:ss";

@@ -4,7 +4,7 @@ namespace Game.Tests
     using Xunit;
 
     /// <summary>
-    /// Issue 21: Facebook is not reached, so every flow ends where the code sends a signed-out
+    /// Facebook is not reached, so every flow ends where the code sends a signed-out
     /// player.
     /// </summary>
     public class SocialTests

@@ -6,7 +6,7 @@ namespace Game.Tests
     using Assets.Scripts.GameLogic.Utils;
     using Xunit;
 
-    /// <summary>Issue 4: the profile, as the boot loads it.</summary>
+    /// <summary>The profile, as the boot loads it.</summary>
     public class StorageTests
     {
         [Fact]
